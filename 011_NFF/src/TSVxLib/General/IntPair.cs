@@ -1,0 +1,8 @@
+namespace SVxConverter
+{
+    internal struct IntPair
+    {
+        public int First;
+        public int Second;
+    }
+}

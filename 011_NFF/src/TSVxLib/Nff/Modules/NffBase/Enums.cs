@@ -1,0 +1,11 @@
+namespace SVxConverter.NFF
+{
+    public enum NFFGuidanceAlignmentType
+    {
+        gtMasterAlignment,
+        gtSubAlignment,
+        gtHinge,
+        gtDitch,
+        gtBatter,
+    };
+}

@@ -1,0 +1,11 @@
+namespace SVxConverter.NFF.Utils
+{
+    /// <summary>
+    /// Cross-section definition
+    /// </summary>
+    public struct TSection
+    {
+        public double StartAngle;
+        public double EndAngle;
+    }
+}

@@ -1,0 +1,11 @@
+namespace SVxConverter.NFF.XML
+{
+    public enum TNFFGestaltDataTypeSource
+    {
+        gdtsUnknown,
+        gdtsRoad,
+        gdtsTIN,
+        gdtsGrid,
+        gdtsLinework
+    };
+}
