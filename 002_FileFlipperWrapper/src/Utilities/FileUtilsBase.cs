@@ -57,7 +57,7 @@ namespace Brimeto.LANMEREX.FileFlipper.Utilities
 
             string invalidFileNameCharacters = "?:\"*|/\\<>";
 
-            Regex regex = new Regex("[" + invalidFileNameCharacters + "]");
+            Regex regex = new Regex("[" + Regex.Escape(invalidFileNameCharacters) + "]");
             if (regex.IsMatch(fileName) || fileName.EndsWith("."))
             {
                 return false;
