@@ -21,6 +21,12 @@ namespace SVxConverter.NFF
             return (value == 0) ? (double?)null : value / 100.0;
         }
 
+        // The value in thousandths of its unit (micrometres of a value in millimetres); null gives 0
+        internal static int ToMicrometers(double? value)
+        {
+            return value.HasValue ? (int)Math.Round(value.Value * 1000.0) : 0;
+        }
+
         public static void Swap<T>(ref T x, ref T y)
         {
             var t = y;
@@ -43,21 +49,21 @@ namespace SVxConverter.NFF
             switch (type)
             {
                 case Types.TNFFLineWorkElementType.kNFFLineWorkLineElement:
-                    return Linework.TNFFLineworkLineEntity.a();
+                    return Linework.TNFFLineworkLineEntity.Create();
                 case Types.TNFFLineWorkElementType.kNFFLineWorkPolyLineElement:
                     return Linework.TNFFLineworkPolyLineEntity.Create();
                 case Types.TNFFLineWorkElementType.kNFFLineWorkPolygonElement:
-                    return Linework.TNFFLineworkPolyLineEntity.Create();
+                    return Linework.TNFFLineworkPolygonEntity.Create();
                 case Types.TNFFLineWorkElementType.kNFFLineWorkSmoothedPolyLineElement:
-                    return Linework.TNFFLineworkSmoothedPolyLineEntity.d();
+                    return Linework.TNFFLineworkSmoothedPolyLineEntity.Create();
                 case Types.TNFFLineWorkElementType.kNFFLineWorkArcElement:
-                    return Linework.TNFFLineworkArcEntity.a();
+                    return Linework.TNFFLineworkArcEntity.Create();
                 case Types.TNFFLineWorkElementType.kNFFLineWorkPointElement:
-                    return Linework.TNFFLineworkPointEntity.a();
+                    return Linework.TNFFLineworkPointEntity.CreateEmpty();
                 case Types.TNFFLineWorkElementType.kNFFLineWorkTextElement:
-                    return Linework.TNFFLineworkTextEntity.a();
+                    return Linework.TNFFLineworkTextEntity.Create();
                 case Types.TNFFLineWorkElementType.kNFFLineWorkCircleElement:
-                    return Linework.TNFFLineworkCircleEntity.a();
+                    return Linework.TNFFLineworkCircleEntity.CreateInstance();
                 case Types.TNFFLineWorkElementType.kNFFLineworkEndElement:
                     throw new ArgumentException("must not be kNFFLineworkEndElement");
                 default:
@@ -73,12 +79,12 @@ namespace SVxConverter.NFF
         public static void CopyStream(Stream input, Stream output, long bytesToCopy)
         {
             if (bytesToCopy == 0)
-                output.Seek(0, SeekOrigin.Begin);
+                bytesToCopy = -1;
 
             var buf = new byte[1024];
             int read;
 
-            while ((read = input.Read(buf, 0, (bytesToCopy == 0) ? buf.Length : (int)Math.Min(buf.Length, bytesToCopy))) > 0)
+            while ((read = input.Read(buf, 0, (bytesToCopy < 0) ? buf.Length : (int)Math.Min(buf.Length, bytesToCopy))) > 0)
             {
                 output.Write(buf, 0, read);
                 bytesToCopy -= read;

@@ -5,9 +5,9 @@ namespace SVxConverter.NFF
 {
     public class TNFFAvoidanceZoneFile : TNFFSiteBackgroundFile
     {
-        internal override bool r(string pq)
+        internal override bool IsValidFileExtension(string pq)
         {
-            if (base.r(pq))
+            if (base.IsValidFileExtension(pq))
             {
                 pq = Path.ChangeExtension(pq, null);
                 pq = Path.GetExtension(pq);

@@ -76,12 +76,12 @@ namespace SVxConverter.NFF.Linework
 
 		public override void SaveToNFFStream(Stream stream, double OriginX, double OriginY, TNFFFileVersions FileVersion)
 		{
+			SaveHeaderToNFFStream(stream, FileVersion);
 			if (GuidanceID >= 0)
 			{
-				StreamHelper.WriteByteToStream(stream, (byte)(0x80 | 0x01));
 				StreamHelper.WriteWordToStream(stream, (ushort) GuidanceID);
 			}
-			StreamHelper.WriteByteToStream(stream, (byte)(0x20 | 0x04 | 0x00 | 0x03));
+			StreamHelper.WriteByteToStream(stream, (byte)1);
 			NFFUtils.WriteColourToStream(stream, (byte)Colour);
 			StreamHelper.WriteByteToStream(stream, EntityFlags);
 			NFFUtils.WriteCoordToStream(stream, X1, Y1, OriginX, OriginY);
@@ -108,7 +108,7 @@ namespace SVxConverter.NFF.Linework
 				Z1 = NFFUtils.ReadFixedPoint32FromStream(stream);
 			else
 				Z1 = null;
-			if ((HeaderFlags & (1 << 7)) == (1 << 7))
+			if ((HeaderFlags & (1 << 4)) == (1 << 4))
 				NFFUtils.ReadCrossSlopeInformationFromStream(stream, out StartLeftCrossSlope, out StartRightCrossSlope);
 			else
 			{
@@ -120,7 +120,7 @@ namespace SVxConverter.NFF.Linework
 				Z2 = NFFUtils.ReadFixedPoint32FromStream(stream);
 			else
 				Z2 = null;
-			if ((HeaderFlags & (1 << 7)) == (1 << 7))
+			if ((HeaderFlags & (1 << 4)) == (1 << 4))
 				NFFUtils.ReadCrossSlopeInformationFromStream(stream, out EndLeftCrossSlope, out EndRightCrossSlope);
 			else
 			{
@@ -166,12 +166,12 @@ namespace SVxConverter.NFF.Linework
 
 		public override TXYZ GetStartPoint()
 		{
-			return new TXYZ(X2, Y2, Z2);
+			return new TXYZ(X1, Y1, Z1);
 		}
 
 		public override TXYZ GetEndPoint()
 		{
-			return new TXYZ(X1, Y1, Z1);
+			return new TXYZ(X2, Y2, Z2);
 		}
 
 		public override void SetStartPoint(TXYZ Value)

@@ -83,6 +83,7 @@ namespace SVxConverter.NFF.Types
     public const byte kNFFElementHeaderHasGuidanceID = 4;
     public const byte kNFFElementHeaderHasCrossSlope = 8;
 
+    public const int kNFFHasCrossSlope = 16;
     public const int kNFFHasHeight = 32;
     public const int kNFFHasStationing = 64;
     public const int kNFFHasGuidanceID = 128;
@@ -103,6 +104,10 @@ namespace SVxConverter.NFF.Types
                                                                      // Configuration options have safeguard limits
                                                                      // Configuration options have safeguard limits
     public const int kNFFMinConfigurableArcDecompositionRadius = 100;
+
+    // Smallest distance counted as different, and the area/length treated as zero when clipping
+    public const double kNFFArcFlatness = NFFGlobals.ZeroLineLength;
+    public const double kNFFZeroAreaEpsilon = 1.0E-9;
     public const int kNFFMaxConfigurableArcDecompositionRadius = 200000;
     public const double kNFFMinConfigurableArcDecompositionTolerance = 0.001;
     public const int kNFFMaxConfigurableArcDecompositionTolerance = 10;   // 10%
@@ -270,7 +275,7 @@ namespace SVxConverter.NFF.Types
   // -------------------------------------------------------------------------------
   public class TNFFMagicNumberType
   {
-    private byte[] wv = new byte[7];
+    private byte[] wv = new byte[NFFConstants.kTNFFMagicNumberArraySize];
 
     internal void SaveToStream(Stream stream)
     {
@@ -284,17 +289,17 @@ namespace SVxConverter.NFF.Types
 
     public void InitFromMagicNumber(string magicNumber)
     {
-      if (magicNumber.Length != 7)
+      if (magicNumber.Length > wv.Length)
       {
-        throw new ArgumentOutOfRangeException("MagicNumber", "magicNumber param must contain exactly 7 characters");
+        throw new ArgumentOutOfRangeException("MagicNumber", "magicNumber param must contain at most 8 characters");
       }
 
-      wv = System.Text.Encoding.UTF8.GetBytes(magicNumber);
+      wv = new byte[wv.Length]; System.Text.Encoding.UTF8.GetBytes(magicNumber).CopyTo(wv, 0);
     }
 
     public override string ToString()
     {
-      return System.Text.Encoding.UTF8.GetString(wv, 0, 7);
+      return System.Text.Encoding.UTF8.GetString(wv, 0, wv.Length).TrimEnd('\0');
     }
   }
 

@@ -102,8 +102,8 @@ namespace SVxConverter.NFF
     internal void WriteSurfaceFilesToDisk(string Location, TNFFFileVersions NFFVersion)
     {
       // Location should be a full directory + file path
-      LineWorkGridFile.SaveToFile(Location + LineWorkGridFile.GridCellFileName(GridIndexX, GridIndexY), MinX, MinY);
-      FSurfaceFiles.SaveTo(Location, GridIndexX, GridIndexY, MinX, MinY, NFFVersion);
+      LineWorkGridFile.SaveDataToNFFStreamEx(Location + LineWorkGridFile.GridCellFileName(GridIndexX, GridIndexY), MinX, MinY);
+      FSurfaceFiles.SaveAll(Location, GridIndexX, GridIndexY, MinX, MinY, NFFVersion);
     }
 
     #region Public, published functions/properties
@@ -358,7 +358,7 @@ namespace SVxConverter.NFF
     // Adds a triangle to a grid
     {
       // We barely do anything here. We find the appropriate data structure to add the tri to
-      GetSurfaceFile(SurfaceIndex).AddTriangle(Tri);
+      GetSurfaceFile(SurfaceIndex).AppendTriangle(Tri);
     }
 
     public void SaveSurfacesAsTTMFiles(string Location, TNFFFile.CreateFileStreamFunc createFileFunc)
@@ -403,7 +403,7 @@ namespace SVxConverter.NFF
 
       stream.WriteLine(global::a.xp(35809), GetType().Name);
       stream.Indent();
-      stream.SectionBoundry(MinX, MinY,
+      stream.WriteExtents(MinX, MinY,
                             MaxX, MaxY,
                             MinX, MinY);
       FSurfaceFiles.DumpToText(stream, MinX, MinY);
@@ -463,7 +463,7 @@ namespace SVxConverter.NFF
         case TNFFLineWorkElementType.kNFFLineWorkPolygonElement:
           var pl = entity as TNFFLineworkPolyLineEntity;
           TNFFLineworkPolyLineEntity NewPL = null;
-          int MaxI = pl.VertexCount() - 1;
+          int MaxI = pl.VertexCount() - (entity is TNFFLineworkPolygonEntity ? 0 : 1);
 
           for (int I = 0; I < MaxI; I++)
           {

@@ -40,7 +40,7 @@ namespace SVxConverter
             // Following data is the NFF file itself
             if (isCompressed)
             {
-                reader.BaseStream.CopyTo(resultStream);
+                h.a(reader.BaseStream, resultStream);
             }
             else
             {

@@ -130,10 +130,10 @@ namespace SVxConverter.NFF
     {
       foreach (TNFFGrid LGrid in this)
       {
-        AFileName = String.Format("TSV: F{0}_{1}", LGrid.GridIndexX, LGrid.GridIndexY) + ".SVD";
-        LGrid.SaveToNFFFile(AFileName, AFileVersion);
+        AFileName = String.Format("TSV: F{0}_{1}", LGrid.GridIndexX, LGrid.GridIndexY) + ".SVD/";
+        LGrid.WriteSurfaceFilesToDisk(AFileName, AFileVersion);
 
-        if (Owner.ErrorStatus != TNFFErrorStatus.None)
+        if (Owner.FErrorStatus != TNFFErrorStatus.None)
           return;
       }
     }
@@ -156,7 +156,7 @@ namespace SVxConverter.NFF
     {
       if (AStreamName == "catch all")
       {
-        GridCells(0, 0).LineWorkGridFile.RegisterStream(AStreamName);
+        GridCells(0, 0).LineWorkGridFile.LoadDataFromNFFStreamEx(AStreamName);
         return;
       }
 
@@ -165,9 +165,9 @@ namespace SVxConverter.NFF
       if (this.ParseStreamName(AStreamName, out X, out Y, out Ss, out IsSurface))
       {
         if (IsSurface)
-          GridCells(X, Y).GetSurfaceFile(Ss).RegisterStream(AStreamName);
+          GridCells(X, Y).GetSurfaceFile(Ss).LoadDataFromNFFStreamEx(AStreamName);
         else
-          GridCells(X, Y).LineWorkGridFile.RegisterStream(AStreamName);
+          GridCells(X, Y).LineWorkGridFile.LoadDataFromNFFStreamEx(AStreamName);
       }
     }
 
@@ -195,7 +195,7 @@ namespace SVxConverter.NFF
       if (Ext != ".TTM" && Ext != ".SVD")
         return false;
 
-      if ("\\/:*?\"<>|".IndexOf(AName[0]) < 0)
+      if ("\\/:*?\"<>|".IndexOf(AName[0]) >= 0)
         return false;
 
       AName = Path.GetFileNameWithoutExtension(AName);

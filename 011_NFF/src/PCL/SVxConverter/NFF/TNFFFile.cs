@@ -318,7 +318,7 @@ namespace SVxConverter.NFF
           {
             triangleVtx = currentTriangle.GetVertex(j);
             nextTriangleVtx = currentTriangle.GetVertex((j + 1) % 3);
-            BoundaryLine = TNFFLineworkLineEntity.Create(TNFFGlobalConstants.TNFF_1_0_FOOT, triangleVtx.X, triangleVtx.Y, triangleVtx.Z, nextTriangleVtx.X, nextTriangleVtx.Y, nextTriangleVtx.Z);
+            BoundaryLine = TNFFLineworkLineEntity.Create((int)NFFConstants.kNFFTINBoundaryColour, triangleVtx.X, triangleVtx.Y, triangleVtx.Z, nextTriangleVtx.X, nextTriangleVtx.Y, nextTriangleVtx.Z);
             FSurfaceList.Last.Boundary.Entities.Add(BoundaryLine);
           }
         }
@@ -332,7 +332,7 @@ namespace SVxConverter.NFF
           {
             gridCell = FGrids.GridCells(StartXIndex, d);
 
-            if (gridCell.IncludesTriangle(currentTriangle) == false)
+            if (gridCell.IncludesTriangle(currentTriangle) == true)
               gridCell.AddTriangle(currentTriangle, SurfaceIndex);
           }
 
@@ -529,7 +529,7 @@ namespace SVxConverter.NFF
         }
       }
 
-      if (FNFFFileType == TNFFFileType.detail)
+      if (FNFFFileType != TNFFFileType.background)
       {
         FSurfaceList.SaveToStream(AStream);
         FReferenceSurfaceList.SaveToStream(AStream);
@@ -589,7 +589,7 @@ namespace SVxConverter.NFF
         }
       }
 
-      if (FNFFFileType == TNFFFileType.detail)
+      if (FNFFFileType != TNFFFileType.background)
       {
         this.FSurfaceList.LoadFromStream(AStream);
         this.FReferenceSurfaceList.LoadFromStream(AStream);
@@ -1101,14 +1101,16 @@ namespace SVxConverter.NFF
         }
 
         // STEP 2a: Initialise grid cell linework file with default name.
-        Grids.InitialiseGridCellFile("");
+        Grids.RegisterStreams("");
+        foreach (var LSurface in FSurfaceList)
+          LSurface.Boundary.LoadDataFromNFFStreamEx(String.Format(Properties.Resources.LogFileSurfaceIdGridFileFormatString, LSurface.ID, LSurface.ID));
 
          // STEP 3: If nffVer 1.006+ look for 3d linework file
         if (FFileVersion >= TNFFFileVersions.nffVer1_006)
         {
           if (StreamList.Locate(F3DLineworkGridFile.GridCellFileName()) != null)
           {
-            this.F3DLineworkGridFile.LoadFromCompoundDoc(this.F3DLineworkGridFile.GridCellFileName());
+            this.F3DLineworkGridFile.LoadDataFromNFFStreamEx(this.F3DLineworkGridFile.GridCellFileName());
           }         
         }
 
@@ -1122,7 +1124,7 @@ namespace SVxConverter.NFF
             
             String AGridName = String.Format("GridCellFile{0:D04}", FNamedGuidanceIDList[i].ID);
             
-            FGuidanceAlignments.Last().LoadFromCompoundDoc(AGridName);
+            FGuidanceAlignments.Last().LoadDataFromNFFStreamEx(AGridName);
           }
 
           ProcessGuidanceAlignments();
@@ -1348,7 +1350,7 @@ namespace SVxConverter.NFF
         }
       }
 
-      if (FNFFFileType == TNFFFileType.detail)
+      if (FNFFFileType != TNFFFileType.background)
       {
         FSurfaceList.DumpToText(LStream);
         FReferenceSurfaceList.DumpToText(LStream);
@@ -1391,7 +1393,7 @@ namespace SVxConverter.NFF
       {
         for (int i = 0; i < FGuidanceAlignments.Count; i = i + 1)
         {
-          FGuidanceAlignments.DumpToText(LStream, FGridOriginX, FGridOriginY);
+          FGuidanceAlignments[i].DumpToText(LStream, FGridOriginX, FGridOriginY);
         }
       }
 
@@ -1469,7 +1471,7 @@ namespace SVxConverter.NFF
       {
         SaveSystemIdentificationToFile();
         SaveIndexSectionToCompoundDoc();
-        Grids.SaveToCompoundDoc("", FFileVersion);
+        Grids.SaveToNFFFile("", FFileVersion);
 
         if (FErrorStatus != TNFFErrorStatus.cOCErrorNoError)
         {
@@ -1483,7 +1485,7 @@ namespace SVxConverter.NFF
           {
             if (F3DLineworkGridFile.Entities.Count > 0)
             {
-              F3DLineworkGridFile.SaveToCompoundDoc(F3DLineworkGridFile.GridCellFileName(), this.FGridOriginX, this.FGridOriginY);
+              F3DLineworkGridFile.SaveDataToNFFStreamEx(F3DLineworkGridFile.GridCellFileName(), this.FGridOriginX, this.FGridOriginY);
             }
           }
         }
@@ -1502,14 +1504,14 @@ namespace SVxConverter.NFF
             LOriginalEntities = LSurface.Boundary.Entities;
 
             LSurface.Boundary.Entities = Lgce;
-            LSurface.Boundary.SaveToCompoundDoc(Filename2, FGridOriginX, FGridOriginY);
+            LSurface.Boundary.SaveDataToNFFStreamEx(Filename2, FGridOriginX, FGridOriginY);
 
             LSurface.Boundary.Entities = LOriginalEntities;
             Lgce = null;
           }
           else
           {
-            LSurface.Boundary.SaveToCompoundDoc(Filename2, this.FGridOriginX, this.FGridOriginY);
+            LSurface.Boundary.SaveDataToNFFStreamEx(Filename2, this.FGridOriginX, this.FGridOriginY);
           }
         }
 
@@ -1526,7 +1528,7 @@ namespace SVxConverter.NFF
           {
             LGridName = String.Format("GridCellFile{0:D04}", FGuidanceAlignments[i].GuidanceID);
 
-            FGuidanceAlignments[i].SaveToCompoundDoc(LGridName, FGridOriginX, FGridOriginY);
+            FGuidanceAlignments[i].SaveDataToNFFStreamEx(LGridName, FGridOriginX, FGridOriginY);
           }
         }
         if (FErrorStatus != TNFFErrorStatus.cOCErrorNoError)

@@ -120,7 +120,7 @@ namespace SVxConverter.NFF.Linework
             this.Colour = NFFUtils.ReadColourFromStream(stream);
             this.EntityFlags = StreamHelper.ReadByteFromStream(stream);
             NFFUtils.ReadCoordFromStream(stream, out this.X, out this.Y, new double?(OriginX.Value), new double?(OriginY.Value));
-            if ((this.HeaderFlags & 1) != 0)
+            if ((this.HeaderFlags & 0x20) != 0)
             {
                 this.Z = NFFUtils.ReadFixedPoint32FromStream(stream);
             }
@@ -128,7 +128,7 @@ namespace SVxConverter.NFF.Linework
             {
                 this.Z = null;
             }
-            if ((this.HeaderFlags & 7) != 0)
+            if ((this.HeaderFlags & 0x10) != 0)
             {
                 NFFUtils.ReadCrossSlopeInformationFromStream(stream, out this.LeftCrossSlope, out this.RightCrossSlope);
             }

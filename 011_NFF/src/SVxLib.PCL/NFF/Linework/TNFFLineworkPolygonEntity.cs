@@ -40,6 +40,11 @@ namespace SVxConverter.NFF.Linework
             FElementType = TNFFLineWorkElementType.wetPolygon;
         }
 
+        public static new TNFFLineworkPolygonEntity Create()
+        {
+            return new TNFFLineworkPolygonEntity();
+        }
+
         /// Dumps linework polygon element information to text
         
         public override void DumpToText(TTextDumpStream stream, double OriginX, double OriginY)
@@ -100,7 +105,7 @@ namespace SVxConverter.NFF.Linework
             if (!CrossSloped)
                 IsCrossSloped = false;
             // write the type and guidance information
-            WriteTypeAndGuidanceInformation(stream, FileVersion);
+            SaveHeaderToNFFStream(stream, FileVersion);
             if (GuidanceID != -1)
                 StreamHelper.WriteWordToStream(stream, (UInt16) GuidanceID);
             
@@ -174,12 +179,12 @@ namespace SVxConverter.NFF.Linework
             {
                 NFFUtils.ReadCoordFromStream(stream, out X, out Y, OriginX, OriginY);
                 
-                if ((HeaderFlags & 1) != 0)
+                if ((HeaderFlags & 0x20) != 0)
                     Z = NFFUtils.ReadFixedPoint32FromStream(stream);
                 else
                     Z = null;
                 
-                if ((HeaderFlags & 4) != 0)
+                if ((HeaderFlags & 0x10) != 0)
                     NFFUtils.ReadCrossSlopeInformationFromStream(stream, out LeftSlope, out RightSlope);
                 else
                 {

@@ -77,7 +77,7 @@ namespace SVxConverter.NFF
             {
                 return _Owner;
             }
-            private set
+            internal set
             {
                 _Owner = value;
             }

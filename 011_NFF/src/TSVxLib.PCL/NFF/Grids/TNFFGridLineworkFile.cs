@@ -48,11 +48,11 @@ namespace SVxConverter.NFF
             var header = new TNFFLineworkGridFileHeader();
 
             header.MajicNumber.InitFromMagicNumber(Consts.SS4Lkfile);
-            NFFUtils.SetMinorMajorVersionNumbersFromFileVersion(this.OwnerNFFFile.FileVersion, out header.MajorVer, out header.MinorVer);
+            NFFUtils.AssignMajorMinorVersionNumbersFromFileVersion(this.OwnerNFFFile.FileVersion, out header.MajorVer, out header.MinorVer);
             
             header.Origin.X = originX;
             header.Origin.Y = originY;
-            header.SaveToNFFStream(stream);
+            header.SaveToStream(stream);
                                     
             Entities.SaveToNFFStream(stream, header.Origin.X, header.Origin.Y, OwnerNFFFile.FileVersion);                          
         }
@@ -61,7 +61,7 @@ namespace SVxConverter.NFF
         {
             var header = new TNFFLineworkGridFileHeader();
 
-            header.LoadFromNFFStream(stream);
+            header.LoadFromStream(stream);
 
             if (header.MajicNumber.ToString() != Consts.SS4Lkfile)
                 throw new NotSupportedException("Invalid linework file-header magic-number");
@@ -106,7 +106,7 @@ namespace SVxConverter.NFF
         {
             if (!string.IsNullOrEmpty(GridName))
                 return GridName;
-            return string.Format(Consts.GridFilenameLnk + "." + Consts.LnkFilenameExtension + " {0},{1}",
+            return string.Format("{0}_{1}." + Consts.LnkFilenameExtension,
                                                     GridIndexX, GridIndexY);
         }
 

@@ -11,7 +11,8 @@ namespace SVxConverter.NFF.Types
     {
         nff_aztNone,
         nff_azt2DZone,
-        nff_aztUndergroundServices
+        nff_aztUndergroundServices,
+        CircleOnly = nff_aztNone
     };
 
     public enum TNFFErrorStatus
@@ -20,13 +21,24 @@ namespace SVxConverter.NFF.Types
         nffe_TIN_Too_Dense,
         nffe_FileSysError,
         nffe_InvalidFileExtension,
-        nffe_FileCreateError
+        nffe_FileCreateError,
+        cOCErrorNoError = nffe_OK,
+        None = nffe_OK,
+        cOCErrorModelTooLarge = nffe_TIN_Too_Dense,
+        cOCErrorWritingFile = nffe_FileCreateError,
+        eTnff_InvalidNFFFile = nffe_FileCreateError,
+        eTnff_InvalidDesignFile = nffe_FileSysError,
+        eTnff_UnknownError = nffe_TIN_Too_Dense,
+        eTnff_FileNotFound = nffe_InvalidFileExtension
     };
 
     public enum TNFFFileType
     {
         nffSVDFile,     // Nff Design file (Design and Background definitions)
-        nffSVLFile      // Nff Layout file (Layout Sheet file definition)
+        nffSVLFile,     // Nff Layout file (Layout Sheet file definition)
+        Alignment,      // Nff guidance alignment file (roading SVD, paving SVL)
+        detail = nffSVDFile,
+        background = nffSVLFile
     };
 
     public enum TNFFFileVersions
@@ -38,7 +50,16 @@ namespace SVxConverter.NFF.Types
         nffVersion1_4,
         nffVersion1_5,
         nffVersion1_6,
-        nffVersion_Undefined = 255
+        nffVer2_000,
+        nffVer300,
+        ILX_v4_0,
+        nffVersion_Undefined = 255,
+        nffVer1_003 = nffVersion1_3,
+        nffVer1_005 = nffVersion1_5,
+        nffVer1_006 = nffVersion1_6,
+        nffVerUndefined = nffVersion_Undefined,
+        Drop53169 = nffVersion1_5,
+        Version3_6_5_0 = nffVersion1_2
     };
 
     public enum TNFFImportDXFOption
@@ -59,6 +80,11 @@ namespace SVxConverter.NFF.Types
         kNFFLineWorkTextElement,
         kNFFLineWorkCircleElement,
 
-        kNFFLineworkEndElement
+        kNFFLineworkEndElement,
+
+        Line = kNFFLineWorkLineElement,
+        wetPolygon = kNFFLineWorkPolygonElement,
+        ewtPoint = kNFFLineWorkPointElement,
+        NFFLW_CIRCLE = kNFFLineWorkCircleElement
     };
 }

@@ -6,6 +6,9 @@ namespace SVxConverter.NFF.XML
         gdtsRoad,
         gdtsTIN,
         gdtsGrid,
-        gdtsLinework
+        gdtsLinework,
+        dsExplicitDataEntry,
+        kNFFGestaltUnknown = gdtsUnknown,
+        dtsUnknown = gdtsUnknown
     };
 }

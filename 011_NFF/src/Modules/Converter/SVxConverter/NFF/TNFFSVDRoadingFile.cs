@@ -8,7 +8,7 @@ namespace SVxConverter.NFF
 // TNFFSVDRoadingFile is a sub type of NFF, which has restricted TNFFFileType/TNFFFileVersion combinations
 public class TNFFSVDRoadingFile : TNFFFile
 {
-	internal override bool s()
+	internal override bool HasGuidanceAlignments()
 	{
 		return true;
 	}
@@ -65,7 +65,7 @@ public class TNFFSVDRoadingFile : TNFFFile
 			}
 		}
 	}
-	internal override void t(TNFFGuidableAlignmentEntity pt)
+	internal override void AlignGuidance(TNFFGuidableAlignmentEntity pt)
 	{
 		// Intenmtionally EMPTY
 	}

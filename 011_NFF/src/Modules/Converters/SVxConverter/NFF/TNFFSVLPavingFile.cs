@@ -8,7 +8,7 @@ namespace SVxConverter.NFF
 // TNFFSVLPavingFile is a sub type of NFF, which has restricted TNFFFileType/TNFFFileVersion combinations
 public class TNFFSVLPavingFile : TNFFFile
 {
-	internal override bool s()
+	internal override bool HasGuidanceAlignments()
 	{
 		return true;
 	}
@@ -31,9 +31,9 @@ public class TNFFSVLPavingFile : TNFFFile
 		};
 		return result;
 	}
-	internal override void t(TNFFGuidableAlignmentEntity pu)
+	internal override void AlignGuidance(TNFFGuidableAlignmentEntity pu)
 	{
-		base.t(pu);
+		base.AlignGuidance(pu);
 	}
 }
 }

@@ -26,11 +26,11 @@ public class TNFFStreamInfoList : List<TNFFStreamInfo>
 		return result;
 	}
 	// Copy of TNFFStreamInfo's from a list to a stream
-	internal void a(TNFFFileVersions fileVersion, Stream stream)
+	internal void SaveToStream(TNFFFileVersions fileVersion, Stream stream)
 	{
 		TNFFDirectoryStreamHeader header = new TNFFDirectoryStreamHeader();
 		header.MajicNumber.InitFromMagicNumber("NDIR");
-		header.a(stream);
+		header.SaveToStream(stream);
 		StreamHelper.WriteIntegerToStream(stream, Count);
 		Sort();
 		// Write all the data out te stream
@@ -42,10 +42,10 @@ public class TNFFStreamInfoList : List<TNFFStreamInfo>
 		}
 	}
 	// Copy of TNFFStreamInfos from a stream to a list
-	internal void b(TNFFFileVersions fileVersion, Stream stream)
+	internal void LoadFromStream(TNFFFileVersions fileVersion, Stream stream)
 	{
 		TNFFDirectoryStreamHeader header = new TNFFDirectoryStreamHeader();
-		header.b(stream);
+		header.LoadFromStream(stream);
 		if (header.MajicNumber.ToString() != "NDIR")
 		{
 			throw new BadImageFormatException("Stream has no NDIR");

@@ -111,7 +111,7 @@ public class TNFFSurface : IDisposable
 		string text = $"{GetType().Name}: SurfaceID = {ID}; ReferenceSurfaceID = {ReferenceSurfaceID}; Name = {Name}";
 		if (FOwner.FileVersion >= TNFFFileVersions.Drop53169)
 		{
-			text += "\n    Flags = {Flags}; Boundary.Count = {Boundary.Count}";
+			text += $"\n    Flags = {Flags}; Boundary.Count = {Boundary.Entities.Count}";
 		}
 		dumpStream.WriteLine(text);
 	}

@@ -21,7 +21,7 @@ public class TNFFSurfaceList : List<TNFFSurface>
 			TNFFSurface surface = TNFFSurface.Create(FOwner);
 			surface.Flags = StreamHelper.ReadByteFromStream(stream);
 			surface.ID = StreamHelper.ReadWordFromStream(stream);
-			surface.ReferenceSurfaceID = StreamHelper.ReadWordFromStream(stream);
+			surface.ReferenceSurfaceID = (short)StreamHelper.ReadWordFromStream(stream);
 			surface.Name = StreamHelper.ReadWideStringFromStream(stream);
 			Add(surface);
 		}
@@ -76,7 +76,7 @@ public class TNFFSurfaceList : List<TNFFSurface>
 		}
 		base.Add(surface);
 	}
-	internal void a(TTextDumpStream dumpStream)
+	internal void DumpToText(TTextDumpStream dumpStream)
 	{
 		string header = $"{GetType().Name} with {Count} Entries";
 

@@ -245,7 +245,7 @@ namespace SVxConverter.NFF
 
     public override string GridCellFileName(int GridIndexX, int GridIndexY)
     {
-      FGridCellFileName = String.Format("grid_{0}_{1}_{2}.ffl", GridIndexX, GridIndexY, SurfaceIndex);
+      FGridCellFileName = String.Format("{0}_{1}_{2}.SVD", GridIndexX, GridIndexY, SurfaceIndex);
       return FGridCellFileName;
     }
 
@@ -291,6 +291,109 @@ namespace SVxConverter.NFF
     internal void AppendTriangle(TTTMTriangle ATriangle)
     {
       TriangleList.Add(ATriangle);
+    }
+
+    // Writes the TIN of this cell: the header, the vertices (relative to the origin, in mm), the edges
+    // (each side once, with the triangles on its left and right), the triangles (their edges) and, for
+    // each edge of the grid cell, the triangles crossing it.
+    internal override void SaveDataToNFFStream(Stream stream, int originX, int originY)
+    {
+      var fh = new TNFFSurfaceGridFileHeader();
+      var Mesh = (TTMLib.TriStore.TTriangleMesh)TTM;
+
+      fh.MajicNumber.InitFromMagicNumber(NFFConstants.kNFFSurfaceFileMajicNumber);
+      NFFUtils.AssignMajorMinorVersionNumbersFromFileVersion(OwnerNFFFile.FileVersion, out fh.MajorVer, out fh.MinorVer);
+      fh.SurfaceID = (ushort)SurfaceIndex;
+      fh.NVertices = (ushort)Mesh.Vertices.Count;
+      fh.NTriangles = (ushort)Mesh.Triangles.Count;
+      fh.Origin.X = originX;
+      fh.Origin.Y = originY;
+
+      Triangles = Mesh.Triangles.Cast<TTTMTriangle>().ToList();
+      var VertexIndex = new Dictionary<TTMLib.TriStore.TTriVertex, int>();
+      for (int i = 0; i < Mesh.Vertices.Count; i += 1)
+        VertexIndex[Mesh.Vertices[i]] = i;
+
+      var TriEdges = Triangles.Select(t => new Tr()).ToArray();
+      var Edges = new List<TNFFSurfaceEdge>();
+      for (int i = 0; i < Triangles.Count; i += 1)
+      {
+        for (int j = 0; j < 3; j += 1)
+        {
+          TTTMTriangle Neighbour = Triangles[i].GetNeighbor(j);
+          int n = Neighbour == null ? SVxNFFConstants.kInvalidNFF : Neighbour.Tag - 1;
+          if (n != SVxNFFConstants.kInvalidNFF && n < i)
+            continue;
+
+          int first = VertexIndex[Triangles[i].GetVertex(j)], second = VertexIndex[Triangles[i].GetVertex((j + 1) % 3)];
+          Edges.Add(new TNFFSurfaceEdge { StartVertex = (ushort)first, EndVertex = (ushort)second, LeftFace = (ushort)i,
+            RightFace = (ushort)(n == SVxNFFConstants.kInvalidNFF ? NFFConstants.kNFFNullEdgeIndex : n) });
+          SortTrianglePointLookupArray(fh, i, first, second, TriEdges);
+          SortTrianglePointLookupArray(fh, n, first, second, TriEdges);
+          fh.NEdges += 1;
+        }
+      }
+
+      var BoundaryTris = new ushort[4][];
+      for (int e = NFFConstants.kNFFGridTopEdge; e <= NFFConstants.kNFFGridLeftEdge; e += 1)
+      {
+        BoundaryTris[e] = new ushort[Triangles.Count];
+        ComputeTrianglePointLookupArray(Triangles, e, ref fh.NBoundaryTris[e], BoundaryTris[e]);
+      }
+
+      fh.SaveToStream(stream);
+      foreach (var v in Mesh.Vertices)
+        new TNFFSurfaceVertex { X = (v.X - originX) * 1000.0, Y = (v.Y - originY) * 1000.0, Z = (int)Math.Round(v.Z * 1000.0) }.SaveToStream(stream);
+      foreach (var edge in Edges)
+        edge.SaveToStream(stream);
+      foreach (var t in TriEdges)
+      {
+        sort_boundry_vertex_order(t);
+        for (int j = 3; j < t.tri.Edge.Length; j += 1)
+          t.tri.Edge[j] = NFFConstants.kNFFNullEdgeIndex;
+        t.tri.SaveToStream(stream);
+      }
+      for (int e = NFFConstants.kNFFGridTopEdge; e <= NFFConstants.kNFFGridLeftEdge; e += 1)
+        for (int k = 0; k < fh.NBoundaryTris[e]; k += 1)
+          StreamHelper.WriteWordToStream(stream, BoundaryTris[e][k]);
+    }
+
+    // Reads what SaveDataToNFFStream writes and rebuilds the TTM model from it
+    internal override void LoadDataFromNFFStream(Stream stream, int srcDataStartPostion)
+    {
+      var fh = new TNFFSurfaceGridFileHeader();
+      fh.LoadFromStream(stream);
+      if (fh.MajicNumber.ToString() != NFFConstants.kNFFSurfaceFileMajicNumber)
+        throw new NotSupportedException("Invalid surface file-header magic-number");
+
+      var Vertices = new TNFFSurfaceVertex[fh.NVertices];
+      for (int i = 0; i < Vertices.Length; i += 1)
+        Vertices[i].LoadFromStream(stream);
+      var Edges = new TNFFSurfaceEdge[fh.NEdges];
+      for (int i = 0; i < Edges.Length; i += 1)
+        Edges[i].LoadFromStream(stream);
+      var Tris = new TNFFSurfaceTriangle[fh.NTriangles];
+      for (int i = 0; i < Tris.Length; i += 1)
+      {
+        Tris[i] = new TNFFSurfaceTriangle();
+        Tris[i].LoadFromStream(stream);
+      }
+      for (int e = 0; e < fh.NBoundaryTris.Length; e += 1)
+        for (int k = 0; k < fh.NBoundaryTris[e]; k += 1)
+          StreamHelper.ReadWordFromStream(stream);
+
+      TTM = TBrimetoTINModel.Create();
+      var Mesh = (TTMLib.TriStore.TTriangleMesh)TTM;
+      var Points = Vertices.Select(v => Mesh.Vertices.AddPoint(v.X / 1000.0 + fh.Origin.X, v.Y / 1000.0 + fh.Origin.Y, v.Z / 1000.0)).ToArray();
+      for (int i = 0; i < Tris.Length; i += 1)
+      {
+        TNFFSurfaceEdge E0 = Edges[Tris[i].Edge[0]], E1 = Edges[Tris[i].Edge[1]];
+        int A = E0.LeftFace == i ? E0.StartVertex : E0.EndVertex;
+        int B = E0.LeftFace == i ? E0.EndVertex : E0.StartVertex;
+        int C = (E1.StartVertex != A && E1.StartVertex != B) ? E1.StartVertex : E1.EndVertex;
+        Mesh.Triangles.AddTriangle(Points[A], Points[B], Points[C]);
+      }
+      Mesh.BuildTriangleLinks();
     }
 
     private class CompareEdgeList : IComparer<ushort>

@@ -15,7 +15,7 @@ namespace SVxConverter.NFF
       {
         String FileName = String.Format("{0}{1:0000}.sff", path, i);
 
-        this[i].save(Path.Combine(FileName, (this[i].GridCellFileName(OriginX, OriginY))), RecordPerFileLimit, FileFlags);
+        this[i].SaveDataToNFFStreamEx(Path.Combine(FileName, (this[i].GridCellFileName(OriginX, OriginY))), RecordPerFileLimit, FileFlags);
       }
     }
 

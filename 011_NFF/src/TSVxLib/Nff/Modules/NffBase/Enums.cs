@@ -1,11 +1,12 @@
 namespace SVxConverter.NFF
 {
-    public enum NFFGuidanceAlignmentType
+    public enum TTMGuidanceAlignmentType
     {
         gtMasterAlignment,
         gtSubAlignment,
         gtHinge,
         gtDitch,
         gtBatter,
+        MainGuidanceAlignment = gtMasterAlignment,
     };
 }
