@@ -71,6 +71,67 @@ namespace FileFlipper.Tests
             return path;
         }
 
+        private static string Dump(IEnumerable<TNFFLineWorkEntity> entities)
+        {
+            MemoryStream memory = new MemoryStream();
+            TTextDumpStream dump = TTextDumpStream.Create(memory);
+            foreach (TNFFLineWorkEntity entity in entities)
+            {
+                entity.DumpToText(dump, 0, 0);
+            }
+            dump.Flush();
+            return System.Text.Encoding.UTF8.GetString(memory.ToArray());
+        }
+
+        private static TNFFLineWorkEntityList Linework(bool threeD, double x, double y)
+        {
+            TNFFLineworkPolyLineEntity polyline = threeD ? TNFFLineworkPolygonEntity.Create() : TNFFLineworkPolyLineEntity.Create();
+            foreach (double[] p in new[] { new[] { 0.0, 0, 5 }, new[] { 20.0, 0, 6 }, new[] { 20.0, 15, 7 } })
+            {
+                polyline.Vertices.Add(TNFFLineworkPolyLineVertexEntity.Create(polyline, x + p[0], y + p[1], p[2], null));
+            }
+            TNFFLineWorkEntityList list = TNFFLineWorkEntityList.Create();
+            list.AddRange(new TNFFLineWorkEntity[]
+            {
+                TNFFLineworkLineEntity.Create(1, x, y, 10.25, x + 30, y + 40, 11.5),
+                polyline,
+                TNFFLineworkArcEntity.Create(3, x + 50, y, 9, x + 40, y + 10, 8, x + 40, y, 7, false, false),
+                TNFFLineworkCircleEntity.Create(4, x + 60, y + 60, 12, 5),
+                TNFFLineworkPointEntity.Create(5, x + 1, y + 2, 3),
+                TNFFLineworkTextEntity.Create(6, x + 10, y + 70, 4, "Kerb", 1.5, 30),
+            });
+            foreach (TNFFLineWorkEntity entity in list)
+            {
+                entity.Is3D = threeD;
+            }
+            if (threeD)
+            {
+                list[0].IsCrossSloped = polyline.IsCrossSloped = true;
+                list[0].SetStartCrossSlope(0.02);
+                list[0].SetEndCrossSlope(-0.03);
+                polyline.SetStartCrossSlope(0.04);
+            }
+            return list;
+        }
+
+        [Fact]
+        public void SvlLineworkRoundTrips2DInCellsAnd3DInTheTrimModel()
+        {
+            string path = Path.Combine(folder, "lines.svl");
+            TNFFErrorStatus err = TNFFErrorStatus.nffe_FileSysError;
+            TNFFLineWorkEntityList flat = Linework(false, 1200, 800), solid = Linework(true, 1500, 900);
+            TNFFFile file = new TNFFSiteBackgroundFile();
+            TNFFLineWorkEntityList all = TNFFLineWorkEntityList.Create();
+            all.AddRange(flat.Concat(solid));
+            file.AddLineworkEntities(all, false);
+            file.SaveToFile(path, Info(), ref err);
+            Assert.Equal(TNFFErrorStatus.nffe_OK, err);
+
+            TNFFFile loaded = TNFFFile.CreateFromFile(path, TNFFFileType.background, Open);
+            Assert.Equal(Dump(solid), Dump(loaded.ThreeDLineDesignGridFile.Entities));
+            Assert.Equal(Dump(flat), Dump(loaded.Grids.SelectMany(g => g.LineWorkGridFile.Entities)));
+        }
+
         [Fact]
         public void SurfaceSvdRoundTripsAcrossGridCells()
         {
