@@ -133,6 +133,40 @@ namespace FileFlipper.Tests
         }
 
         [Fact]
+        public void RoadingSvdRoundTripsItsGuidanceAlignmentsAndSurface()
+        {
+            string path = Path.Combine(folder, "road.svd");
+            TNFFErrorStatus err = TNFFErrorStatus.nffe_FileSysError;
+            TNFFSVDRoadingFile file = TNFFSVDRoadingFile.Create();
+            Assert.True(file.CalcGridOrigin(1000, 2000, 1225, 2225));
+            Assert.True(file.AddTIN(Tin(1000, 2000, 4, 75), "Road"));
+            var names = new[] { "CL", "Kerb" };
+            var kinds = new[] { TTMGuidanceAlignmentType.MainGuidanceAlignment, TTMGuidanceAlignmentType.gtSubAlignment };
+            var alignments = new List<TNFFGuidableAlignmentEntity>();
+            for (int i = 0; i < 2; i++)
+            {
+                alignments.Add(TNFFGuidableAlignmentEntity.Create(file));
+                alignments[i].Entities.AddRange(Linework(true, 1010 + 5 * i, 2010).Take(3));
+                file.AddGuidanceAlignment(new TNFFNamedGuidanceID { ID = 7 - 4 * i, Name = names[i], GuidanceAlignmentType = kinds[i] }, alignments[i]);
+            }
+            file.SaveToFile(path, Info(), ref err);
+            Assert.Equal(TNFFErrorStatus.nffe_OK, err);
+
+            TNFFSVDRoadingFile loaded = TNFFSVDRoadingFile.Create();
+            Assert.True(loaded.LoadFromFile(path, Open));
+            Assert.Equal(new[] { "Kerb", "CL" }, loaded.NamedGuidanceIDs.Select(n => n.Name));
+            for (int id = 0; id < 2; id++)
+            {
+                TNFFNamedGuidanceID named = loaded.NamedGuidanceIDs[id];
+                Assert.Equal(id, named.ID);
+                Assert.Equal(id, named.GuidanceAlignment.GuidanceID);
+                Assert.Equal(named.Name == "CL" ? 2 : 0, named.GuidanceAlignment.HeaderFlags & 2);
+                Assert.Equal(Dump(alignments[1 - id].Entities), Dump(named.GuidanceAlignment.Entities));
+            }
+            Assert.Equal("Road", loaded.Surfaces.Single().Name);
+        }
+
+        [Fact]
         public void SurfaceSvdRoundTripsAcrossGridCells()
         {
             TBrimetoTINModel tin;
