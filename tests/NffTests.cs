@@ -66,6 +66,7 @@ namespace FileFlipper.Tests
             TNFFFile file = TNFFFile.Create(TNFFFileType.detail, TNFFFileVersions.nffVer2_000, 100);
             Assert.True(file.CalcGridOrigin(1000.5, 2000.25, 1225.5, 2225.25));
             Assert.True(file.AddTIN(tin, "Ground"));
+            file.RelatedStreams.CreateNewRelatedStream("Notes", 2).Stream.Write(new byte[] { 1, 2, 3 }, 0, 3);
             file.SaveToFile(path, Info(), ref err);
             Assert.Equal(TNFFErrorStatus.nffe_OK, err);
             return path;
@@ -180,12 +181,129 @@ namespace FileFlipper.Tests
             Assert.Equal(tin.Vertices.Count, back.Vertices.Count);
             Assert.Equal(Triangles(tin), Triangles(back));
             Assert.Equal("tester", loaded.Gestalt.UserIdentity);
+            Assert.Equal(new byte[] { 1, 2, 3 }, ((MemoryStream)loaded.RelatedStreams.Single(r => r.Moniker == "Notes" && r.Version == 2).Stream).ToArray());
 
             TNFFFile header = TNFFFile.Create(TNFFFileType.detail);
             Assert.True(header.LoadHeaderFromFile(path, Open));
             Assert.Equal(TNFFFileVersions.nffVer2_000, header.FileVersion);
             Assert.Equal(new[] { loaded.GridOriginX, loaded.GridOriginY, 100 }, new[] { header.GridOriginX, header.GridOriginY, header.GridSize });
             Assert.Equal("Ground", header.Surfaces.Single().Name);
+        }
+
+        [Fact]
+        public void DumpNamesTheContentAndCellSurfacesExportAsTtm()
+        {
+            TBrimetoTINModel tin;
+            TNFFFile loaded = TNFFFile.CreateFromFile(SaveSurface(out tin), TNFFFileType.detail, Open);
+            TNFFErrorStatus err = TNFFErrorStatus.nffe_FileSysError;
+            MemoryStream memory = new MemoryStream();
+            loaded.DumpToText(memory, ref err);
+            string text = System.Text.Encoding.UTF8.GetString(memory.ToArray());
+            Assert.Equal(TNFFErrorStatus.nffe_OK, err);
+            foreach (string part in new[] { "ground.svd", "Name = Ground", "Boundary.Count = 1", "TNFFGridList.Count = 9", "triangles:", "TNFFLineworkPolyLineEntity" })
+            {
+                Assert.Contains(part, text);
+            }
+
+            loaded.Grids.SaveSurfacesAsTTMFiles(folder, n => File.Create(n));
+            string[] files = Directory.GetFiles(folder, "*.ttm");
+            Assert.Equal(9, files.Length);
+            HashSet<string> all = new HashSet<string>();
+            foreach (string name in files)
+            {
+                TBrimetoTINModel cell = TBrimetoTINModel.Create();
+                using (Stream stream = File.OpenRead(name))
+                {
+                    cell.LoadFromFile(stream);
+                }
+                all.UnionWith(Triangles(cell));
+            }
+            Assert.Equal(Triangles(tin), all);
+        }
+
+        [Theory]
+        [InlineData("garbage")]
+        [InlineData("truncated")]
+        [InlineData("version")]
+        public void FilesThatAreNotReadableNffFailToLoad(string kind)
+        {
+            TBrimetoTINModel tin;
+            string path = SaveSurface(out tin);
+            byte[] bytes = File.ReadAllBytes(path);
+            if (kind == "garbage")
+            {
+                bytes = System.Text.Encoding.ASCII.GetBytes("This is not an NFF file at all.");
+            }
+            else if (kind == "truncated")
+            {
+                Array.Resize(ref bytes, bytes.Length / 2);
+            }
+            else
+            {
+                int at = System.Text.Encoding.ASCII.GetString(bytes).IndexOf(NFFConstants.kNFFIndexFileMajicNumber) + 8;
+                bytes[at] = bytes[at + 1] = 9;
+            }
+            File.WriteAllBytes(path, bytes);
+
+            ENFFFileException error = Assert.Throws<ENFFFileException>(() => TNFFFile.CreateFromFile(path, TNFFFileType.detail, Open));
+            Assert.Equal("Failed to load the NFF file", error.Message);
+            TNFFFile file = TNFFFile.Create(TNFFFileType.detail);
+            Assert.False(file.LoadFromFile(path, Open));
+            Assert.Equal(kind == "version", file.UnsupportedFileVersion);
+        }
+
+        // Bits in h's block format: fields least significant bit first, Huffman codes most significant bit first
+        private static void Put(List<bool> bits, int value, int count, bool huffman = false)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                bits.Add(((value >> (huffman ? count - 1 - i : i)) & 1) == 1);
+            }
+        }
+
+        [Fact]
+        public void HInflatesAStoredAndAFixedHuffmanBlock()
+        {
+            List<bool> bits = new List<bool>();
+            Put(bits, 0, 1);
+            Put(bits, 2, 3);
+            Put(bits, 0, 4);
+            Put(bits, 5 ^ 63041, 16);
+            foreach (char ch in "Hello")
+            {
+                Put(bits, ch, 8);
+            }
+            Put(bits, 1, 1);
+            Put(bits, 1, 3);
+            foreach (char ch in "abc")
+            {
+                Put(bits, 0x30 + ch, 8, true);
+            }
+            Put(bits, 260 - 256, 7, true);
+            Put(bits, 2, 5, true);
+            Put(bits, 0, 7, true);
+            byte[] data = new byte[(bits.Count + 7) / 8];
+            for (int i = 0; i < bits.Count; i++)
+            {
+                data[i / 8] |= (byte)(bits[i] ? 1 << (i % 8) : 0);
+            }
+
+            MemoryStream output = new MemoryStream();
+            h.a(new MemoryStream(data), output);
+            Assert.Equal("Helloabcabcabc", System.Text.Encoding.ASCII.GetString(output.ToArray()));
+
+            MemoryStream header = new MemoryStream(), file = new MemoryStream();
+            new BinaryWriter(header).Write("NFF");
+            byte[] key = { 7, 1, 9, 3 }, block = header.ToArray().Select((b, i) => (byte)(b ^ key[i % 4])).ToArray();
+            BinaryWriter writer = new BinaryWriter(file);
+            writer.Write(false);
+            writer.Write(true);
+            writer.Write((ushort)block.Length);
+            writer.Write(block);
+            writer.Write(key);
+            writer.Write(data);
+            file.Position = 0;
+            Assert.Equal(output.ToArray(), SVxConverter.StreamExtensions.ReadAndDecompressData(file).ToArray());
         }
     }
 }
