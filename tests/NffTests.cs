@@ -124,13 +124,22 @@ namespace FileFlipper.Tests
             TNFFFile file = new TNFFSiteBackgroundFile();
             TNFFLineWorkEntityList all = TNFFLineWorkEntityList.Create();
             all.AddRange(flat.Concat(solid));
+            TNFFLineworkPolygonEntity square = TNFFLineworkPolygonEntity.Create();
+            foreach (int k in new[] { 0, 1, 2, 3 })
+            {
+                square.Vertices.Add(TNFFLineworkPolyLineVertexEntity.Create(square, 1300 + 10 * (k / 2), 900 + 10 * ((k + 1) / 2 % 2), null, null));
+            }
+            all.Add(square);
             file.AddLineworkEntities(all, false);
             file.SaveToFile(path, Info(), ref err);
             Assert.Equal(TNFFErrorStatus.nffe_OK, err);
 
             TNFFFile loaded = TNFFFile.CreateFromFile(path, TNFFFileType.background, Open);
             Assert.Equal(Dump(solid), Dump(loaded.ThreeDLineDesignGridFile.Entities));
-            Assert.Equal(Dump(flat), Dump(loaded.Grids.SelectMany(g => g.LineWorkGridFile.Entities)));
+            List<TNFFLineWorkEntity> cells = loaded.Grids.SelectMany(g => g.LineWorkGridFile.Entities).ToList();
+            Assert.Equal(Dump(flat), Dump(cells.Take(flat.Count)));
+            TNFFLineworkPolyLineEntity closed = (TNFFLineworkPolyLineEntity)cells.Last();
+            Assert.Equal(new[] { 1300.0, 900, 1300, 910, 1310, 910, 1310, 900, 1300, 900 }, closed.Vertices.SelectMany(v => new[] { v.X, v.Y }));
         }
 
         [Fact]

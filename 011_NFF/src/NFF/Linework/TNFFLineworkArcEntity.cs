@@ -7,24 +7,21 @@ using SVxConverter.NFF.Utils;
 namespace SVxConverter.NFF.Linework
 {
 	/// <summary>
-	/// Arc from (X1, Y1) to (X2, Y2) about (CX, CY); angles are in degrees, measured as the maths angle.
+	/// Arc from (X1, Y1) to (X2, Y2) about (CX, CY): the line's end points, heights and cross slopes with a
+	/// centre and a direction. Angles are in degrees, measured as the maths angle.
 	/// </summary>
-	public class TNFFLineworkArcEntity : TNFFGuidableLineworkEntity
+	public class TNFFLineworkArcEntity : TNFFLineworkLineEntity
 	{
-		public double X1, Y1, X2, Y2;
-		public double? Z1, Z2;
 		public double CX, CY, CZ;
 		public bool WasClockWise;
 		public bool SingleArcEdgePoint;
-		public double? StartLeftCrossSlope, StartRightCrossSlope;
-		public double? EndLeftCrossSlope, EndRightCrossSlope;
 
 		protected TNFFLineworkArcEntity()
 		{
 			FElementType = TNFFLineWorkElementType.kNFFLineWorkArcElement;
 		}
 
-		internal static TNFFLineWorkEntity Create()
+		internal static new TNFFLineWorkEntity Create()
 		{
 			return new TNFFLineworkArcEntity();
 		}
@@ -67,15 +64,9 @@ namespace SVxConverter.NFF.Linework
 		{
 			base.Assign(Entity);
 			TNFFLineworkArcEntity arc = Entity as TNFFLineworkArcEntity;
-			X1 = arc.X1; Y1 = arc.Y1; Z1 = arc.Z1;
-			X2 = arc.X2; Y2 = arc.Y2; Z2 = arc.Z2;
 			CX = arc.CX; CY = arc.CY; CZ = arc.CZ;
 			WasClockWise = arc.WasClockWise;
 			SingleArcEdgePoint = arc.SingleArcEdgePoint;
-			StartLeftCrossSlope = arc.StartLeftCrossSlope;
-			StartRightCrossSlope = arc.StartRightCrossSlope;
-			EndLeftCrossSlope = arc.EndLeftCrossSlope;
-			EndRightCrossSlope = arc.EndRightCrossSlope;
 		}
 
 		public override void DumpToText(TTextDumpStream stream, double OriginX, double OriginY)
@@ -149,8 +140,6 @@ namespace SVxConverter.NFF.Linework
 		public override void SaveToStream(Stream stream)
 		{
 			base.SaveToStream(stream);
-			NFFUtils.WriteXYZToStream(stream, X1, Y1, Z1);
-			NFFUtils.WriteXYZToStream(stream, X2, Y2, Z2);
 			NFFUtils.WriteXYZToStream(stream, CX, CY, CZ);
 			StreamHelper.WriteByteToStream(stream, (byte)((WasClockWise ? 1 : 0) | (SingleArcEdgePoint ? 2 : 0)));
 		}
@@ -159,8 +148,6 @@ namespace SVxConverter.NFF.Linework
 		{
 			double? Z;
 			base.LoadFromStream(stream);
-			NFFUtils.ReadXYZFromStream(stream, out X1, out Y1, out Z1);
-			NFFUtils.ReadXYZFromStream(stream, out X2, out Y2, out Z2);
 			NFFUtils.ReadXYZFromStream(stream, out CX, out CY, out Z);
 			CZ = Z ?? 0.0;
 			byte ArcFlags = StreamHelper.ReadByteFromStream(stream);
@@ -185,64 +172,9 @@ namespace SVxConverter.NFF.Linework
 			return Result;
 		}
 
-		public override bool HasValidHeight()
-		{
-			return ControlFlag_NullHeightAllowed || (Z1.HasValue && Z2.HasValue);
-		}
-
-		public override TXYZ GetStartPoint()
-		{
-			return new TXYZ(X1, Y1, Z1);
-		}
-
-		public override TXYZ GetEndPoint()
-		{
-			return new TXYZ(X2, Y2, Z2);
-		}
-
-		public override void SetStartPoint(TXYZ Value)
-		{
-			X1 = Value.X.Value;
-			Y1 = Value.Y.Value;
-			Z1 = Value.Z;
-		}
-
-		public override void SetEndPoint(TXYZ Value)
-		{
-			X2 = Value.X.Value;
-			Y2 = Value.Y.Value;
-			Z2 = Value.Z;
-		}
-
-		public override double? GetStartCrossSlope()
-		{
-			return StartLeftCrossSlope;
-		}
-
-		public override double? GetEndCrossSlope()
-		{
-			return EndLeftCrossSlope;
-		}
-
-		public override void SetStartCrossSlope(double Value)
-		{
-			StartLeftCrossSlope = Value;
-			StartRightCrossSlope = -Value;
-		}
-
-		public override void SetEndCrossSlope(double Value)
-		{
-			EndLeftCrossSlope = Value;
-			EndRightCrossSlope = -Value;
-		}
-
 		public override void Reverse()
 		{
-			NFFGlobals.Swap(ref X1, ref X2);
-			NFFGlobals.Swap(ref Y1, ref Y2);
-			NFFGlobals.Swap(ref Z1, ref Z2);
-			NFFGlobals.Swap(ref StartLeftCrossSlope, ref EndRightCrossSlope);
-			NFFGlobals.Swap(ref StartRightCrossSlope, ref EndLeftCrossSlope);
+			base.Reverse();
 			WasClockWise = !WasClockWise;
 		}
 

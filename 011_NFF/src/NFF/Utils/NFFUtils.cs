@@ -307,12 +307,12 @@ namespace SVxConverter.NFF.Utils
     // Chains the line entities of the list into polylines (other entities are kept); null when there are no lines
     public static TNFFLineWorkEntityList NFFConvertLinesToPolyLines(TNFFLineWorkEntityList Entities)
     {
-      var Lines = Entities.OfType<TNFFLineworkLineEntity>().ToList();
+      var Lines = Entities.OfType<TNFFLineworkLineEntity>().Where(e => e.ElementType == TNFFLineWorkElementType.kNFFLineWorkLineElement).ToList();
       if (!Lines.Any())
         return null;
 
       var Result = TNFFLineWorkEntityList.Create();
-      Result.AddRange(Entities.Where(e => !(e is TNFFLineworkLineEntity)));
+      Result.AddRange(Entities.Except(Lines));
       var ByStart = Lines.GroupBy(l => (l.X1, l.Y1)).ToDictionary(g => g.Key, g => g.ToList());
       var ByEnd = Lines.GroupBy(l => (l.X2, l.Y2)).ToDictionary(g => g.Key, g => g.ToList());
       var Used = new HashSet<TNFFLineworkLineEntity>();
