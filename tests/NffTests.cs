@@ -142,12 +142,14 @@ namespace FileFlipper.Tests
             Assert.Equal(new[] { 1300.0, 900, 1300, 910, 1310, 910, 1310, 900, 1300, 900 }, closed.Vertices.SelectMany(v => new[] { v.X, v.Y }));
         }
 
-        [Fact]
-        public void RoadingSvdRoundTripsItsGuidanceAlignmentsAndSurface()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void AlignmentFilesRoundTripTheirGuidanceAlignmentsAndSurface(bool roading)
         {
-            string path = Path.Combine(folder, "road.svd");
+            string path = Path.Combine(folder, roading ? "road.svd" : "paving.svl");
             TNFFErrorStatus err = TNFFErrorStatus.nffe_FileSysError;
-            TNFFSVDRoadingFile file = TNFFSVDRoadingFile.Create();
+            TNFFFile file = roading ? TNFFSVDRoadingFile.Create() : TNFFSVLPavingFile.Create();
             Assert.True(file.CalcGridOrigin(1000, 2000, 1225, 2225));
             Assert.True(file.AddTIN(Tin(1000, 2000, 4, 75), "Road"));
             var names = new[] { "CL", "Kerb" };
@@ -162,7 +164,7 @@ namespace FileFlipper.Tests
             file.SaveToFile(path, Info(), ref err);
             Assert.Equal(TNFFErrorStatus.nffe_OK, err);
 
-            TNFFSVDRoadingFile loaded = TNFFSVDRoadingFile.Create();
+            TNFFFile loaded = roading ? TNFFSVDRoadingFile.Create() : TNFFSVLPavingFile.Create();
             Assert.True(loaded.LoadFromFile(path, Open));
             Assert.Equal(new[] { "Kerb", "CL" }, loaded.NamedGuidanceIDs.Select(n => n.Name));
             for (int id = 0; id < 2; id++)
@@ -170,7 +172,7 @@ namespace FileFlipper.Tests
                 TNFFNamedGuidanceID named = loaded.NamedGuidanceIDs[id];
                 Assert.Equal(id, named.ID);
                 Assert.Equal(id, named.GuidanceAlignment.GuidanceID);
-                Assert.Equal(named.Name == "CL" ? 2 : 0, named.GuidanceAlignment.HeaderFlags & 2);
+                Assert.Equal(roading && named.Name == "CL" ? 2 : 0, named.GuidanceAlignment.HeaderFlags & 2);
                 Assert.Equal(Dump(alignments[1 - id].Entities), Dump(named.GuidanceAlignment.Entities));
             }
             Assert.Equal("Road", loaded.Surfaces.Single().Name);

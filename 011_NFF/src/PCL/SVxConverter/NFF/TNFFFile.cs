@@ -595,7 +595,7 @@ namespace SVxConverter.NFF
         this.FReferenceSurfaceList.LoadFromStream(AStream);
       }
 
-      if (FNFFFileType == TNFFFileType.background || FFileVersion >= TNFFFileVersions.nffVer2_000)
+      if (FNFFFileType != TNFFFileType.detail || FFileVersion >= TNFFFileVersions.nffVer2_000)
         this.FNamedGuidanceIDList.LoadFromStream(AStream);
 	    return true;
 	  }
