@@ -275,7 +275,7 @@ namespace Brimeto.Vce.Data.LandXML
             // calculate radius and set direction
             double radius = Line2D.Length(ref center, ref start);
             ((IArcSegment)element).Radius = radius;
-            if (rot == DeflectionDir.Ccw)
+            if (rot == DeflectionDir.Left)
             {
                 ((IArcSegment)element).LeftRight = Direction.Left;
             }

@@ -1361,7 +1361,7 @@ namespace Brimeto.Vce.Data.LandXML
         /// <returns>The sign.</returns>
         private Direction ToDirection(DeflectionDir dir)
         {
-            return dir == DeflectionDir.left ? Direction.Left : Direction.Right;
+            return dir == DeflectionDir.Left ? Direction.Left : Direction.Right;
         }
 
         /// <summary>
@@ -1822,7 +1822,7 @@ namespace Brimeto.Vce.Data.LandXML
 
             while (element != null)
             {
-                if (element.Name != "CrossSectPnt")
+                if (element.Name.LocalName != "CrossSectPnt")
                 {
                     element = element.NextNode as XElement;
                     continue;

@@ -151,6 +151,21 @@ namespace Brimeto.Vce.Data.LandXML
 
 			return foundCAD;
 		}
+
+		/// <summary>
+		/// Serial number of the project's line style of this name (case ignored), or the default line style 7.
+		/// </summary>
+		public static uint LineStyleSerialNumber(Brimeto.Vce.Core.Components.Project project, string lineStyleName)
+		{
+			var lineStyles = project.GetMemberContainer(Brimeto.Vce.Interfaces.Client.MandatoryContainers.MASTER_LINE_STYLE_COLLECTION);
+			foreach (var item in lineStyles)
+			{
+				var lineStyle = item as Brimeto.Vce.Core.Components.LineStyle;
+				if (lineStyle != null && lineStyleName != null && string.Equals(lineStyle.Name, lineStyleName.Trim(), StringComparison.OrdinalIgnoreCase))
+					return lineStyle.SerialNumber;
+			}
+			return 7;
+		}
 	}
 
 	namespace CadastralSurvey
