@@ -387,7 +387,7 @@ namespace Brimeto.Vce.Data.LandXML
         public static string FormatExceptionMessage(LandXmlReadingException e, string defaultResourceMessage, string resourceMessage, params object[] values)
         {
             resourceMessage = (resourceMessage == null) ? defaultResourceMessage : resourceMessage;
-            string s = string.Format(AssemblyContext.GetResourceString(resourceMessage), values);
+            string s = string.Format(resourceMessage, values);
 
             if (e is LandXmlAttributeReadingException)
             {

@@ -203,6 +203,7 @@ namespace Brimeto.Vce.Data.LandXML
             XElement xeLandXML = XDocument.Load(FilePath, LoadOptions.SetBaseUri).Root;
             if (xeLandXML == null)
                 return false;
+            xeLandXML.DescendantNodes().OfType<XComment>().Remove(); // the readers step from element to element by NextNode
 
             if (!string.Equals(xeLandXML.Name.LocalName, "LandXML", StringComparison.OrdinalIgnoreCase))
                 return false;
