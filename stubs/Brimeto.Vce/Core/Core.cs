@@ -43,18 +43,27 @@ namespace Brimeto.Vce.Core
         public Project Add()
         {
             Project project = new Project();
-            projects.Add(project);
+            lock (projects)
+            {
+                projects.Add(project);
+            }
             return project;
         }
 
         public void Close(Project project)
         {
-            projects.Remove(project);
+            lock (projects)
+            {
+                projects.Remove(project);
+            }
         }
 
         public void CloseAll()
         {
-            projects.Clear();
+            lock (projects)
+            {
+                projects.Clear();
+            }
         }
 
         /// <summary>
@@ -118,6 +127,7 @@ namespace Brimeto.Vce.Core.Transactions
 
 namespace Brimeto.Vce.Core.Utilities
 {
+    // Holds the namespace, which LandXmlSurfaceBlock.cs imports; nothing of it is called.
     internal static partial class UtilitiesNamespace
     {
     }

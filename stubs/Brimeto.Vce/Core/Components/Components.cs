@@ -19,20 +19,13 @@ namespace Brimeto.Vce.Core.Components
     /// </summary>
     public partial class Server
     {
-        private static Server theServer;
+        private static readonly Server theServer = new Server();
         private readonly List<string> snapInAssemblies = new List<string>();
         private readonly Projects theProjects = new Projects();
 
         public static Server TheServer
         {
-            get
-            {
-                if (theServer == null)
-                {
-                    theServer = new Server();
-                }
-                return theServer;
-            }
+            get { return theServer; }
         }
 
         public bool NotInitialized { get; private set; } = true;
@@ -52,9 +45,12 @@ namespace Brimeto.Vce.Core.Components
         /// </summary>
         public void RegisterSnapInFromAssembly(string assemblyName)
         {
-            if (!snapInAssemblies.Contains(assemblyName))
+            lock (snapInAssemblies)
             {
-                snapInAssemblies.Add(assemblyName);
+                if (!snapInAssemblies.Contains(assemblyName))
+                {
+                    snapInAssemblies.Add(assemblyName);
+                }
             }
         }
     }
