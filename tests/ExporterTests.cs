@@ -100,5 +100,126 @@ namespace FileFlipper.Tests
                 "480.000,1300.000,103.000;480.000,990.000,99.500;720.000,1300.000,104.000",
                 "400.000,1150.000,101.000;480.000,1300.000,103.000;480.000,990.000,99.500" }, SurfaceTriangles(loaded));
         }
+
+        [Fact]
+        public void LandXmlAlignmentExportsAsTheMainGuidanceAlignmentOfAnSvd()
+        {
+            Project project = Import(Head + Surface + Alignment + Tail);
+
+            IList<string> paths = exporter.ExportAlignment(project, ProjectUtil.GetSurfaceList(project).Single(), ProjectUtil.GetProfileViewList(project).Single(), folder, "road", false, MachineExportType.SVD, null);
+
+            Assert.True(exporter.ValidateSVD(paths.Single()));
+            TNFFFile loaded = TNFFSVDRoadingFile.Create();
+            Assert.True(loaded.LoadFromFile(paths[0], Open));
+            Assert.Equal("Ground", loaded.Surfaces.Single().Name);
+            TNFFNamedGuidanceID named = loaded.NamedGuidanceIDs.Single();
+            Assert.Equal("CL1", named.Name);
+            Assert.Equal(TTMGuidanceAlignmentType.MainGuidanceAlignment, named.GuidanceAlignmentType);
+            List<TNFFLineWorkEntity> entities = named.GuidanceAlignment.Entities;
+            Assert.All(entities, e => Assert.True(e.Is3D));
+            // line (split where the vertical curve starts), spiral as a polyline, arc; heights from the profile
+            TNFFLineworkLineEntity line = (TNFFLineworkLineEntity)entities[0];
+            Assert.Equal(new[] { 500, 1000, 100, 500, 1090, Math.Round(100 + 90 * 4.0 / 130, 3) }, new[] { line.X1, line.Y1, line.Z1.Value, line.X2, line.Y2, line.Z2.Value }.Select(v => Math.Round(v, 3)));
+            TNFFLineworkPolyLineVertexEntity spiralEnd = entities.OfType<TNFFLineworkPolyLineEntity>().Single().Vertices.Last();
+            Assert.Equal(502.99518, spiralEnd.X, 0.002);
+            Assert.Equal(1159.86514, spiralEnd.Y, 0.002);
+            TNFFLineworkArcEntity arc = (TNFFLineworkArcEntity)entities.Last();
+            Assert.True(arc.WasClockWise);
+            Assert.Equal(new[] { 700.749, 1129.977, 541.533, 1251.015, 101.0 }, new[] { arc.CX, arc.CY, arc.X2, arc.Y2, arc.Z2.Value }.Select(v => Math.Round(v, 3)));
+            // the spiral's vertex at station 130 (every 5 m from station 100) is on the vertical curve, below its VPI
+            Assert.Equal(104.0 - 40 * 40 * (7.0 / 130) / 160, entities.OfType<TNFFLineworkPolyLineEntity>().Single().Vertices[6].Z.Value, 3);
+        }
+
+        [Fact]
+        public void LandXmlPlanFeatureExportsAsThe3DLinestringOfAValidSvl()
+        {
+            Project project = Import(Head + PlanFeature + Tail);
+
+            IList<string> paths = exporter.Export3DLinestring(project, folder, "kerbs", false, MachineExportType.SVL, null);
+
+            Assert.Equal(new[] { Path.Combine(folder, "kerbs.svl") }, paths);
+            Assert.True(exporter.ValidateSVL(paths[0]));
+            TNFFFile loaded = TNFFFile.CreateFromFile(paths[0], TNFFFileType.background, Open);
+            TNFFLineworkPolyLineEntity kerb = (TNFFLineworkPolyLineEntity)loaded.ThreeDLineDesignGridFile.Entities.Single();
+            Assert.Equal(new double?[] { 505, 1000, 100.1, 505, 1050, 101.6, 505, 1100, 103.1 }, kerb.Vertices.SelectMany(v => new[] { v.X, v.Y, v.Z }));
+        }
+
+        [Fact]
+        public void BackgroundLineworkAskedForIsTheSecondFileIn2D()
+        {
+            Project project = Import(Head + Surface + PlanFeature + Tail);
+
+            IList<string> paths = exporter.ExportSurface(project, ProjectUtil.GetSurfaceList(project).Single(), folder, "design", true, MachineExportType.SVD, null);
+
+            Assert.Equal(new[] { "design.svd", "design_linework.svl" }, paths.Select(Path.GetFileName));
+            Assert.True(exporter.ValidateSVL(paths[1]));
+            TNFFFile loaded = TNFFFile.CreateFromFile(paths[1], TNFFFileType.background, Open);
+            Assert.Empty(loaded.ThreeDLineDesignGridFile.Entities);
+            TNFFLineworkPolyLineEntity kerb = loaded.Grids.SelectMany(g => g.LineWorkGridFile.Entities).OfType<TNFFLineworkPolyLineEntity>().Single(p => p.Vertices[0].X == 505);
+            Assert.False(kerb.Is3D);
+            Assert.Equal(new[] { 1000.0, 1050, 1100 }, kerb.Vertices.Select(v => v.Y));
+        }
+
+        [Fact]
+        public void TtmExportsOverTheEmptySvdWithItsTrianglesAndAnUnreadableTtmGivesNoPath()
+        {
+            TBrimetoTINModel tin = TBrimetoTINModel.Create();
+            TTriVertex a = tin.Vertices.AddPoint(100, 200, 10), b = tin.Vertices.AddPoint(160, 200, 11), c = tin.Vertices.AddPoint(160, 260, 12), d = tin.Vertices.AddPoint(100, 260, 13);
+            tin.Triangles.AddTriangle(a, b, c);
+            tin.Triangles.AddTriangle(a, c, d);
+            string ttm = Path.Combine(folder, "pad.ttm");
+            using (Stream stream = File.Create(ttm))
+            {
+                tin.SaveToFile(stream);
+            }
+            File.Create(Path.Combine(folder, "pad.svd")).Close();
+
+            string svd = exporter.ExportTTMSurface(ttm, folder);
+
+            Assert.Equal(Path.Combine(folder, "pad.svd"), svd);
+            Assert.True(exporter.ValidateSVD(svd));
+            Assert.Equal(Triangles(tin), SurfaceTriangles(TNFFFile.CreateFromFile(svd, TNFFFileType.detail, Open)));
+            File.WriteAllText(ttm, "not a TIN");
+            Assert.Equal(string.Empty, exporter.ExportTTMSurface(ttm, folder));
+        }
+
+        [Theory]
+        [InlineData("text", ".svd", true)]
+        [InlineData("text", ".svl", false)]
+        [InlineData("lines", ".svl", true)]
+        [InlineData("lines", ".svd", true)]
+        [InlineData("surface", ".svl", false)]
+        public void FilesNotOfTheKindAskedForDoNotValidate(string content, string extension, bool asSvd)
+        {
+            string path = Path.Combine(folder, "given" + extension);
+            if (content == "text")
+            {
+                File.WriteAllText(path, "0,0,0\n1,1,1\n");
+            }
+            else
+            {
+                Project project = Import(Head + Surface + PlanFeature + Tail);
+                File.Copy(content == "lines" ? exporter.Export3DLinestring(project, folder, "lines", false, MachineExportType.SVL, null)[0]
+                    : exporter.ExportSurface(project, ProjectUtil.GetSurfaceList(project).Single(), folder, "surface", false, MachineExportType.SVD, null)[0], path);
+            }
+
+            Assert.False(asSvd ? exporter.ValidateSVD(path) : exporter.ValidateSVL(path));
+        }
+
+        [Fact]
+        public void FailuresCarryTheirErrorIdAndMessageArguments()
+        {
+            Project project = Import(Head + PlanFeature + Tail);
+
+            MachineWriterException empty = Assert.Throws<MachineWriterException>(() => exporter.ExportSurface(project, ProjectUtil.GetSurfaceList(project).SingleOrDefault(), folder, "design", false, MachineExportType.SVD, null));
+            Assert.Equal(ErrorCode.DesignIsEmptyErr, empty.ErrorId);
+            Assert.Equal("Design contains no data for export.", empty.Message);
+
+            string path = Path.Combine(folder, "missing", "kerbs.svl");
+            MachineWriterException unwritable = Assert.Throws<MachineWriterException>(() => exporter.Export3DLinestring(project, Path.GetDirectoryName(path), "kerbs", false, MachineExportType.SVL, null));
+            Assert.Equal(ErrorCode.FailedToSaveFile, unwritable.ErrorId);
+            Assert.Equal(path, unwritable.Arguments[0]);
+            Assert.Equal(string.Format("Failed to save file '{0}' - '{1}'.", path, unwritable.Arguments[1]), unwritable.Message);
+        }
     }
 }

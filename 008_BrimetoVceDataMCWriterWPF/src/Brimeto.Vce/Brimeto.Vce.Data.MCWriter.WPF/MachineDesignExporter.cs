@@ -129,23 +129,25 @@ namespace Brimeto.Vce.Data.MCWriter
     }
 
     /// <summary>
-    /// True when the file loads as an SVD (surface or roading file) of a supported version.
+    /// True when the file loads as an SVD (surface or roading file) of a supported version that holds a
+    /// surface or a guidance alignment.
     /// </summary>
     public bool ValidateSVD(string path)
     {
-      return Validate(path, TNFFFile.Create(TNFFFileType.detail), TNFFSVDRoadingFile.Create());
+      return Validate(path, TNFFFile.Create(TNFFFileType.detail), TNFFSVDRoadingFile.Create(), f => f.Surfaces.Count > 0 || f.NamedGuidanceIDs.Count > 0);
     }
 
     /// <summary>
-    /// True when the file loads as an SVL (linework or paving file) of a supported version.
+    /// True when the file loads as an SVL (linework or paving file) of a supported version that holds
+    /// data and no surface.
     /// </summary>
     public bool ValidateSVL(string path)
     {
-      return Validate(path, new TNFFSiteBackgroundFile(), TNFFSVLPavingFile.Create());
+      return Validate(path, new TNFFSiteBackgroundFile(), TNFFSVLPavingFile.Create(), f => f.HasData && f.Surfaces.Count == 0 && f.Grids.All(g => g.SurfaceFileCount == 0));
     }
 
     // The extension is checked by the plain file: an alignment file's type accepts none
-    private static bool Validate(string path, TNFFFile file, TNFFFile alignmentFile)
+    private static bool Validate(string path, TNFFFile file, TNFFFile alignmentFile, Func<TNFFFile, bool> holdsItsKind)
     {
       try
       {
@@ -155,7 +157,7 @@ namespace Brimeto.Vce.Data.MCWriter
         }
         foreach (TNFFFile candidate in new[] { file, alignmentFile })
         {
-          if (candidate.LoadFromFile(path, (n, readOnly) => File.OpenRead(n)) && !candidate.UnsupportedFileVersion && candidate.HasData)
+          if (candidate.LoadFromFile(path, (n, readOnly) => File.OpenRead(n)) && !candidate.UnsupportedFileVersion && holdsItsKind(candidate))
           {
             return true;
           }
