@@ -922,6 +922,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
                     var polyNode = new Brimeto.Vce.ForeignCad.PolyLineBase.PolyLineNode();
                     polyNode.X = Convert2Meter(vertice.Location.X);
                     polyNode.Y = Convert2Meter(vertice.Location.Y);
+                    polyNode.Z = Convert2Meter(vertice.Is3DPolylineVertex ? vertice.Location.Z : dxfPolyLine.Elevation);
                     polyNode.Bulge = vertice.Bulge;
                     polyNode.StartWidth = Convert2Meter(vertice.StartingWidth);
                     polyNode.EndWidth = Convert2Meter(vertice.EndingWidth);
@@ -1023,7 +1024,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             Color color = Color.White;
             if (entity.Color.IsIndex)
             {
-                color = Color.FromArgb(entity.Color.ToRGB());
+                color = Color.FromArgb(255, Color.FromArgb(entity.Color.ToRGB()));
             }
             else if (entity.Color.IsByBlock)
             {
@@ -1044,12 +1045,12 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             foreach (var layer in dxfFile.Layers)
             {
                 var layers = project.GetMemberContainer(MandatoryContainers.Layers) as LayerCollection;
-                var layerVce = layers.GetLayer(layer.Name);
+                var layerVce = layers.GetLayer(Layer.GetValidAcadLayerName(layer.Name));
                 if (layerVce == null)
                 {
                     layerVce = (Layer)layers.Add(typeof(Layer));
                     layerVce.Name = Layer.GetValidAcadLayerName(layer.Name);
-                    layerVce.DefaultColor = Color.FromArgb(layer.Color.ToRGB());
+                    layerVce.DefaultColor = Color.FromArgb(255, Color.FromArgb(layer.Color.ToRGB()));
                     layerVce.LineStyle = GetLineStyle(project, layer.LineTypeName, null);
                     layerVce.Locked = false;
                     layerVce.Frozen = false;
@@ -1057,7 +1058,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
                 else
                 {
                     layerVce.Name = Layer.GetValidAcadLayerName(layer.Name);
-                    layerVce.DefaultColor = Color.FromArgb(layer.Color.ToRGB());
+                    layerVce.DefaultColor = Color.FromArgb(255, Color.FromArgb(layer.Color.ToRGB()));
                 }
             }
         }
@@ -1065,7 +1066,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
         private Layer GetLayerID(string layerName, Project project)
         {
             var layers = project.GetMemberContainer(MandatoryContainers.Layers) as LayerCollection;
-            var layerVce = layers.GetLayer(layerName);
+            var layerVce = layers.GetLayer(Layer.GetValidAcadLayerName(layerName));
             if (layerVce == null)
             {
                 layerVce = (Layer)layers.Add(typeof(Layer));
