@@ -5,6 +5,7 @@ using System.Linq;
 using Brimeto.Data.Common.WPF;
 using Brimeto.Vce.Alignment;
 using Brimeto.Vce.Core.Components;
+using Brimeto.Vce.Data.Dxf.WPF;
 using Brimeto.Vce.Data.LandXML;
 using Brimeto.Vce.Data.MCWriter;
 using SVxConverter.NFF;
@@ -220,6 +221,42 @@ namespace FileFlipper.Tests
             Assert.Equal(ErrorCode.FailedToSaveFile, unwritable.ErrorId);
             Assert.Equal(path, unwritable.Arguments[0]);
             Assert.Equal(string.Format("Failed to save file '{0}' - '{1}'.", path, unwritable.Arguments[1]), unwritable.Message);
+        }
+
+        [Fact]
+        public void DxfLineworkExportsAsOneSvlThatLoadsBack()
+        {
+            string dxf = Path.Combine(folder, "site.dxf");
+            File.WriteAllText(dxf, ("0|SECTION|2|TABLES|0|TABLE|2|LAYER|70|1|0|LAYER|2|EDGE|70|0|62|1|6|CONTINUOUS|0|ENDTAB|0|ENDSEC|0|SECTION|2|ENTITIES|"
+                + "0|LINE|8|EDGE|10|0|20|0|30|10|11|100|21|0|31|12|"
+                + "0|LWPOLYLINE|8|EDGE|90|2|70|0|38|5|10|0|20|10|42|1|10|20|20|10|"
+                + "0|ARC|8|EDGE|10|50|20|50|30|0|40|10|50|0|51|90|"
+                + "0|CIRCLE|8|EDGE|10|5|20|5|30|1|40|2|"
+                + "0|POINT|8|EDGE|10|1|20|2|30|3|"
+                + "0|TEXT|8|EDGE|10|1|20|2|30|3|40|2|1|A1|0|ENDSEC|0|EOF|").Replace('|', '\n'));
+            // as ConversionUtils.ValidateDxf and ConvertDxf
+            DxfToSnapIn importer = new DxfToSnapIn();
+            importer.Initialize();
+            Assert.True(new DxfToSnapIn().ConvertDxfFileToSnapIn(dxf, importer.Project, DxfInputUnits.Meters));
+
+            IList<string> paths = exporter.Export3DLinestring(importer.Project, folder, "site", true, MachineExportType.SVL, null);
+
+            Assert.True(exporter.ValidateSVL(paths.Single()));
+            TNFFFile loaded = TNFFFile.CreateFromFile(paths[0], TNFFFileType.background, Open);
+            List<TNFFLineWorkEntity> solid = loaded.ThreeDLineDesignGridFile.Entities;
+            Assert.Equal(new[] { typeof(TNFFLineworkLineEntity), typeof(TNFFLineworkPolyLineEntity), typeof(TNFFLineworkArcEntity), typeof(TNFFLineworkCircleEntity) }, solid.Select(e => e.GetType()));
+            Assert.All(solid, e => Assert.Equal(12, e.Colour));
+            TNFFLineworkLineEntity line = (TNFFLineworkLineEntity)solid[0];
+            Assert.Equal(new double?[] { 0, 0, 10, 100, 0, 12 }, new[] { line.X1, line.Y1, line.Z1, line.X2, line.Y2, line.Z2 });
+            // the bulge of 1 is a half circle below the chord, broken into chords
+            TNFFLineworkPolyLineEntity polyLine = (TNFFLineworkPolyLineEntity)solid[1];
+            Assert.Equal(0, polyLine.Vertices.Min(v => v.Y), 6);
+            Assert.Equal(new double?[] { 0, 10, 5, 20, 10, 5 }, new[] { polyLine.Vertices[0], polyLine.Vertices.Last() }.SelectMany(v => new double?[] { v.X, v.Y, v.Z }));
+            TNFFLineworkArcEntity arc = (TNFFLineworkArcEntity)solid[2];
+            Assert.Equal(new[] { 60.0, 50, 50, 60, 50, 50 }, new[] { arc.X1, arc.Y1, arc.X2, arc.Y2, arc.CX, arc.CY }.Select(v => Math.Round(v, 6)));
+            List<TNFFLineWorkEntity> flat = loaded.Grids.SelectMany(g => g.LineWorkGridFile.Entities).ToList();
+            Assert.Equal(new double?[] { 1, 2 }, flat.OfType<TNFFLineworkPointEntity>().Select(p => new[] { p.X, p.Y }).Single());
+            Assert.Equal("A1", flat.OfType<TNFFLineworkTextEntity>().Single().Text);
         }
     }
 }

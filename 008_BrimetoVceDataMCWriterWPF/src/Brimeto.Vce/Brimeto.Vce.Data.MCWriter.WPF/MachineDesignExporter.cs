@@ -314,7 +314,35 @@ namespace Brimeto.Vce.Data.MCWriter
       if (polyLine != null)
       {
         double elevation = item is PolyLine ? ((PolyLine)item).Elevation : double.NaN;
-        return PolyLine(colour, Points(polyLine.Nodes.Select(n => new Point3D(n.X, n.Y, elevation)).ToList(), polyLine.Nodes.Select(n => n.Bulge).ToList(), polyLine.Closed));
+        return PolyLine(colour, Points(polyLine.Nodes.Select(n => new Point3D(n.X, n.Y, double.IsNaN(n.Z) ? elevation : n.Z)).ToList(), polyLine.Nodes.Select(n => n.Bulge).ToList(), polyLine.Closed));
+      }
+      LwPolyLine lwPolyLine = item as LwPolyLine;
+      if (lwPolyLine != null)
+      {
+        LwPolyLine.LwPolyLineData data = lwPolyLine.Data;
+        return PolyLine(colour, Points(data.m_VertexList.Select(n => new Point3D(n.X, n.Y, data.m_Elevation)).ToList(), data.m_VertexList.Select(n => n.Bulge).ToList(), data.m_Closed));
+      }
+      Line line = item as Line;
+      if (line != null)
+      {
+        return TNFFLineworkLineEntity.Create(colour, line.V1.X, line.V1.Y, Height(line.V1), line.V2.X, line.V2.Y, Height(line.V2));
+      }
+      Arc arc = item as Arc;
+      if (arc != null)
+      {
+        Point3D c = arc.CenterPoint;
+        return TNFFLineworkArcEntity.Create(colour, c.X + arc.Radius * Math.Cos(arc.StartAngle), c.Y + arc.Radius * Math.Sin(arc.StartAngle), Height(c),
+          c.X + arc.Radius * Math.Cos(arc.EndAngle), c.Y + arc.Radius * Math.Sin(arc.EndAngle), Height(c), c.X, c.Y, Height(c) ?? 0, false, false);
+      }
+      Circle circle = item as Circle;
+      if (circle != null)
+      {
+        return TNFFLineworkCircleEntity.Create(colour, circle.CenterPoint.X, circle.CenterPoint.Y, Height(circle.CenterPoint), circle.Radius);
+      }
+      Text text = item as Text;
+      if (text != null && text.Data != null)
+      {
+        return TNFFLineworkTextEntity.Create(colour, text.Data.m_Point0.X, text.Data.m_Point0.Y, Height(text.Data.m_Point0), text.Data.m_TextString, text.Data.m_Height, text.Data.m_RotateAngle);
       }
       Linestring linestring = item as Linestring;
       if (linestring != null)
