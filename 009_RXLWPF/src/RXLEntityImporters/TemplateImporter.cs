@@ -545,6 +545,8 @@ namespace Brimeto.Vce.Data.RXL
                     var elevation = new StationDeltaElevationValueDefinitionRowEdit(interpolatedTemplate.StationDistance, ((StationDeltaElevationValueDefinitionTable)currentInstruction.Elevation)[0].DeltaElevation);
                     var offsettable = new StationOffsetValueDefinitionTable(new StationOffsetValueDefinitionRowEdit[] { offset });
                     var elevationtable = new StationDeltaElevationValueDefinitionTable(new StationDeltaElevationValueDefinitionRowEdit[] { elevation });
+                    newInstruction.Offset = offsettable;
+                    newInstruction.Elevation = elevationtable;
                     newInstruction.Code = currentInstruction.Code;
                     interpolatedTemplate.Add(newInstruction);
                     return newInstruction;
