@@ -170,7 +170,7 @@ namespace Brimeto.LANMEREX.FileFlipper.WPF
         private static void ConvertModelType(TofuInfo tofuInfo, string designFilePath, Project importedProject, out List<string> convertedPath, ConversionInfo conversionInfo)
         {
             convertedPath = new List<string>();
-            string saveTempFolder = Path.Combine(Path.GetTempPath(), TEMP_FOLDER_NAME);
+            string saveTempFolder = GetTempSaveFolderPath();
             string designFile = Path.GetFileNameWithoutExtension(designFilePath);
             bool isVCL = designFilePath.ToLower().EndsWith(VCL);
             bool isRxl = designFilePath.ToLower().EndsWith(RXL);
@@ -521,7 +521,7 @@ namespace Brimeto.LANMEREX.FileFlipper.WPF
             convertedPath = new List<string>();
             try
             {
-                string tempFolderPath = Path.Combine(Path.GetTempPath(), TEMP_FOLDER_NAME);
+                string tempFolderPath = GetTempSaveFolderPath();
 
                 // This is a hack to ensure that the 2D naming standard goes through
                 string designFile = Path.GetFileNameWithoutExtension(designFilePath) + SVD;
@@ -556,7 +556,7 @@ namespace Brimeto.LANMEREX.FileFlipper.WPF
             {
                 if (ValidateDxf(tofuInfo, designFilePath))
                 {
-                    string tempFolderPath = Path.Combine(Path.GetTempPath(), TEMP_FOLDER_NAME);
+                    string tempFolderPath = GetTempSaveFolderPath();
 
                     // This is a hack to ensure that the 2D naming standard goes through
                     string designFile = Path.GetFileNameWithoutExtension(designFilePath) + SVL;
