@@ -182,7 +182,7 @@ namespace Brimeto.Vce.Core
             foreach (PropertyInfo property in Settable(value.GetType()))
             {
                 object v = property.GetValue(value);
-                if (v != null)
+                if (v != null && !(v is System.Drawing.Color && ((System.Drawing.Color)v).IsEmpty))
                 {
                     Values.Add(new KeyValuePair<string, string>(property.Name, ToText(v)));
                 }
@@ -263,7 +263,8 @@ namespace Brimeto.Vce.Core
             }
             if (value is System.Drawing.Color)
             {
-                return ToText(((System.Drawing.Color)value).ToArgb());
+                System.Drawing.Color color = (System.Drawing.Color)value;
+                return color.IsNamedColor ? color.Name : ToText(color.ToArgb());
             }
             if (value is double)
             {
@@ -289,7 +290,8 @@ namespace Brimeto.Vce.Core
             }
             if (type == typeof(System.Drawing.Color))
             {
-                return System.Drawing.Color.FromArgb(int.Parse(text, CultureInfo.InvariantCulture));
+                int argb;
+                return int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out argb) ? System.Drawing.Color.FromArgb(argb) : System.Drawing.Color.FromName(text);
             }
             if (type.IsEnum)
             {
