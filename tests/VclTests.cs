@@ -8,6 +8,7 @@ using Brimeto.Vce.Alignment.Linestring;
 using Brimeto.Vce.Core.Components;
 using Brimeto.Vce.Data;
 using Brimeto.Vce.Data.LandXML;
+using Brimeto.Vce.Data.MCWriter;
 using Brimeto.Vce.Data.VCL;
 using Brimeto.Vce.Data.VCL.WPF;
 using Brimeto.Vce.Gem;
@@ -108,6 +109,25 @@ namespace FileFlipper.Tests
 
             Linestring kerb = Single<Linestring>(project);
             Assert.Equal(Single<Linestring>(landXml).GetPositions(), kerb.GetPositions());
+        }
+
+        [Fact]
+        public void TheImportedVclConvertsLikeTheLandXml()
+        {
+            string vcl = Path.Combine(folder, "design.vcl");
+            Project landXml = SaveVcl(vcl);
+            Project project = Import(vcl).VCLServer.Project;
+
+            MachineDesignExporter exporter = new MachineDesignExporter();
+            foreach (Project p in new[] { landXml, project })
+            {
+                string name = p == landXml ? "landxml" : "vcl";
+                ProfileView alignment = ProjectUtil.GetProfileViewList(p).Single(a => a.HorizontalAlignment.Name == "CL1");
+                exporter.ExportAlignment(p, ProjectUtil.GetSurfaceList(p).Single(), alignment, folder, name, false, MachineExportType.SVD, null);
+                exporter.Export3DLinestring(p, folder, name, false, MachineExportType.SVL, null);
+            }
+            Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "landxml.svd")), File.ReadAllBytes(Path.Combine(folder, "vcl.svd")));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "landxml.svl")), File.ReadAllBytes(Path.Combine(folder, "vcl.svl")));
         }
 
         [Fact]

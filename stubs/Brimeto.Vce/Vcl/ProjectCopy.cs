@@ -63,16 +63,26 @@ namespace Brimeto.Vce.Core.Components
         }
     }
 
-    public partial class TextStyle : SnapInTransact
+    public partial class TextStyle
     {
-        public string StyleName { get; set; }
+        /// <summary>
+        /// The style's Name.
+        /// </summary>
+        public string StyleName
+        {
+            get { return Name; }
+            set { Name = value; }
+        }
     }
 
+    /// <summary>
+    /// The project's text styles (the stand-in keeps them in the project).
+    /// </summary>
     public partial class TextStyleCollection : EntityContainerBase
     {
         public TextStyle GetTextStyle(string name)
         {
-            return Named<TextStyle>(s => s.StyleName, name);
+            return OwnerProject.Entities.OfType<TextStyle>().FirstOrDefault(s => string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase));
         }
     }
 

@@ -154,9 +154,9 @@ namespace Brimeto.Vce.Core.Components
             { 21, typeof(Data.Construction.DynamicCompaction.DynamicCompaction) },
             { 22, typeof(Alignment.RoadIntersection2.RoadIntersectionUpmostContainer) },
             { 23, typeof(LayerGroupCollection) },
-            { 24, typeof(Corridor.LevelContainer) },
+            { Corridor.CodeContainer.CodeContainerSerial, typeof(Corridor.CodeContainer) },
             { 25, typeof(SectionBoundaryContainer) },
-            { 26, typeof(Corridor.CodeContainer) },
+            { 26, typeof(Corridor.LevelContainer) },
             { 28, typeof(LabelStyleCollection) },
             { 29, typeof(DimensionStyleCollection) },
             { 31, typeof(LabelTableStyleCollection) }
