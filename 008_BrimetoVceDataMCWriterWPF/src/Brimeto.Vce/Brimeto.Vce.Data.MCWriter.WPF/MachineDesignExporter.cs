@@ -58,7 +58,7 @@ namespace Brimeto.Vce.Data.MCWriter
 
     /// <summary>
     /// Writes an SVD holding the alignment as its main guidance alignment (horizontal geometry, heights from
-    /// its vertical alignment where it has one) and the surface, if any; plus the linework file as ExportSurface.
+    /// its vertical alignment where it has one) and the surface, if it has triangles; plus the linework file as ExportSurface.
     /// </summary>
     public IList<string> ExportAlignment(Project project, Model3D surface, ProfileView alignment, string folder, string name, bool exportBackgroundLinework, MachineExportType exportType, Project lineworkProject)
     {
@@ -69,7 +69,7 @@ namespace Brimeto.Vce.Data.MCWriter
       TNFFFile file = TNFFSVDRoadingFile.Create();
       TNFFGuidableAlignmentEntity guidance = TNFFGuidableAlignmentEntity.Create(file);
       guidance.Entities.AddRange(GuidanceEntities(alignment));
-      TBrimetoTINModel tin = surface == null ? null : Tin(surface);
+      TBrimetoTINModel tin = surface == null || surface.Triangles.Count == 0 ? null : Tin(surface);
       TNFFBoundingBox box = Extents(tin, guidance.Entities);
       file.CalcGridOrigin(box.MinX.Value, box.MinY.Value, box.MaxX.Value, box.MaxY.Value);
       if (tin != null)
