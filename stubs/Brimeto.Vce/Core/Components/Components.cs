@@ -176,13 +176,9 @@ namespace Brimeto.Vce.Core.Components
             ISnapIn entity = Lookup(serialNumber);
             entities.Remove(serialNumber);
             concordance.Forget(serialNumber);
-            EntityContainerBase container = entity as EntityContainerBase;
-            if (container != null)
+            foreach (SnapInTransact part in entities.Values.OfType<SnapInTransact>().Where(e => e.Site == entity).ToList())
             {
-                foreach (uint member in container.MemberSerials.ToList())
-                {
-                    Unregister(member);
-                }
+                Unregister(part.SerialNumber);
             }
         }
 
@@ -245,11 +241,6 @@ namespace Brimeto.Vce.Core.Components
     public partial class EntityContainerBase : SnapInTransact, IMemberManagement
     {
         private readonly List<uint> members = new List<uint>();
-
-        internal IEnumerable<uint> MemberSerials
-        {
-            get { return members; }
-        }
 
         public virtual ISnapIn Add(Type type)
         {
