@@ -242,6 +242,11 @@ namespace Brimeto.Vce.Core.Components
     {
         private readonly List<uint> members = new List<uint>();
 
+        internal IEnumerable<uint> MemberSerials
+        {
+            get { return members; }
+        }
+
         public virtual ISnapIn Add(Type type)
         {
             SnapInTransact entity = OwnerProject.CreateEntity(type, this);
