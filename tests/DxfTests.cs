@@ -15,7 +15,7 @@ namespace FileFlipper.Tests
     {
         // Two layers (one with a ':' the layer-name rules replace), then LINE, LWPOLYLINE with a bulge,
         // 3D POLYLINE, ARC, CIRCLE, POINT and TEXT.
-        private const string Drawing =
+        internal const string Drawing =
             "0|SECTION|2|HEADER|9|$DIMSCALE|40|1.0|0|ENDSEC|" +
             "0|SECTION|2|TABLES|0|TABLE|2|LAYER|70|2|" +
             "0|LAYER|2|ROAD:EDGE|70|0|62|1|6|CONTINUOUS|0|LAYER|2|Marks|70|0|62|3|6|CONTINUOUS|0|ENDTAB|0|ENDSEC|" +

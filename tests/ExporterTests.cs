@@ -19,14 +19,14 @@ namespace FileFlipper.Tests
 {
     public class ExporterTests : IDisposable
     {
-        const string Head = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<LandXML xmlns=\"http://www.landxml.org/schema/LandXML-1.2\" version=\"1.2\">\n"
+        internal const string Head = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<LandXML xmlns=\"http://www.landxml.org/schema/LandXML-1.2\" version=\"1.2\">\n"
             + "<Units><Metric linearUnit=\"meter\" angularUnit=\"decimal degrees\"/></Units>\n";
-        const string Tail = "</LandXML>\n";
-        const string Surface = @"<Surfaces><Surface name=""Ground""><Definition surfType=""TIN"">
+        internal const string Tail = "</LandXML>\n";
+        internal const string Surface = @"<Surfaces><Surface name=""Ground""><Definition surfType=""TIN"">
   <Pnts><P id=""1"">990 480 99.5</P><P id=""2"">990 720 100.5</P><P id=""3"">1300 720 104.0</P><P id=""4"">1300 480 103.0</P><P id=""5"">1150 400 101.0</P></Pnts>
   <Faces><F>1 2 3</F><F>1 3 4</F><F>5 1 4</F></Faces></Definition></Surface></Surfaces>
 ";
-        const string Alignment = @"<Alignments name=""Roads""><Alignment name=""CL1"" length=""260"" staStart=""0""><CoordGeom>
+        internal const string Alignment = @"<Alignments name=""Roads""><Alignment name=""CL1"" length=""260"" staStart=""0""><CoordGeom>
   <Line><Start>1000.0000 500.0000</Start><End>1100.0000 500.0000</End></Line>
   <Spiral length=""60"" radiusStart=""INF"" radiusEnd=""200"" rot=""cw"" spiType=""clothoid"">
     <Start>1100.0000 500.0000</Start><PI>1140.04724 500.0000</PI><End>1159.86514 502.99518</End></Spiral>
@@ -36,7 +36,7 @@ namespace FileFlipper.Tests
   <Profile name=""CL1-Profile""><ProfAlign name=""FG""><PVI>0 100.0</PVI><ParaCurve length=""80"">130 104.0</ParaCurve><PVI>260 101.0</PVI></ProfAlign></Profile>
 </Alignment></Alignments>
 ";
-        const string PlanFeature = @"<PlanFeatures name=""Kerbs""><PlanFeature name=""Kerb1""><CoordGeom>
+        internal const string PlanFeature = @"<PlanFeatures name=""Kerbs""><PlanFeature name=""Kerb1""><CoordGeom>
   <Line><Start>1000.0 505.0 100.10</Start><End>1050.0 505.0 101.60</End></Line>
   <Line><Start>1050.0 505.0 101.60</Start><End>1100.0 505.0 103.10</End></Line>
 </CoordGeom></PlanFeature></PlanFeatures>

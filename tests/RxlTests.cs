@@ -20,7 +20,7 @@ namespace FileFlipper.Tests
     public class RxlTests : IDisposable
     {
         // StartPoint, Straight, EntrySpiral, Arc, ExitSpiral, Straight; the end coordinate is the alignment's end
-        private const string Elements =
+        internal const string Elements =
             "<HorizontalAlignment spiralType=\"Clothoid\">" +
             "<StartPoint><StartStation>0</StartStation><StartCoordinate><North>1000</North><East>500</East></StartCoordinate></StartPoint>" +
             "<Straight><StartAzimuth>0</StartAzimuth><Length>100</Length></Straight>" +
@@ -39,7 +39,7 @@ namespace FileFlipper.Tests
             "<PI><CurveType>PI</CurveType><PICoordinate><North>1217.634511663</North><East>521.064137458</East></PICoordinate></PI>" +
             "</HorizontalAlignmentPIs>";
 
-        private const string Template =
+        internal const string Template =
             "<StationEquations><StationEquation><BackStation>50</BackStation><AheadStation>60</AheadStation></StationEquation></StationEquations>" +
             "<TemplateRecord><Name>T1</Name>" +
             "<DistanceAndGrade><Code>EP</Code><HorizontalDistance>3.5</HorizontalDistance><Grade>-2</Grade></DistanceAndGrade>" +

@@ -96,7 +96,7 @@ namespace Brimeto.LANMEREX.FileFlipper.WPF
         /// <summary>
         /// What to export from the project imported during validation; null when no model file is selected.
         /// </summary>
-        private static ConversionInfo CreateConversionInfo(TofuInfo tofuInfo, Dictionary<string, string> options)
+        internal static ConversionInfo CreateConversionInfo(TofuInfo tofuInfo, Dictionary<string, string> options)
         {
             string file = ConversionUtils.GetRequiredFilePath(tofuInfo).ToLower();
             Project project;
