@@ -76,6 +76,7 @@ namespace FileFlipper.Tests
             {
                 Assert.Equal(0, Program.Main(new[] { xml, dxf, "--model", "Alignment" }));
                 Assert.Equal(1, Program.Main(new[] { Write("ff-none.xml", "<LandXML/>") }));
+                Assert.Equal(1, Program.Main(new[] { Write("ff-bad.dxf", "not a drawing") }));
             }
             finally
             {
@@ -84,6 +85,7 @@ namespace FileFlipper.Tests
             Assert.Contains("Design file: " + Path.Combine(Path.GetTempPath(), "FileFlipper_Save", "ff-start.svd"), output.ToString());
             Assert.Contains("Second file: " + Path.Combine(Path.GetTempPath(), "FileFlipper_Save", "ff-start_linework.svl"), output.ToString());
             Assert.Contains("Validated " + Path.Combine(folder, "ff-none.xml") + ": InvalidLandXml", output.ToString());
+            Assert.Contains("Failed: DXF line 1", output.ToString());
         }
 
         [Theory]

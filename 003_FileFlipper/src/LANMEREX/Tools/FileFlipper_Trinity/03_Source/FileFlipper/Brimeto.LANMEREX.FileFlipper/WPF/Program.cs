@@ -44,8 +44,24 @@ namespace Brimeto.LANMEREX.FileFlipper.WPF
             TofuInfo tofuInfo = new TofuInfo();
             tofuInfo.DesignFilePath1 = files[0];
             tofuInfo.DesignFilePath2 = files.Count > 1 ? files[1] : string.Empty;
-            tofuInfo.DxfUnit = options.ContainsKey("units") ? (DxfInputUnits)Enum.Parse(typeof(DxfInputUnits), options["units"], true) : DxfInputUnits.Meters;
+            try
+            {
+                tofuInfo.DxfUnit = options.ContainsKey("units") ? (DxfInputUnits)Enum.Parse(typeof(DxfInputUnits), options["units"], true) : DxfInputUnits.Meters;
+                return Run(tofuInfo, files, options);
+            }
+            catch (Exception ex)
+            {
+                // the DXF reader's and file errors are not caught by the validation
+                Console.WriteLine("Failed: {0}", ex.Message);
+                return 1;
+            }
+        }
 
+        /// <summary>
+        /// Validates each file and, when all are valid, converts them.
+        /// </summary>
+        private static int Run(TofuInfo tofuInfo, List<string> files, Dictionary<string, string> options)
+        {
             // validate
             bool dsz = ConversionUtils.IsSelected(tofuInfo, ConversionUtils.DSZ);
             if (ConversionUtils.IsSelected(tofuInfo, ConversionUtils.SVD) && ConversionUtils.IsSelected(tofuInfo, ConversionUtils.SVL))
