@@ -215,6 +215,7 @@ namespace FileFlipper.Tests
             {
                 Assert.Contains(part, text);
             }
+            Assert.Contains("(-0.250,1524.025)", Dump(new[] { TNFFLineworkPointEntity.Create(1, -0.25, 1524.025, 0) }));
 
             loaded.Grids.SaveSurfacesAsTTMFiles(folder, n => File.Create(n));
             string[] files = Directory.GetFiles(folder, "*.ttm");

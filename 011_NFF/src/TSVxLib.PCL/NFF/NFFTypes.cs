@@ -122,7 +122,7 @@ namespace SVxConverter.NFF.Types
       XValue = NFFGlobals.ToMicrometers(X);
       YValue = NFFGlobals.ToMicrometers(Y);
 
-      WriteLine(String.Format("{0}({1}.{2},{3}.{4})", Prefix, XValue / 1000, XValue % 1000, YValue / 1000, YValue % 1000), IgnoreIndent);
+      WriteLine(String.Format(CultureInfo.InvariantCulture, "{0}({1:0.000},{2:0.000})", Prefix, XValue / 1000.0, YValue / 1000.0), IgnoreIndent);
     }
 
     public void WriteElevation(double? Value)
