@@ -142,6 +142,25 @@ namespace FileFlipper.Tests
             Assert.Equal(new[] { 1300.0, 900, 1300, 910, 1310, 910, 1310, 900, 1300, 900 }, closed.Vertices.SelectMany(v => new[] { v.X, v.Y }));
         }
 
+        [Fact]
+        public void BackgroundLineworkKeepsItsHeightsInTheCells()
+        {
+            string path = Path.Combine(folder, "background.svl");
+            TNFFErrorStatus err = TNFFErrorStatus.nffe_FileSysError;
+            TNFFLineWorkEntityList solid = TNFFLineWorkEntityList.Create();
+            solid.Add(TNFFLineworkLineEntity.Create(1, 1200, 800, 10.25, 1230, 840, 11.5));
+            solid.Add(TNFFLineworkCircleEntity.Create(4, 1260, 860, 12, 5));
+            solid.ForEach(e => e.Is3D = true);
+            TNFFFile file = new TNFFSiteBackgroundFile();
+            file.AddLineworkEntities(solid, true);
+            file.SaveToFile(path, Info(), ref err);
+            Assert.Equal(TNFFErrorStatus.nffe_OK, err);
+
+            TNFFFile loaded = TNFFFile.CreateFromFile(path, TNFFFileType.background, Open);
+            Assert.Equal(Dump(solid), Dump(loaded.Grids.SelectMany(g => g.LineWorkGridFile.Entities)));
+            Assert.True(loaded.Grids.Single().AddLineworkEntity(solid[1]));
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]

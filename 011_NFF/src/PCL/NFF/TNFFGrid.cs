@@ -441,6 +441,7 @@ namespace SVxConverter.NFF
           {
             done = true;
             addToLinework(TNFFLineworkLineEntity.Create(line.Colour, EX1, EY1, EZ1, EX2, EY2, EZ2));
+            LineWorkGridFile.Entities.Last().Is3D = entity.Is3D;
           }
           break;
 
@@ -611,6 +612,7 @@ namespace SVxConverter.NFF
       for (int I = 0; I < arccliplist.Count; I++)
       {
         double SX, SY, EX, EY, SZ, EZ;
+        int FirstAdded = LineWorkGridFile.Entities.Count;
 
         NFFUtils.OffsetCoordDist(CY, CX, out SY, out SX, 90.0 - arccliplist[I].StartAngle, Radius);
         NFFUtils.OffsetCoordDist(CY, CX, out EY, out EX, 90.0 - arccliplist[I].EndAngle, Radius);
@@ -640,10 +642,8 @@ namespace SVxConverter.NFF
         if (SingleArcEdgePoint && arccliplist[I].StartAngle == arccliplist[I].EndAngle && Radius > 0.0)
         {
           addToLinework(TNFFLineworkCircleEntity.Create(entity.Colour, CX, CY, CZ, Radius));
-          continue;
         }
-
-        if (Radius > NFFConstants.kNFFMaxSVLLineworkArcRadius)
+        else if (Radius > NFFConstants.kNFFMaxSVLLineworkArcRadius)
         {
           // Break the arc up into lines that stay within the decomposition tolerance
           double dist = Radius - NFFConstants.kNFFSVLArcDecompositionTolerance;
@@ -679,7 +679,8 @@ namespace SVxConverter.NFF
         else
           addToLinework(TNFFLineworkArcEntity.Create(entity.Colour, SX, SY, SZ, EX, EY, EZ, CX, CY, CZ, Clockwise, SingleArcEdgePoint));
 
-        LineWorkGridFile.Entities.Last().Is3D = entity.Is3D;
+        for (int K = FirstAdded; K < LineWorkGridFile.Entities.Count; K++)
+          LineWorkGridFile.Entities[K].Is3D = entity.Is3D;
         Result = true;
       }
 
