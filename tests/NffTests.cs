@@ -161,6 +161,24 @@ namespace FileFlipper.Tests
             Assert.True(loaded.Grids.Single().AddLineworkEntity(solid[1]));
         }
 
+        [Fact]
+        public void PolygonsAreMadeClockwise()
+        {
+            // convex anticlockwise; convex clockwise; an L clockwise, its first three vertices on one edge
+            double[][] given = { new double[] { 0, 0, 10, 0, 10, 10, 0, 10 }, new double[] { 0, 0, 0, 10, 10, 10, 10, 0 }, new double[] { 10, 5, 10, 2, 10, 0, 0, 0, 0, 10, 5, 10, 5, 5 } };
+            double[][] clockwise = { new double[] { 0, 10, 10, 10, 10, 0, 0, 0 }, given[1], given[2] };
+            for (int i = 0; i < given.Length; i++)
+            {
+                TNFFLineworkPolygonEntity polygon = TNFFLineworkPolygonEntity.Create();
+                for (int k = 0; k < given[i].Length; k += 2)
+                {
+                    polygon.Vertices.Add(TNFFLineworkPolyLineVertexEntity.Create(polygon, given[i][k], given[i][k + 1], null, null));
+                }
+                polygon.EnsurePolygonClockwise();
+                Assert.Equal(clockwise[i], polygon.Vertices.SelectMany(v => new[] { v.X, v.Y }));
+            }
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]

@@ -229,8 +229,8 @@ namespace SVxConverter.NFF.Linework
             Convexity = 0;
             for (I = 0; I <= N; I = I + 1)
             {
-                A = (I + 1) % N;
-                B = (A + 1) % N;
+                A = (I + 1) % Polygon.Vertices.Count;
+                B = (A + 1) % Polygon.Vertices.Count;
                 CrossProduct = (Polygon.Vertices[A].X - Polygon.Vertices[I].X) * (Polygon.Vertices[B].Y - Polygon.Vertices[A].Y) - (Polygon.Vertices[A].Y - Polygon.Vertices[I].Y) * (Polygon.Vertices[B].X - Polygon.Vertices[A].X);
                 if (CrossProduct < 0.0)
                     Convexity = (byte)(Convexity | 1);
@@ -281,7 +281,7 @@ namespace SVxConverter.NFF.Linework
                 Y = YA - YB;
                 C = C - XB;
                 D = D - YB;
-                if ((X * D - Y * C) < 0.0)
+                if ((X * D - Y * C) > 0.0)
                     return true;
                 return false;
             }
