@@ -310,6 +310,19 @@ namespace FileFlipper.Tests
             }
         }
 
+        // A stream that, as a network stream may, returns fewer bytes than asked for
+        private sealed class TrickleStream : MemoryStream
+        {
+            public TrickleStream(byte[] data) : base(data)
+            {
+            }
+
+            public override int Read(byte[] buffer, int offset, int count)
+            {
+                return base.Read(buffer, offset, Math.Min(count, 2));
+            }
+        }
+
         [Fact]
         public void HInflatesAStoredAndAFixedHuffmanBlock()
         {
@@ -340,6 +353,9 @@ namespace FileFlipper.Tests
             MemoryStream output = new MemoryStream();
             h.a(new MemoryStream(data), output);
             Assert.Equal("Helloabcabcabc", System.Text.Encoding.ASCII.GetString(output.ToArray()));
+            MemoryStream trickled = new MemoryStream();
+            h.a(new TrickleStream(data), trickled);
+            Assert.Equal(output.ToArray(), trickled.ToArray());
 
             MemoryStream header = new MemoryStream(), file = new MemoryStream();
             new BinaryWriter(header).Write("NFF");
@@ -353,6 +369,7 @@ namespace FileFlipper.Tests
             writer.Write(data);
             file.Position = 0;
             Assert.Equal(output.ToArray(), SVxConverter.StreamExtensions.ReadAndDecompressData(file).ToArray());
+            Assert.Equal(output.ToArray(), SVxConverter.StreamExtensions.ReadAndDecompressData(new TrickleStream(file.ToArray())).ToArray());
         }
     }
 }

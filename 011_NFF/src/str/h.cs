@@ -366,6 +366,12 @@ internal sealed class h
         internal void ReadBytes(byte[] buffer, int offset, int count)
         {
             int num = this.stream.Read(buffer, offset, count);
+            int read = num;
+            while (read > 0 && num < count)
+            {
+                read = this.stream.Read(buffer, offset + num, count - num);
+                num += read;
+            }
             this.position += (long)(num << 3);
         }
     }

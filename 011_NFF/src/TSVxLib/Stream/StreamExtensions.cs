@@ -20,10 +20,10 @@ namespace SVxConverter
 
             // Read the block
             var buffer = new byte[blockSize];
-            reader.Read(buffer, 0, blockSize);
+            reader.BaseStream.ReadAtLeast(buffer, blockSize, false);
 
             var headerBuf = new byte[4];
-            reader.Read(headerBuf, 0, 4);
+            reader.BaseStream.ReadAtLeast(headerBuf, 4, false);
 
             // Decrypt this block
             for (var i = 0; i < blockSize; i++)
