@@ -5,6 +5,7 @@ using System.Linq;
 using SVxConverter.NFF;
 using SVxConverter.NFF.Linework;
 using SVxConverter.NFF.Types;
+using SVxConverter.NFF.Utils;
 using TTMLib;
 using TTMLib.TriStore;
 using Xunit;
@@ -236,6 +237,12 @@ namespace FileFlipper.Tests
             Assert.Equal(TNFFFileVersions.nffVer2_000, header.FileVersion);
             Assert.Equal(new[] { loaded.GridOriginX, loaded.GridOriginY, 100 }, new[] { header.GridOriginX, header.GridOriginY, header.GridSize });
             Assert.Equal("Ground", header.Surfaces.Single().Name);
+
+            Stream opened = null;
+            TNFFFile gestalt = TNFFFile.Create(TNFFFileType.detail);
+            Assert.True(gestalt.LoadGestaltFromFile(path, (n, readOnly) => opened = Open(n, readOnly)));
+            Assert.Equal("tester", gestalt.Gestalt.UserIdentity);
+            Assert.False(opened.CanRead);
         }
 
         [Fact]
@@ -253,6 +260,7 @@ namespace FileFlipper.Tests
                 Assert.Contains(part, text);
             }
             Assert.Contains("(-0.250,1524.025)", Dump(new[] { TNFFLineworkPointEntity.Create(1, -0.25, 1524.025, 0) }));
+            Assert.Equal("Min:     99.5 Max:   104.25", TElevationBoundingExtent.Create(99.5, 104.25).AsText());
 
             loaded.Grids.SaveSurfacesAsTTMFiles(folder, n => File.Create(n));
             string[] files = Directory.GetFiles(folder, "*.ttm");

@@ -108,7 +108,7 @@ namespace SVxConverter.NFF.Utils
 
     public string AsText()
     {
-      return string.Format("Min:%9s Max:%9s", MinZ, MaxZ);
+      return string.Format("Min:{0,9} Max:{1,9}", MinZ, MaxZ);
 
     }
 

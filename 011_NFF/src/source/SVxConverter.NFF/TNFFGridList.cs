@@ -130,8 +130,8 @@ namespace SVxConverter.NFF
     {
       foreach (TNFFGrid LGrid in this)
       {
-        AFileName = String.Format("TSV: F{0}_{1}", LGrid.GridIndexX, LGrid.GridIndexY) + ".SVD/";
-        LGrid.WriteSurfaceFilesToDisk(AFileName, AFileVersion);
+        String CellFileName = AFileName + String.Format("TSV: F{0}_{1}", LGrid.GridIndexX, LGrid.GridIndexY) + ".SVD/";
+        LGrid.WriteSurfaceFilesToDisk(CellFileName, AFileVersion);
 
         if (Owner.FErrorStatus != TNFFErrorStatus.None)
           return;

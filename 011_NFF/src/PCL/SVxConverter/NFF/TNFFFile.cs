@@ -1237,7 +1237,11 @@ namespace SVxConverter.NFF
       }
       finally
       {
-        FFileStorage = null;
+        if (FileStorage != null)
+        {
+          FFileStorage.Dispose();
+          FFileStorage = null;
+        }
       }
     }
 
