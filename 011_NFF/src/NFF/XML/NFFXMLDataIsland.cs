@@ -37,7 +37,7 @@ namespace SVxConverter.NFF.XML
 			if ( d.Root == null )
 				return;
 
-			XElement n	  = d.Descendants( TNFFXmlGlobals.kNFFXMLElementPlNFF ).First();
+			XElement n	  = d.Descendants( TNFFXmlGlobals.kNFFXMLElementPlNFF ).FirstOrDefault();
 
 			if ( n == null )
 				return;

@@ -84,7 +84,7 @@ namespace SVxConverter.NFF.Types
     public void WriteLine(String DumpText, bool IgnoreIndent)
     {
       _ignoreIndent = IgnoreIndent;
-      base.WriteLine(DumpText);
+      base.WriteLine(_ignoreIndent ? DumpText : _indentText + DumpText);
       _ignoreIndent = true;
     }
 

@@ -69,6 +69,7 @@ public class TNFFStreamInfoList : List<TNFFStreamInfo>
 		}
 		catch (Exception)
 		{
+			throw;
 		}
 		Sort();
 	}
