@@ -31,6 +31,18 @@ namespace FileFlipper.Tests
             "0|TEXT|8|Marks|10|1|20|2|30|3|40|2|1|A1|" +
             "0|ENDSEC|0|EOF|";
 
+        // INSERT of the POINT block, SPLINE with its first control point at the origin, MLINE, MTEXT,
+        // and TEXT with fit and with aligned justification.
+        private const string CadDrawing =
+            "0|SECTION|2|ENTITIES|" +
+            "0|INSERT|8|Marks|2|POINT|10|5|20|6|30|7|" +
+            "0|SPLINE|8|Marks|70|8|71|1|40|0|40|0|40|1|40|2|40|2|10|0|20|0|30|0|10|100|20|0|30|0|10|100|20|100|30|0|" +
+            "0|MLINE|8|Marks|2|STANDARD|10|100|20|200|30|3|72|2|11|100|21|200|31|3|11|300|21|200|31|3|" +
+            "0|MTEXT|8|Marks|100|AcDbMText|10|10|20|20|30|0|40|2|42|300|43|50|48|120|1|Box|" +
+            "0|TEXT|8|Marks|10|0|20|0|30|0|40|2|1|Fit|72|5|11|400|21|0|31|0|" +
+            "0|TEXT|8|Marks|10|0|20|10|30|0|40|2|1|Aligned|72|3|11|400|21|10|31|0|" +
+            "0|ENDSEC|0|EOF|";
+
         private static string WriteFile(string text)
         {
             string path = Path.Combine(Path.GetTempPath(), "dxf-" + Guid.NewGuid().ToString("N") + ".dxf");
@@ -105,6 +117,36 @@ namespace FileFlipper.Tests
             Assert.Equal(2 * f, text.Data.m_Point0.Y, 9);
 
             Assert.True(ProjectUtil.Has3dLinestring(project));
+        }
+
+        [Theory]
+        [InlineData(DxfInputUnits.Meters, 1.0)]
+        [InlineData(DxfInputUnits.Millimeters, 0.001)]
+        public void ConvertsTextMultilineSplineAndPointBlockInMetres(DxfInputUnits units, double f)
+        {
+            Assert.True(Convert(CadDrawing, units, out Project project));
+            Assert.Equal(0, ((TransactionManager)project.TransactionManager).OpenMarks);
+            var entities = ((WorldView)project.GetMemberContainer(MandatoryContainers.WorldView)).Cast<ViewableEntity>().ToList();
+
+            var point = entities.OfType<Brimeto.Vce.ForeignCad.Point>().Single();
+            Assert.Equal(7 * f, point.Point0.Z, 9);
+
+            var nurbs = entities.OfType<Spline>().Single().Data.NurbsData;
+            Assert.Equal(new[] { 0, 100 * f, 100 * f }, nurbs.ControlPoints.Select(p => p.X));
+            Assert.Equal(nurbs.Knots.Length, nurbs.ControlPoints.Length + nurbs.Degree + 1);
+
+            var mline = entities.OfType<MLine>().Single().Data;
+            Assert.Equal(new[] { 100 * f, 200 * f, 3 * f }, new[] { mline.m_BasePoint.X, mline.m_BasePoint.Y, mline.m_BasePoint.Z });
+            Assert.Equal(mline.m_VertexList[0].Y, mline.m_BasePoint.Y);
+
+            var mtext = entities.OfType<MText>().Single().Data;
+            Assert.Equal(new[] { 300 * f, 50 * f, 120 * f }, new[] { mtext.m_BoxWidth, mtext.m_BoxHeight, mtext.m_LineWidth });
+            Assert.Equal(2 * f, mtext.m_Height, 9);
+
+            var texts = entities.OfType<Text>().Select(t => t.Data).ToList();
+            Assert.Equal(new[] { "Fit", "Aligned" }, texts.Select(t => t.m_TextString));
+            Assert.Equal(new[] { 400 * f, 400 * f }, texts.Select(t => t.m_AlignmentPoint.X));
+            Assert.Equal(10 * f, texts[1].m_AlignmentPoint.Y, 9);
         }
 
         [Fact]

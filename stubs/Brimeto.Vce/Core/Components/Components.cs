@@ -222,16 +222,20 @@ namespace Brimeto.Vce.Core.Components
     }
 
     /// <summary>
-    /// Command marks and transactions; the stand-in keeps no undo record.
+    /// Command marks and transactions; the stand-in keeps no undo record, only the count of begin marks not yet ended.
     /// </summary>
     public partial class TransactionManager : ITransactionControl, ITransactionCollector
     {
+        public int OpenMarks { get; private set; }
+
         public void AddBeginMark(CommandGranularity granularity, string description)
         {
+            OpenMarks++;
         }
 
         public void AddEndMark(CommandGranularity granularity)
         {
+            OpenMarks--;
         }
     }
 

@@ -418,12 +418,9 @@ namespace Brimeto.Vce.Data.Dxf.WPF
                 List<Point3D> cpList = new List<Point3D>();
                 foreach (var cp in dxfSpline.ControlPoints)
                 {
-                    if (cp.X != 0.0 || cp.Y != 0.0)
-                    {
-                        cpList.Add(new Point3D(Convert2Meter(cp.X),
-                                           Convert2Meter(cp.Y),
-                                           Convert2Meter(cp.Z)));
-                    }
+                    cpList.Add(new Point3D(Convert2Meter(cp.X),
+                                       Convert2Meter(cp.Y),
+                                       Convert2Meter(cp.Z)));
                 }
                 NurbsData nurbs = new NurbsData(dxfSpline.DegreeOfCurve,
                                                 dxfSpline.IsRational,
@@ -580,9 +577,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             data.m_Alignment = ConvertToBrimetoAlignment(dxfText.HorizontalTextJustification, dxfText.VerticalTextJustification);
 
             if (dxfText.VerticalTextJustification == IxMilia.Dxf.Entities.DxfVerticalTextJustification.Baseline
-                && (dxfText.HorizontalTextJustification == IxMilia.Dxf.Entities.DxfHorizontalTextJustification.Left
-                || dxfText.HorizontalTextJustification == IxMilia.Dxf.Entities.DxfHorizontalTextJustification.Fit
-                || dxfText.HorizontalTextJustification == IxMilia.Dxf.Entities.DxfHorizontalTextJustification.Aligned))
+                && dxfText.HorizontalTextJustification == IxMilia.Dxf.Entities.DxfHorizontalTextJustification.Left)
             {
                 data.m_AlignmentPoint = new Point3D(data0[0], data0[1], data0[2]);
             }
@@ -701,8 +696,8 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             data.m_TextString = dxfMText.Text;
 
             data.m_AttachPoint = dxfMText.AttachmentPoint;
-            data.m_BoxWidth = dxfMText.HorizontalWidth;
-            data.m_BoxHeight = dxfMText.VerticalHeight;
+            data.m_BoxWidth = Convert2Meter(dxfMText.HorizontalWidth);
+            data.m_BoxHeight = Convert2Meter(dxfMText.VerticalHeight);
             switch (dxfMText.DrawingDirection)
             {
                 case DxfDrawingDirection.ByStyle:
@@ -734,7 +729,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
                 data.m_LineSpacingStyle = Brimeto.Vce.ForeignCad.LineSpacingStyle.Exact;
             }
 
-            data.m_LineWidth = dxfMText.ColumnWidth;
+            data.m_LineWidth = Convert2Meter(dxfMText.ColumnWidth);
             data.m_LineSpacingFactor = dxfMText.LineSpacingFactor;
             data.m_Rotation = dxfMText.RotationAngle;
             
@@ -764,7 +759,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
 
             ReadLinearData(project, dxfMline, data);
 
-            data.m_BasePoint = new Point3D(dxfMline.StartPoint.X, dxfMline.StartPoint.Y, dxfMline.StartPoint.Z);
+            data.m_BasePoint = new Point3D(Convert2Meter(dxfMline.StartPoint.X), Convert2Meter(dxfMline.StartPoint.Y), Convert2Meter(dxfMline.StartPoint.Z));
             data.m_Scale = dxfMline.ScaleFactor;
             data.m_Justification = (short)dxfMline.Justification;
             data.m_StyleName = dxfMline.StyleName;
@@ -974,6 +969,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             data.m_ucsxAngle = dxfInsert.Rotation;
 
             data.CreateEntity(worldView);
+            tranCtrl.AddEndMark(CommandGranularity.MinimalPersistence);
             return true;
         }
 
