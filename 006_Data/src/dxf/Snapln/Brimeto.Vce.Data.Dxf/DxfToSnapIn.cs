@@ -94,7 +94,8 @@ namespace Brimeto.Vce.Data.Dxf.WPF
         /// <returns>Returns true if there were entities in the file that were converted.</returns>
         public bool ConvertDxfFileToSnapIn(string file, Project project, DxfInputUnits units)
         {
-            var dxfFile = IxMilia.Dxf.DxfFile.Load(new FileStream(file, FileMode.Open, FileAccess.Read));
+            using var stream = new FileStream(file, FileMode.Open, FileAccess.Read);
+            var dxfFile = IxMilia.Dxf.DxfFile.Load(stream);
             SetConvertUnit2Meter(units, dxfFile.Header.DimensioningScaleFactor);
             AddLayers(dxfFile, project);
             AddTextStyles(dxfFile, project);
@@ -744,7 +745,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
 
             // separately from text style (GUI: Mtext Default Oblique Angle)
             data.m_ObliqueAngle = 0;
-            data.m_WidthFactor = dxfMText.LineTypeScale;
+            data.m_WidthFactor = 1.0;
 
             data.CreateEntity(worldView);
             tranCtrl.AddEndMark(CommandGranularity.MinimalPersistence);
