@@ -31,11 +31,12 @@ namespace FileFlipper.Tests
             "0|TEXT|8|Marks|10|1|20|2|30|3|40|2|1|A1|" +
             "0|ENDSEC|0|EOF|";
 
-        // INSERT of the POINT block, SPLINE with its first control point at the origin, MLINE, MTEXT,
-        // and TEXT with fit and with aligned justification.
+        // INSERT of the POINT block, a LEADER left out (redimension), SPLINE with its first control point
+        // at the origin, MLINE, MTEXT, and TEXT with fit and with aligned justification.
         private const string CadDrawing =
             "0|SECTION|2|ENTITIES|" +
             "0|INSERT|8|Marks|2|POINT|10|5|20|6|30|7|" +
+            "0|LEADER|8|Marks|73|3|10|0|20|0|30|0|10|5|20|5|30|0|" +
             "0|SPLINE|8|Marks|70|8|71|1|40|0|40|0|40|1|40|2|40|2|10|0|20|0|30|0|10|100|20|0|30|0|10|100|20|100|30|0|" +
             "0|MLINE|8|Marks|2|STANDARD|10|100|20|200|30|3|72|2|11|100|21|200|31|3|11|300|21|200|31|3|" +
             "0|MTEXT|8|Marks|100|AcDbMText|10|10|20|20|30|0|40|2|42|300|43|50|48|120|1|Box|" +

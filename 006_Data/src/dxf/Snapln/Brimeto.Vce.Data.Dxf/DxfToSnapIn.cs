@@ -364,12 +364,12 @@ namespace Brimeto.Vce.Data.Dxf.WPF
 
         private bool AddLeader(Project project, WorldView worldView, ITransactionControl tranCtrl, DxfEntity entity)
         {
-            tranCtrl.AddBeginMark(CommandGranularity.MinimalPersistence, "InitProps");
             var dxfLeader = (DxfLeader)entity;
             // do not support REDIMENSION and FROM_BLOCK.
             if (dxfLeader.AnnotationType == DxfLeaderCreationAnnotationType.Redimension || dxfLeader.AnnotationType == DxfLeaderCreationAnnotationType.FromBlockReference)
                 return false;
 
+            tranCtrl.AddBeginMark(CommandGranularity.MinimalPersistence, "InitProps");
             LeaderData data = new LeaderData();
 
             // common
