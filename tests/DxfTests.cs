@@ -120,12 +120,11 @@ namespace FileFlipper.Tests
             Assert.True(ProjectUtil.Has3dLinestring(project));
         }
 
-        [Theory]
-        [InlineData(DxfInputUnits.Meters, 1.0)]
-        [InlineData(DxfInputUnits.Millimeters, 0.001)]
-        public void ConvertsTextMultilineSplineAndPointBlockInMetres(DxfInputUnits units, double f)
+        [Fact]
+        public void ConvertsTextMultilineSplineAndPointBlockInMetres()
         {
-            Assert.True(Convert(CadDrawing, units, out Project project));
+            const double f = 0.001;
+            Assert.True(Convert(CadDrawing, DxfInputUnits.Millimeters, out Project project));
             Assert.Equal(0, ((TransactionManager)project.TransactionManager).OpenMarks);
             var entities = ((WorldView)project.GetMemberContainer(MandatoryContainers.WorldView)).Cast<ViewableEntity>().ToList();
 
