@@ -7,12 +7,14 @@ using Brimeto.Vce.Alignment;
 using Brimeto.Vce.Alignment.Linestring;
 using Brimeto.Vce.Core.Components;
 using Brimeto.Vce.Data;
+using Brimeto.Vce.Data.Construction.Settings;
 using Brimeto.Vce.Data.LandXML;
 using Brimeto.Vce.Data.MCWriter;
 using Brimeto.Vce.Data.VCL;
 using Brimeto.Vce.Data.VCL.WPF;
 using Brimeto.Vce.Gem;
 using Brimeto.Vce.Interfaces.Client;
+using Brimeto.Vce.Utility;
 using Xunit;
 
 namespace FileFlipper.Tests
@@ -143,6 +145,39 @@ namespace FileFlipper.Tests
             Assert.Equal("ROAD", road.Name);
             Assert.Equal(4, ProjectUtil.GetProfileViewList(project).Count);
             Assert.All(ProjectUtil.GetProfileViewList(project), p => Assert.Equal(road.SerialNumber, p.Layer));
+        }
+
+        // The copy as FileReader.Import makes it, into a target without CIS settings whose same-named
+        // inspection criteria collection lacks the criteria an inspection answers.
+        [Fact]
+        public void TheCopyBringsTheCisSettingsAndCriteriaTheTargetLacks()
+        {
+            Project source = Server.TheServer.TheProjects.Add();
+            Project target = Server.TheServer.TheProjects.Add();
+            ExternalServicesSettings.Get(source).Cis.ProjectID = "P1";
+            ExternalServicesSettings.Get(target).Cis = null;
+            InspectionCriteriaCollection kerbs = (InspectionCriteriaCollection)InspectionCollection.ProvideInspectionCollection(source).Add(typeof(InspectionCriteriaCollection));
+            kerbs.Name = "Kerbs";
+            ((InspectionCriteria)kerbs.Add(typeof(InspectionCriteria))).Question = "Height?";
+            InspectionCriteria width = (InspectionCriteria)kerbs.Add(typeof(InspectionCriteria));
+            width.Question = "Width?";
+            InspectionCriteriaCollection ours = (InspectionCriteriaCollection)InspectionCollection.ProvideInspectionCollection(target).Add(typeof(InspectionCriteriaCollection));
+            ours.Name = "Kerbs";
+            ((InspectionCriteria)ours.Add(typeof(InspectionCriteria))).Question = "Height?";
+            ((Inspection)((WorldView)source.GetMemberContainer()).Add(typeof(Inspection))).Criteria = width.SerialNumber;
+
+            using (ProjectCopier copier = new ProjectCopier(source, target, null))
+            {
+                Assert.True(copier.Valid());
+                Assert.Equal(1u, copier.CopyWorldView());
+                copier.Execute();
+            }
+
+            Assert.Equal("P1", ExternalServicesSettings.Get(target).Cis.ProjectID);
+            InspectionCriteria copied = Assert.IsType<InspectionCriteria>(target.Lookup(Single<Inspection>(target).Criteria));
+            Assert.Equal("Width?", copied.Question);
+            Assert.Equal(2, ours.Count);
+            Assert.True(ours.Contains(copied.SerialNumber));
         }
 
         [Theory]

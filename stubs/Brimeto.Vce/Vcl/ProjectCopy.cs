@@ -288,6 +288,14 @@ namespace Brimeto.Vce.Utility
 
         public string NodeProperty { get; set; }
     }
+
+    /// <summary>
+    /// An inspection in the world view; Criteria is the serial number of the inspection criteria it answers.
+    /// </summary>
+    public partial class Inspection : SnapInTransact
+    {
+        public uint Criteria { get; set; }
+    }
 }
 
 namespace Brimeto.Vce.Corridor

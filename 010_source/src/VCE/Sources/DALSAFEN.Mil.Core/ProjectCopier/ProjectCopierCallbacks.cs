@@ -750,6 +750,7 @@ namespace Brimeto.Vce.Data.VCL
           }
 
       }
+      args.ScheduleDuplication();
        return true;
     }
     

@@ -51,7 +51,7 @@ namespace Brimeto.Vce.Data.VCL
 			{
 				if (theirExtSettings.Cis != null)
 				{
-					if (ourExtSettings.Cis.ProjectID == String.Empty)
+					if (ourExtSettings.Cis == null || ourExtSettings.Cis.ProjectID == String.Empty)
 					{
 						ourExtSettings.Cis = theirExtSettings.Cis;
 					}
