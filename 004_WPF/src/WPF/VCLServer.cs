@@ -55,6 +55,7 @@ namespace Brimeto.Data.Common
             }
             catch(Exception)
             {
+                this.Server = null;
                 return false;
             }
         }
