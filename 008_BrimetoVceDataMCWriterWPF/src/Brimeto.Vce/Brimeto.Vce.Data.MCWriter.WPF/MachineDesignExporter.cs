@@ -17,6 +17,7 @@ using SVxConverter.NFF;
 using SVxConverter.NFF.Linework;
 using SVxConverter.NFF.Types;
 using TTMLib;
+using TTMLib.TriStore;
 using CadPoint = Brimeto.Vce.ForeignCad.Point;
 using CogoPoint = Brimeto.Vce.Coordinates.Point;
 using CTCT = CTCTSiteVisionFileGeneratorX_Intf.TxCTCTExportDesignErrorCode;
@@ -228,10 +229,15 @@ namespace Brimeto.Vce.Data.MCWriter
       }
       TBrimetoTINModel tin = TBrimetoTINModel.Create();
       tin.ModelName = surface.Name ?? string.Empty;
+      // one TIN vertex per surface vertex, so that neighbouring triangles share their corners
+      TTriVertex[] points = new TTriVertex[surface.Vertices.Count];
       foreach (int[] triangle in surface.Triangles)
       {
-        Point3D a = surface.Vertices[triangle[0]], b = surface.Vertices[triangle[1]], c = surface.Vertices[triangle[2]];
-        tin.Triangles.AddTriangle(tin.Vertices.AddPoint(a.X, a.Y, a.Z), tin.Vertices.AddPoint(b.X, b.Y, b.Z), tin.Vertices.AddPoint(c.X, c.Y, c.Z));
+        foreach (int i in triangle)
+        {
+          points[i] = points[i] ?? tin.Vertices.AddPoint(surface.Vertices[i].X, surface.Vertices[i].Y, surface.Vertices[i].Z);
+        }
+        tin.Triangles.AddTriangle(points[triangle[0]], points[triangle[1]], points[triangle[2]]);
       }
       CheckTriangles(tin);
       tin.BuildTriangleLinks();

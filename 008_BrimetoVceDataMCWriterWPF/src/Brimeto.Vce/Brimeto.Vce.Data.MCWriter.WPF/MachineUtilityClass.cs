@@ -154,7 +154,7 @@ namespace Brimeto.Vce.Data.MCWriter
           retErrorCode = CTCTSiteVisionFileGeneratorX_Intf.TxCTCTExportDesignErrorCode.eCTCT_TINTooDenseErr;
           break;
         case TNFFErrorStatus.eTnff_FileNotFound:
-          retErrorCode = CTCTSiteVisionFileGeneratorX_Intf.TxCTCTExportDesignErrorCode.eCTCT_InvalidFileExt;
+          retErrorCode = CTCTSiteVisionFileGeneratorX_Intf.TxCTCTExportDesignErrorCode.eCTCT_FileDoesNotExist;
           break;
       } 
       return retErrorCode;
