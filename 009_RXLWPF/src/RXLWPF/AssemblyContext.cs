@@ -64,7 +64,7 @@ namespace Brimeto.Vce.Data.RXL
         /// <returns>XML schema of RXL format</returns>
         public static XmlSchema GetSchema(string fileName, ValidationEventHandler validationEventHandler)
         {
-            Stream stream = GetResourceStream( fileName );
+            using Stream stream = GetResourceStream( fileName );
             return XmlSchema.Read(stream, validationEventHandler);
         }
 
@@ -75,7 +75,7 @@ namespace Brimeto.Vce.Data.RXL
         public static XmlReader GetReader(string fileName)
         {  
             Stream stream = GetResourceStream( fileName );
-            return XmlReader.Create(stream);
+            return XmlReader.Create(stream, new XmlReaderSettings { CloseInput = true });
         }
 
         //Opens the named embedded resource of this assembly

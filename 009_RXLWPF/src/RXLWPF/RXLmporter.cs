@@ -112,33 +112,39 @@ public class RXLmporter
 
         ITransactionControl transactCntrl = project.TransactionManager;
         transactCntrl.AddBeginMark(CommandGranularity.Year, "Importing the RXL");
-        using (Brimeto.Vce.Core.TransactMethodCall transaction = new Brimeto.Vce.Core.TransactMethodCall((Brimeto.Vce.Interfaces.Core.ITransactionCollector)transactCntrl))
+        try
         {
-            foreach (XElement alignment in alignments)
+            using (Brimeto.Vce.Core.TransactMethodCall transaction = new Brimeto.Vce.Core.TransactMethodCall((Brimeto.Vce.Interfaces.Core.ITransactionCollector)transactCntrl))
             {
-                ProfileView profileView = null;
-                Linestring linestring = null;
-                try
+                foreach (XElement alignment in alignments)
                 {
-                    foreach (RXLEntityImporter importer in entityImporters)
+                    ProfileView profileView = null;
+                    Linestring linestring = null;
+                    try
                     {
-                        // each importer goes on with the alignment the ones before it made
-                        importer.RXLProgressEventArgs = progress;
-                        importer.ProfileView = profileView;
-                        importer.Linestring = linestring;
-                        importer.Execute(alignment, project, rawDataBlock, importInformation, settings);
-                        profileView = importer.ProfileView ?? profileView;
-                        linestring = importer.Linestring ?? linestring;
+                        foreach (RXLEntityImporter importer in entityImporters)
+                        {
+                            // each importer goes on with the alignment the ones before it made
+                            importer.RXLProgressEventArgs = progress;
+                            importer.ProfileView = profileView;
+                            importer.Linestring = linestring;
+                            importer.Execute(alignment, project, rawDataBlock, importInformation, settings);
+                            profileView = importer.ProfileView ?? profileView;
+                            linestring = importer.Linestring ?? linestring;
+                        }
+                    }
+                    catch (ImportException e)
+                    {
+                        importInformation.AddMessage(LogMessage.ReportMessageType.Error, e.Message, 0);
                     }
                 }
-                catch (ImportException e)
-                {
-                    importInformation.AddMessage(LogMessage.ReportMessageType.Error, e.Message, 0);
-                }
+                transaction.Commit();
             }
-            transaction.Commit();
         }
-        transactCntrl.AddEndMark(CommandGranularity.Year);
+        finally
+        {
+            transactCntrl.AddEndMark(CommandGranularity.Year);
+        }
     }
 
     private void FindImporters()

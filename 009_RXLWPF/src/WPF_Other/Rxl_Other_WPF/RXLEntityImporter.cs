@@ -113,6 +113,11 @@ namespace Brimeto.Vce.Data.RXL
                     if (string.Compare(strName, ((ProfileView)siv).HorizontalAlignment.Name, true) == 0)
                         return false;
                 }                   
+                if (siv is Linestring)
+                {
+                    if (string.Compare(strName, ((Linestring)siv).Name, true) == 0)
+                        return false;
+                }
 
             }
             return true;
