@@ -411,7 +411,7 @@ namespace Brimeto.LANMEREX.FileFlipper.WPF
                 if (importer.ErrorMessageCount > 0)
                 {
                     tofuInfo.ConversionStatus = ConversionStatus.RxlConversionFailed;
-                    throw new SystemException();
+                    return;
                 }
             }
             catch (Exception ex)
