@@ -453,7 +453,7 @@ namespace Brimeto.LANMEREX.FileFlipper.WPF
                 if (importer.ErrorMessageCount > 0)
                 {
                     tofuInfo.ConversionStatus = ConversionStatus.VclConversionFailed;
-                    throw new SystemException();
+                    return;
                 }
             }
             catch (Exception ex)
@@ -499,7 +499,7 @@ namespace Brimeto.LANMEREX.FileFlipper.WPF
                 if (importer.AllMessagesCount > 0 && importer.ErrorMessageCount > 0 && importer.MessageCount == 0)
                 {
                     tofuInfo.ConversionStatus = ConversionStatus.LandXmlConversionFailed;
-                    throw new SystemException();
+                    return;
                 }
             }
             catch (Exception ex)
