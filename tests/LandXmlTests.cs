@@ -196,6 +196,21 @@ namespace FileFlipper.Tests
         }
 
         [Fact]
+        public void ProcessingInstructionsBetweenElementsDropNoGeometry()
+        {
+            string text = Alignment.Replace("<!-- transition -->", "<?design checked?>").Replace("<ParaCurve", "<?design checked?><ParaCurve");
+            ProfileView view = Assert.Single(Entities<ProfileView>(Import(Head + Units + text + Tail).VCLServer.Project));
+            Assert.Equal(3, view.HorizontalAlignment.Segments.Count);
+            Assert.Equal(new[] { 130.0, 260.0 }, Assert.Single(view.Cast<VerticalAlignment>()).Segments.Select(s => s.Distance));
+
+            // an unsupported profile element drops that profile only, also when the profile ends in a processing instruction
+            text = Alignment.Replace("</ProfAlign>", "<Feature2/><?design checked?></ProfAlign>");
+            view = Assert.Single(Entities<ProfileView>(Import(Head + Units + text + Tail).VCLServer.Project));
+            Assert.Equal(3, view.HorizontalAlignment.Segments.Count);
+            Assert.Empty(view.Cast<VerticalAlignment>());
+        }
+
+        [Fact]
         public void DesignCrossSectionPointsAreReadInTheLandXmlNamespace()
         {
             LandXMLImporter importer = Import(Head + Units + "<Alignments><Alignment name=\"A\"><CoordGeom><Line><Start>0 0</Start><End>100 0</End></Line></CoordGeom>"

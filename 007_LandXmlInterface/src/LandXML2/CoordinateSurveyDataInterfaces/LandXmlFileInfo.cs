@@ -40,7 +40,6 @@ namespace Brimeto.Vce.Data.LandXML
 
             // Need the root XML element and does not depend on the CoordinateSystemDefinitionItem
             XDocument landXmlDocument = XDocument.Load(fileName, LoadOptions.SetBaseUri);
-            landXmlDocument.DescendantNodes().OfType<XComment>().Remove(); // the readers step from element to element by NextNode
             landXmlNode = landXmlDocument.Root;
 
             isInfraModel = landXmlNode.GetDefaultNamespace().NamespaceName.ToLower().Contains("inframodel");

@@ -261,7 +261,7 @@ namespace Brimeto.Vce.Data.LandXML
 
             List<XElement> nodes = new List<XElement>();
 
-            XElement pNode = sourceNode.FirstNode as XElement;
+            XElement pNode = sourceNode.Elements().FirstOrDefault();
             while (pNode != null)
             {
                 if (pNode.Name.LocalName == localName)
@@ -269,7 +269,7 @@ namespace Brimeto.Vce.Data.LandXML
                     nodes.Add(pNode);
                 }
 
-                pNode = pNode.NextNode as XElement;
+                pNode = pNode.ElementsAfterSelf().FirstOrDefault();
             }
 
             return nodes;
@@ -291,7 +291,7 @@ namespace Brimeto.Vce.Data.LandXML
             List<XElement> nodes = new List<XElement>();
 
             XNode pNode = sourceNode.FirstNode;
-            XElement pNodeElement = pNode != null ? pNode.NextNode as XElement : null;
+            XElement pNodeElement = pNode != null ? pNode.ElementsAfterSelf().FirstOrDefault() : null;
 
             while (pNodeElement != null)
             {
@@ -300,7 +300,7 @@ namespace Brimeto.Vce.Data.LandXML
                     nodes.Add(pNodeElement);
                 }
 
-                pNodeElement = pNodeElement.NextNode as XElement;
+                pNodeElement = pNodeElement.ElementsAfterSelf().FirstOrDefault();
             }
 
             return nodes;
@@ -319,7 +319,7 @@ namespace Brimeto.Vce.Data.LandXML
                 return false;
             }
 
-            XElement pNode = sourceNode.FirstNode as XElement;
+            XElement pNode = sourceNode.Elements().FirstOrDefault();
             while (pNode != null)
             {
                 if (pNode.Name.LocalName == localName)
@@ -327,7 +327,7 @@ namespace Brimeto.Vce.Data.LandXML
                     return true;
                 }
 
-                pNode = pNode.NextNode as XElement;
+                pNode = pNode.ElementsAfterSelf().FirstOrDefault();
             }
 
             return false;
@@ -341,7 +341,7 @@ namespace Brimeto.Vce.Data.LandXML
         /// <returns>Found node</returns>
         public static XElement SelectSingleNode(XElement sourceNode, string localName)
         {
-            XElement pNode = (sourceNode == null) ? null : sourceNode.FirstNode as XElement;
+            XElement pNode = (sourceNode == null) ? null : sourceNode.Elements().FirstOrDefault();
             while (pNode != null)
             {
                 if (pNode.Name.LocalName == localName)
@@ -358,7 +358,7 @@ namespace Brimeto.Vce.Data.LandXML
                     return null;
                 }
 
-                pNode = pNode.NextNode as XElement;
+                pNode = pNode.ElementsAfterSelf().FirstOrDefault();
             }
 
             return null;

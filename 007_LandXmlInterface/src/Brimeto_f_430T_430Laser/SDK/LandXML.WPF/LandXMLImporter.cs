@@ -203,7 +203,6 @@ namespace Brimeto.Vce.Data.LandXML
             XElement xeLandXML = XDocument.Load(FilePath, LoadOptions.SetBaseUri).Root;
             if (xeLandXML == null)
                 return false;
-            xeLandXML.DescendantNodes().OfType<XComment>().Remove(); // the readers step from element to element by NextNode
 
             if (!string.Equals(xeLandXML.Name.LocalName, "LandXML", StringComparison.OrdinalIgnoreCase))
                 return false;
@@ -645,7 +644,7 @@ namespace Brimeto.Vce.Data.LandXML
         private int GetCogoCount(XElement source)
         {
             int count = 0;
-            for (XElement child = source.FirstNode as XElement; child != null; child = child.NextNode as XElement)
+            for (XElement child = source.Elements().FirstOrDefault(); child != null; child = child.ElementsAfterSelf().FirstOrDefault())
             {
                 if (child.Name.LocalName == "CgPoint")
                     count++;

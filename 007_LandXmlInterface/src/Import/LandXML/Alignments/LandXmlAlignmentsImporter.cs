@@ -344,7 +344,7 @@ namespace Brimeto.Vce.Data.LandXML
                         continue;
                     }
 
-                    XElement line = profAlignNode.FirstNode as XElement;
+                    XElement line = profAlignNode.Elements().FirstOrDefault();
                     if (line != null)
                     {
                         if (line.Name.LocalName != "PVI")
@@ -366,7 +366,7 @@ namespace Brimeto.Vce.Data.LandXML
                             {
                                 vAlignment.Name = name;
                                 ReadPob(vAlignment, line, landXmlUnit, projectUnits);
-                                line = line.NextNode as XElement;
+                                line = line.ElementsAfterSelf().FirstOrDefault();
 
                                 while (line != null)
                                 {
@@ -391,10 +391,10 @@ namespace Brimeto.Vce.Data.LandXML
                                         default:
                                             alignment.Remove(vAlignment.SerialNumber);
                                             vAlignment = null;
-                                            line = profAlignNode.LastNode as XElement;
+                                            line = profAlignNode.Elements().Last();
                                             break;
                                     }
-                                    line = line.NextNode as XElement;
+                                    line = line.ElementsAfterSelf().FirstOrDefault();
                                 }
                             }
                             catch (LandXmlReadingException)
@@ -707,7 +707,7 @@ namespace Brimeto.Vce.Data.LandXML
 
             foreach (XElement coordGeom in coordGeoms)
             {
-                XElement element = coordGeom.FirstNode as XElement;
+                XElement element = coordGeom.Elements().FirstOrDefault();
 
                 bool isIrregular = false;
                 bool isSpiral = false;
@@ -724,11 +724,11 @@ namespace Brimeto.Vce.Data.LandXML
                         {
                             isSpiral = true;
                         }
-                        element = element.NextNode as XElement;
+                        element = element.ElementsAfterSelf().FirstOrDefault();
                     }
                     else
                     {
-                        element = element.NextNode as XElement;
+                        element = element.ElementsAfterSelf().FirstOrDefault();
                     }
                 }
 
@@ -737,7 +737,7 @@ namespace Brimeto.Vce.Data.LandXML
                     hAlignment.CurveType = DegreeOfCurveType.Chord;
                 }
 
-                element = coordGeom.FirstNode as XElement;
+                element = coordGeom.Elements().FirstOrDefault();
                 bool state;
                 uint breaklineSerialNumber = 0;
                 uint slopeLineSerialNumber = 0;
@@ -826,7 +826,7 @@ namespace Brimeto.Vce.Data.LandXML
                         return false;
                     }
 
-                    element = element.NextNode as XElement;
+                    element = element.ElementsAfterSelf().FirstOrDefault();
                 }
 
                 if (breaklineSerialNumber > 0 || slopeLineSerialNumber > 0)
@@ -989,7 +989,7 @@ namespace Brimeto.Vce.Data.LandXML
             {
                 foreach (XElement profAlign in LandXmlEntityImporter.SelectNodes(profile, "ProfAlign"))
                 {
-                    XElement pview = profAlign.FirstNode as XElement;
+                    XElement pview = profAlign.Elements().FirstOrDefault();
                     try
                     {
                         double x = double.NaN;
@@ -1042,7 +1042,7 @@ namespace Brimeto.Vce.Data.LandXML
                                     LogMessage.ReportMessageType.Warning, warning, sl.SerialNumber));
                                 break;
                         }
-                        featureNode = featureNode.NextNode as XElement;
+                        featureNode = featureNode.ElementsAfterSelf().FirstOrDefault();
                     }
                 }
                 catch (LandXmlReadingException)
@@ -1663,7 +1663,7 @@ namespace Brimeto.Vce.Data.LandXML
                 dataBlock.RelatedObjects.Add(csParent.SerialNumber);
             }
 
-            XElement element = surf.FirstNode as XElement;
+            XElement element = surf.Elements().FirstOrDefault();
             try
             {
                 while (element != null)
@@ -1733,13 +1733,13 @@ namespace Brimeto.Vce.Data.LandXML
                                         String.Compare(att.Value, "PointCode", StringComparison.OrdinalIgnoreCase) == 0)
                                     {
                                         // read all nodes of PNTCodes  -> saved within name
-                                        XElement pntFeature = element.FirstNode as XElement;
+                                        XElement pntFeature = element.Elements().FirstOrDefault();
                                         int csCounter = 0;
                                         while (pntFeature != null)
                                         {
                                             if (pntFeature.Name.LocalName != "Property" || pntFeature.Attributes().Count() != 2)
                                             {
-                                                pntFeature = pntFeature.NextNode as XElement;
+                                                pntFeature = pntFeature.ElementsAfterSelf().FirstOrDefault();
                                             }
                                             else
                                             {
@@ -1755,7 +1755,7 @@ namespace Brimeto.Vce.Data.LandXML
                                                     csParent[akt] = pnt;
                                                     csCounter++;
                                                 }
-                                                pntFeature = pntFeature.NextNode as XElement;
+                                                pntFeature = pntFeature.ElementsAfterSelf().FirstOrDefault();
                                             }
                                         }
                                     }
@@ -1786,10 +1786,10 @@ namespace Brimeto.Vce.Data.LandXML
 
                         default:
                             // unsupported element: stop reading this surface
-                            element = surf.LastNode as XElement;
+                            element = surf.Elements().Last();
                             break;
                     }
-                    element = element.NextNode as XElement;
+                    element = element.ElementsAfterSelf().FirstOrDefault();
                 }
             }
             catch (LandXmlEntityImporter.LandXmlReadingException)
@@ -1818,13 +1818,13 @@ namespace Brimeto.Vce.Data.LandXML
             XElement surf, ref double cumulativeOffset)
         {
             List<CrossSectPntData> result = new List<CrossSectPntData>();
-            XElement element = surf.FirstNode as XElement;
+            XElement element = surf.Elements().FirstOrDefault();
 
             while (element != null)
             {
                 if (element.Name.LocalName != "CrossSectPnt")
                 {
-                    element = element.NextNode as XElement;
+                    element = element.ElementsAfterSelf().FirstOrDefault();
                     continue;
                 }
 
@@ -1832,12 +1832,12 @@ namespace Brimeto.Vce.Data.LandXML
                 string cogo = null;
                 if (this.ReadCoordinates(element, landXmlUnit, projectUnits, out x, out y, out z, ref cogo) != 2)
                 {
-                    element = element.NextNode as XElement;
+                    element = element.ElementsAfterSelf().FirstOrDefault();
                     continue;
                 }
 
                 result.Add(new CrossSectPntData(project, element, x, y, cogo, ref cumulativeOffset));
-                element = element.NextNode as XElement;
+                element = element.ElementsAfterSelf().FirstOrDefault();
             }
 
             return result.ToArray();

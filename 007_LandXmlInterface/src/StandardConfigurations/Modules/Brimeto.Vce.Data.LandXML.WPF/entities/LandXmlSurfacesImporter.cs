@@ -32,7 +32,7 @@ namespace Brimeto.Vce.Data.LandXML
         /// <param name="preProcImport">pre processed import</param>
         public override void PreProcess(LandXmlPreProcessedImport preProcImport)
         {
-            XElement node = preProcImport.FileInfo.LandXmlNode.FirstNode as XElement;
+            XElement node = preProcImport.FileInfo.LandXmlNode.Elements().FirstOrDefault();
             while (node != null)
             {
                 if (node.Name.LocalName == "Surfaces")
@@ -44,7 +44,7 @@ namespace Brimeto.Vce.Data.LandXML
                         CreateIssues(surfaceBlock, preProcImport);
                     }
                 }
-                node = node.NextNode as XElement;
+                node = node.ElementsAfterSelf().FirstOrDefault();
             }
         }
 
@@ -942,7 +942,7 @@ namespace Brimeto.Vce.Data.LandXML
                             name = LandXmlEntityImporter.ReadTextAttribute(breaklineBasicPointsNode, "desc", false);
                         }
 
-                        XElement breaklineNode = breaklineBasicPointsNode.FirstNode as XElement;
+                        XElement breaklineNode = breaklineBasicPointsNode.Elements().FirstOrDefault();
                         while (breaklineNode != null)
                         {
                             if (breaklineNode.Name.LocalName == "PntList3D")
@@ -968,7 +968,7 @@ namespace Brimeto.Vce.Data.LandXML
                                         sel.Add(point.SerialNumber);
                                     }
 
-                                    breaklineNode = breaklineNode.NextNode as XElement;
+                                    breaklineNode = breaklineNode.ElementsAfterSelf().FirstOrDefault();
                                     continue;
                                 }
 
@@ -996,7 +996,7 @@ namespace Brimeto.Vce.Data.LandXML
                                     sel.Add(breakline.SerialNumber);
                                 }
 
-                                breaklineNode = breaklineNode.NextNode as XElement;
+                                breaklineNode = breaklineNode.ElementsAfterSelf().FirstOrDefault();
                             }
                             else
                             {
@@ -1004,7 +1004,7 @@ namespace Brimeto.Vce.Data.LandXML
                                 {
                                     numberOf2Dbreaklines++;
                                 }
-                                breaklineNode = breaklineNode.NextNode as XElement;
+                                breaklineNode = breaklineNode.ElementsAfterSelf().FirstOrDefault();
                             }
                         }
                     }
@@ -1293,7 +1293,7 @@ namespace Brimeto.Vce.Data.LandXML
 
             foreach (XElement faceListNode in faceListNodes)
             {
-                XElement faceNode = faceListNode.FirstNode as XElement;
+                XElement faceNode = faceListNode.Elements().FirstOrDefault();
                 while (faceNode != null)
                 {
                     if (faceNode.Name.LocalName == "F")
@@ -1318,7 +1318,7 @@ namespace Brimeto.Vce.Data.LandXML
                             if (faceBreaklineString != null &&
                                 faceBreaklineString == "1")
                             {
-                                faceNode = faceNode.NextNode as XElement;
+                                faceNode = faceNode.ElementsAfterSelf().FirstOrDefault();
                                 continue;
                             }
                         }
@@ -1342,7 +1342,7 @@ namespace Brimeto.Vce.Data.LandXML
                         this.ExplodeToLines(dataBlock, project, builder,
                             layer, explodeOption, pointIndexes, layerPointDictionary);
                     }
-                    faceNode = faceNode.NextNode as XElement;
+                    faceNode = faceNode.ElementsAfterSelf().FirstOrDefault();
                 }
             }
 
@@ -1375,7 +1375,7 @@ namespace Brimeto.Vce.Data.LandXML
             int pointIndex;
             int pointListId;
             string coordinateSystemName = null;
-            XElement pointNode = pointsListNode.FirstNode as XElement;
+            XElement pointNode = pointsListNode.Elements().FirstOrDefault();
             //Convert and handle Coordinates
 
             while (pointNode != null)
@@ -1399,7 +1399,7 @@ namespace Brimeto.Vce.Data.LandXML
                     throw (new LandXmlReadingException());
                 }
 
-                pointNode = pointNode.NextNode as XElement;
+                pointNode = pointNode.ElementsAfterSelf().FirstOrDefault();
             }
 
             return pointIds;
