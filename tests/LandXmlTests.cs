@@ -211,6 +211,27 @@ namespace FileFlipper.Tests
         }
 
         [Fact]
+        public void ASurfaceWithSourceDataAndDefinitionOffersBothAndReportsTheDefinitionUsed()
+        {
+            LandXMLImporter importer = new LandXMLImporter();
+            string file = Write(Head + Units + Surface.Replace("<Definition",
+                "<SourceData><DataPoints><PntList3D>990 480 99.5 990 720 100.5 1300 720 104.0</PntList3D></DataPoints></SourceData><Definition") + Tail);
+            Project project = new Project();
+            ImportInformation information = LandXMLImporter.GetImportInformation(project);
+            LandXmlPreProcessedImport preProcessed = (LandXmlPreProcessedImport)importer.PreProcess(file, project, information);
+
+            LandXmlImportSurfaceDescriptionIssue issue = Assert.Single(preProcessed.IssueList.OfType<LandXmlImportSurfaceDescriptionIssue>());
+            Assert.True(issue.IsAvailableDescription(LandXmlSurfaceBlock.LandXmlSurfaceDescription.SourceData));
+            Assert.Equal(LandXmlSurfaceBlock.LandXmlSurfaceDescription.Definition, issue.Description);
+
+            bool recompute;
+            importer.Import(preProcessed, out recompute);
+            Model3D surface = Assert.Single(ProjectUtil.GetSurfaceList(project));
+            Assert.Equal(2, surface.Triangles.Count);
+            Assert.Contains(information.MessageList, m => m.Message == "Surface DesignTIN definition used.");
+        }
+
+        [Fact]
         public void DesignCrossSectionPointsAreReadInTheLandXmlNamespace()
         {
             LandXMLImporter importer = Import(Head + Units + "<Alignments><Alignment name=\"A\"><CoordGeom><Line><Start>0 0</Start><End>100 0</End></Line></CoordGeom>"

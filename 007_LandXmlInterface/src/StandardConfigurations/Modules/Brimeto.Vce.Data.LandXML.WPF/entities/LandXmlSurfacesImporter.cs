@@ -569,11 +569,11 @@ namespace Brimeto.Vce.Data.LandXML
             }
 
             // only one description available -> set it
-            if (hasDescriptionSourceData)
+            if (hasDescriptionSourceData && !hasDescriptionDesign)
             {
                 surfaceBlock.Description = LandXmlSurfaceBlock.LandXmlSurfaceDescription.SourceData;
             }
-            else
+            else if (!hasDescriptionSourceData)
             {
                 surfaceBlock.Description = LandXmlSurfaceBlock.LandXmlSurfaceDescription.Definition;
             }
@@ -1539,6 +1539,7 @@ namespace Brimeto.Vce.Data.LandXML
 
                 if ((definitionNode != null) && (sourceDataNode != null))
                 {
+                    descriptionList.Add(LandXmlSurfaceBlock.LandXmlSurfaceDescription.SourceData);
                     descriptionList.Add(LandXmlSurfaceBlock.LandXmlSurfaceDescription.Definition);
                     description = LandXmlSurfaceBlock.LandXmlSurfaceDescription.Definition;
                     availableDescripion = true;
