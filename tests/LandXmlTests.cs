@@ -232,6 +232,22 @@ namespace FileFlipper.Tests
         }
 
         [Fact]
+        public void AStringlineFeatureMakesASurfaceOfTheAlignmentsItNames()
+        {
+            string line = "<CoordGeom><Line><Start>0 {0}</Start><End>100 {0}</End></Line></CoordGeom>";
+            LandXMLImporter importer = Import(Head + Units + "<Alignments>"
+                + "<Alignment name=\"A\">" + string.Format(line, 0) + "</Alignment><Alignment name=\"B\">" + string.Format(line, 10) + "</Alignment>"
+                + "<Alignment name=\"C\">" + string.Format(line, 20) + "</Alignment>"
+                + "<Feature code=\"RR Stringline Layer\">A,B<Property label=\"name\" value=\"RR1\"/></Feature></Alignments>" + Tail);
+            Project project = importer.VCLServer.Project;
+
+            Model3D surface = Assert.Single(ProjectUtil.GetSurfaceList(project));
+            Assert.Equal("RR1", surface.Name);
+            Assert.Equal(new[] { "A", "B" }, surface.Influences.Cast<ProfileView>().Select(v => v.HorizontalAlignment.Name));
+            Assert.Equal(4, importer.AllMessagesCount);
+        }
+
+        [Fact]
         public void DesignCrossSectionPointsAreReadInTheLandXmlNamespace()
         {
             LandXMLImporter importer = Import(Head + Units + "<Alignments><Alignment name=\"A\"><CoordGeom><Line><Start>0 0</Start><End>100 0</End></Line></CoordGeom>"

@@ -205,7 +205,7 @@ namespace Brimeto.Vce.Data.LandXML
             {
                 if (landXmlBlock is LandXmlAlignmentFeatureBlock)
                 {
-                    foreach (XElement featureCodeNode in SelectNodes(landXmlBlock.Node, "Feature"))
+                    foreach (XElement featureCodeNode in new[] { landXmlBlock.Node })
                     {
                         string featureAttName;
                         string featureAttValue;
