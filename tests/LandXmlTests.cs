@@ -253,12 +253,18 @@ namespace FileFlipper.Tests
             LandXMLImporter importer = Import(Head + Units + "<Alignments><Alignment name=\"A\"><CoordGeom><Line><Start>0 0</Start><End>100 0</End></Line></CoordGeom>"
                 + "<CrossSects><CrossSect sta=\"50\"><DesignCrossSectSurf name=\"FG\" side=\"right\">"
                 + "<CrossSectPnt code=\"CL\">0 10</CrossSectPnt><CrossSectPnt code=\"EP\">3.5 9.93</CrossSectPnt><CrossSectPnt>5 9.5</CrossSectPnt>"
+                + "<CrossSectPnt dataFormat=\"Slope Distance\">-4 1.5</CrossSectPnt><CrossSectPnt dataFormat=\"Slope Distance\">50 2</CrossSectPnt>"
                 + "</DesignCrossSectSurf></CrossSect></CrossSects></Alignment></Alignments>" + Tail);
             ProfileView view = Entities<ProfileView>(importer.VCLServer.Project)[0];
             StoredCrossSection section = Assert.Single(view.Create_XS_View().OfType<StoredCrossSection>());
-            Assert.Equal(3, section.Count);
+            Assert.Equal(5, section.Count);
             Assert.Equal("EP", section[1].Name);
             Assert.Equal(9.93, section[1].Y);
+
+            // slope (percent) and distance from the point before
+            Assert.Equal(5 + 1.5 * Math.Cos(Math.Atan(0.04)), section[3].X, 1e-9);
+            Assert.Equal(9.5 - 1.5 * Math.Sin(Math.Atan(0.04)), section[3].Y, 1e-9);
+            Assert.Equal(section[3].Y + 2 * Math.Sin(Math.Atan(0.5)), section[4].Y, 1e-9);
         }
     }
 }

@@ -1537,7 +1537,7 @@ namespace Brimeto.Vce.Data.LandXML
             public double coord2;
             public string refPnt;
             public CrossSectPntData(
-                Project project, XElement _pntNode, double _coord1, double _coord2, string _refPnt, ref double _cumulativeOffset)
+                Project project, XElement _pntNode, double _coord1, double _coord2, string _refPnt, ref double _cumulativeOffset, ref double _cumulativeElevation)
             {
                 this.pntNode = _pntNode;
                 this.pntCode = LandXmlEntityImporter.ReadTextAttribute(pntNode, "code", false) ?? String.Empty;
@@ -1550,14 +1550,16 @@ namespace Brimeto.Vce.Data.LandXML
                     double slopeAzimuth = (project.Units.VerticalAngle as Brimeto.Vce.Units.VerticalAngle).Convert(
                             VerticalAngleType.Percent, this.coord1, VerticalAngleType.Angle);
                     offset = Math.Cos(slopeAzimuth) * this.coord2 + _cumulativeOffset;
-                    elevation = Math.Sin(slopeAzimuth) * Math.Abs(this.coord2);
+                    elevation = Math.Sin(slopeAzimuth) * Math.Abs(this.coord2) + _cumulativeElevation;
                     _cumulativeOffset = offset;
+                    _cumulativeElevation = elevation;
                 }
                 else
                 {
                     this.offset = this.coord1;
                     this.elevation = this.coord2;
                     _cumulativeOffset = this.offset;
+                    _cumulativeElevation = this.elevation;
                 }
             }
                 public double offset;
@@ -1818,6 +1820,7 @@ namespace Brimeto.Vce.Data.LandXML
             XElement surf, ref double cumulativeOffset)
         {
             List<CrossSectPntData> result = new List<CrossSectPntData>();
+            double cumulativeElevation = 0;
             XElement element = surf.Elements().FirstOrDefault();
 
             while (element != null)
@@ -1836,7 +1839,7 @@ namespace Brimeto.Vce.Data.LandXML
                     continue;
                 }
 
-                result.Add(new CrossSectPntData(project, element, x, y, cogo, ref cumulativeOffset));
+                result.Add(new CrossSectPntData(project, element, x, y, cogo, ref cumulativeOffset, ref cumulativeElevation));
                 element = element.ElementsAfterSelf().FirstOrDefault();
             }
 
