@@ -252,7 +252,7 @@ namespace Brimeto.Vce.Data.LandXML
                 return false;
             }
 
-            using (XmlReader reader = XmlReader.Create(Path.Combine(path, fileName)))
+            using (XmlReader reader = XmlReader.Create(Path.Combine(path, Path.GetFileName(fileName))))
             {
                 try
                 {
@@ -462,7 +462,7 @@ namespace Brimeto.Vce.Data.LandXML
                                 foreach (var item in LandXmlEntityImporter.SelectNodes(xLayerFeature, "Property"))
                                 {
                                     string label = LandXmlEntityImporter.ReadTextAttribute(item, "label", false);
-                                    string value = LandXmlEntityImporter.ReadTextAttribute(item, "value", false);
+                                    string value = LandXmlEntityImporter.ReadTextAttribute(item, "value", false) ?? string.Empty;
                                     switch (label)
                                     {
                                         case "name":

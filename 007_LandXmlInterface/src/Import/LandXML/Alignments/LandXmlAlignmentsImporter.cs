@@ -1047,6 +1047,10 @@ namespace Brimeto.Vce.Data.LandXML
                 }
                 catch (LandXmlReadingException)
                 {
+                    string warning = AssemblyContext.GetResourceString("LandXml.Import.Alignment.InvalidSlopingLineProfile");
+                    warning = String.Format(warning, sl.Name);
+                    warningMessages.Add(new LogMessage(
+                        LogMessage.ReportMessageType.Warning, warning, sl.SerialNumber));
                 }
             }
         }

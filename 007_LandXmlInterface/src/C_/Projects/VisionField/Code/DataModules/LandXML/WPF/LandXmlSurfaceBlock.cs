@@ -283,6 +283,15 @@ namespace Brimeto.Vce.Data.LandXML
 						break;
 					}
 				}
+				foreach (Gem.IModel3D vceSurf in modelEntities)
+				{
+					if (!retry && string.Compare(vceSurf.Name, uniqueName, StringComparison.OrdinalIgnoreCase) == 0)
+					{
+						i++;
+						uniqueName	= baseName + string.Format("({0})", i);
+						retry		= true;
+					}
+				}
 			} while (retry);
 
 			return duplication;
