@@ -196,17 +196,75 @@ namespace FileFlipper.Tests
         }
 
         [Fact]
+        public void ProcessingInstructionsBetweenElementsDropNoGeometry()
+        {
+            string text = Alignment.Replace("<!-- transition -->", "<?design checked?>").Replace("<ParaCurve", "<?design checked?><ParaCurve");
+            ProfileView view = Assert.Single(Entities<ProfileView>(Import(Head + Units + text + Tail).VCLServer.Project));
+            Assert.Equal(3, view.HorizontalAlignment.Segments.Count);
+            Assert.Equal(new[] { 130.0, 260.0 }, Assert.Single(view.Cast<VerticalAlignment>()).Segments.Select(s => s.Distance));
+
+            // an unsupported profile element drops that profile only, also when the profile ends in a processing instruction
+            text = Alignment.Replace("</ProfAlign>", "<Feature2/><?design checked?></ProfAlign>");
+            view = Assert.Single(Entities<ProfileView>(Import(Head + Units + text + Tail).VCLServer.Project));
+            Assert.Equal(3, view.HorizontalAlignment.Segments.Count);
+            Assert.Empty(view.Cast<VerticalAlignment>());
+        }
+
+        [Fact]
+        public void ASurfaceWithSourceDataAndDefinitionOffersBothAndReportsTheDefinitionUsed()
+        {
+            LandXMLImporter importer = new LandXMLImporter();
+            string file = Write(Head + Units + Surface.Replace("<Definition",
+                "<SourceData><DataPoints><PntList3D>990 480 99.5 990 720 100.5 1300 720 104.0</PntList3D></DataPoints></SourceData><Definition") + Tail);
+            Project project = new Project();
+            ImportInformation information = LandXMLImporter.GetImportInformation(project);
+            LandXmlPreProcessedImport preProcessed = (LandXmlPreProcessedImport)importer.PreProcess(file, project, information);
+
+            LandXmlImportSurfaceDescriptionIssue issue = Assert.Single(preProcessed.IssueList.OfType<LandXmlImportSurfaceDescriptionIssue>());
+            Assert.True(issue.IsAvailableDescription(LandXmlSurfaceBlock.LandXmlSurfaceDescription.SourceData));
+            Assert.Equal(LandXmlSurfaceBlock.LandXmlSurfaceDescription.Definition, issue.Description);
+
+            bool recompute;
+            importer.Import(preProcessed, out recompute);
+            Model3D surface = Assert.Single(ProjectUtil.GetSurfaceList(project));
+            Assert.Equal(2, surface.Triangles.Count);
+            Assert.Contains(information.MessageList, m => m.Message == "Surface DesignTIN definition used.");
+        }
+
+        [Fact]
+        public void AStringlineFeatureMakesASurfaceOfTheAlignmentsItNames()
+        {
+            string line = "<CoordGeom><Line><Start>0 {0}</Start><End>100 {0}</End></Line></CoordGeom>";
+            LandXMLImporter importer = Import(Head + Units + "<Alignments>"
+                + "<Alignment name=\"A\">" + string.Format(line, 0) + "</Alignment><Alignment name=\"B\">" + string.Format(line, 10) + "</Alignment>"
+                + "<Alignment name=\"C\">" + string.Format(line, 20) + "</Alignment>"
+                + "<Feature code=\"RR Stringline Layer\">A,B<Property label=\"name\" value=\"RR1\"/></Feature></Alignments>" + Tail);
+            Project project = importer.VCLServer.Project;
+
+            Model3D surface = Assert.Single(ProjectUtil.GetSurfaceList(project));
+            Assert.Equal("RR1", surface.Name);
+            Assert.Equal(new[] { "A", "B" }, surface.Influences.Cast<ProfileView>().Select(v => v.HorizontalAlignment.Name));
+            Assert.Equal(4, importer.AllMessagesCount);
+        }
+
+        [Fact]
         public void DesignCrossSectionPointsAreReadInTheLandXmlNamespace()
         {
             LandXMLImporter importer = Import(Head + Units + "<Alignments><Alignment name=\"A\"><CoordGeom><Line><Start>0 0</Start><End>100 0</End></Line></CoordGeom>"
                 + "<CrossSects><CrossSect sta=\"50\"><DesignCrossSectSurf name=\"FG\" side=\"right\">"
                 + "<CrossSectPnt code=\"CL\">0 10</CrossSectPnt><CrossSectPnt code=\"EP\">3.5 9.93</CrossSectPnt><CrossSectPnt>5 9.5</CrossSectPnt>"
+                + "<CrossSectPnt dataFormat=\"Slope Distance\">-4 1.5</CrossSectPnt><CrossSectPnt dataFormat=\"Slope Distance\">50 2</CrossSectPnt>"
                 + "</DesignCrossSectSurf></CrossSect></CrossSects></Alignment></Alignments>" + Tail);
             ProfileView view = Entities<ProfileView>(importer.VCLServer.Project)[0];
             StoredCrossSection section = Assert.Single(view.Create_XS_View().OfType<StoredCrossSection>());
-            Assert.Equal(3, section.Count);
+            Assert.Equal(5, section.Count);
             Assert.Equal("EP", section[1].Name);
             Assert.Equal(9.93, section[1].Y);
+
+            // slope (percent) and distance from the point before
+            Assert.Equal(5 + 1.5 * Math.Cos(Math.Atan(0.04)), section[3].X, 1e-9);
+            Assert.Equal(9.5 - 1.5 * Math.Sin(Math.Atan(0.04)), section[3].Y, 1e-9);
+            Assert.Equal(section[3].Y + 2 * Math.Sin(Math.Atan(0.5)), section[4].Y, 1e-9);
         }
     }
 }
