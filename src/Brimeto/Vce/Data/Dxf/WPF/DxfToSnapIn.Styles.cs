@@ -53,7 +53,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             if (string.IsNullOrWhiteSpace(lineTypeName))
                 return DefaultLineStyle;
             if (string.Equals(lineTypeName.Trim(), "BYLAYER", StringComparison.OrdinalIgnoreCase))
-                return layer == null ? DefaultLineStyle : GetLayerID(layer, project).LineStyle;
+                return layer == null ? DefaultLineStyle : GetLayer(layer, project).LineStyle;
 
             var lineStyles = project.GetMemberContainer(MandatoryContainers.MASTER_LINE_STYLE_COLLECTION);
             foreach (var item in lineStyles)

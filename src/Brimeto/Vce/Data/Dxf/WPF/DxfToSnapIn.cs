@@ -199,7 +199,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
 
             // visible, layer
             data.m_Visible = entity.IsVisible;
-            data.m_Layer = GetLayerID(entity.Layer, project).SerialNumber;
+            data.m_Layer = GetLayer(entity.Layer, project).SerialNumber;
             data.m_Color = GetColor(project, entity, null);
         }
 
@@ -799,7 +799,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
                 data.m_Visible = entity.IsVisible;
 
                 // entity layer
-                data.m_Layer = GetLayerID(entity.Layer, project).SerialNumber;
+                data.m_Layer = GetLayer(entity.Layer, project).SerialNumber;
             }
         }
 
@@ -874,7 +874,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             // thickness   ucs
             data.m_EntityThickness = Convert2Meter(dxfLwPolyLine.Thickness);
             // layer
-            data.m_Layer = GetLayerID(entity.Layer, project).SerialNumber;
+            data.m_Layer = GetLayer(entity.Layer, project).SerialNumber;
             var lineStyle = GetLineStyle(project, entity.LineTypeName, entity.Layer);
             data.m_LineStyle = lineStyle;
             // line type generation
@@ -1012,7 +1012,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
 
         private void SetLayerAndColor(Project project, ISnapIn snapIn, DxfEntity entity, DxfBlock block = null)
         {
-            ((ForeignCad.ViewableEntity)snapIn).Layer = GetLayerID(entity.Layer, project).SerialNumber;
+            ((ForeignCad.ViewableEntity)snapIn).Layer = GetLayer(entity.Layer, project).SerialNumber;
             ((IViewMember)snapIn).Color = GetColor(project, entity, block);
         }
 
@@ -1026,13 +1026,13 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             else if (entity.Color.IsByBlock)
             {
                 if (block != null)
-                    color = GetLayerID(block.Layer, project).DefaultColor;
+                    color = GetLayer(block.Layer, project).DefaultColor;
                 else
-                    color = GetLayerID(entity.Layer, project).DefaultColor;
+                    color = GetLayer(entity.Layer, project).DefaultColor;
             }
             else
             {
-                color = GetLayerID(entity.Layer, project).DefaultColor;
+                color = GetLayer(entity.Layer, project).DefaultColor;
             }
             return color;
         }
@@ -1060,7 +1060,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             }
         }
 
-        private Layer GetLayerID(string layerName, Project project)
+        private Layer GetLayer(string layerName, Project project)
         {
             var layers = project.GetMemberContainer(MandatoryContainers.Layers) as LayerCollection;
             var layerVce = layers.GetLayer(Layer.GetValidAcadLayerName(layerName));
