@@ -74,8 +74,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
                 Server.RegisterSnapInFromAssembly("Brimeto.Vce.FeatureDefinitions");
                 Server.RegisterSnapInFromAssembly("Brimeto.Vce.Data.SCS");
 
-                var projects = Server.TheProjects;
-                project = projects.Add();
+                project = Server.TheProjects.Add();
                 worldView = (WorldView)project.GetMemberContainer(MandatoryContainers.WorldView);
                 return true;
             }
@@ -235,8 +234,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
                         foundEntities = true;
                         break;
                     case IxMilia.Dxf.Entities.DxfEntityType.Insert:
-                        bool block = AddInsert(project, wv, tran, ent);
-                        foundEntities |= block;
+                        foundEntities |= AddInsert(project, wv, tran, ent);
                         break;
                     case IxMilia.Dxf.Entities.DxfEntityType.Circle:
                         AddCircle(project, wv, tran, ent);
@@ -255,8 +253,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
                         foundEntities = true;
                         break;
                     case IxMilia.Dxf.Entities.DxfEntityType.Text:
-                        bool text = AddText(project, wv, tran, ent);
-                        foundEntities |= text;
+                        foundEntities |= AddText(project, wv, tran, ent);
                         break;
                     case IxMilia.Dxf.Entities.DxfEntityType.Solid:
                         AddSolid(project, wv, tran, ent);
@@ -279,8 +276,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
                         foundEntities = true;
                         break;
                     case IxMilia.Dxf.Entities.DxfEntityType.Leader:
-                        bool leader = AddLeader(project, wv, tran, ent);
-                        foundEntities |= leader;
+                        foundEntities |= AddLeader(project, wv, tran, ent);
                         break;
                     case IxMilia.Dxf.Entities.DxfEntityType.Ellipse:
                         AddEllipse(project, wv, tran, ent);
@@ -562,8 +558,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             data.m_Point0 = new Point3D(data0[0], data0[1], data0[2]);
 
             // text style
-            var textStyleName = dxfText.TextStyleName;
-            data.m_TextStyleSerial = GetTextStyleSerial(project, textStyleName);
+            data.m_TextStyleSerial = GetTextStyleSerial(project, dxfText.TextStyleName);
 
             // string
             data.m_TextString = dxfText.Value;
@@ -740,8 +735,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
                 data.m_AddWhiteOut = true;
             }
 
-            var textStyleName = dxfMText.TextStyleName;
-            data.m_TextStyleSerial = GetTextStyleSerial(project, textStyleName);
+            data.m_TextStyleSerial = GetTextStyleSerial(project, dxfMText.TextStyleName);
 
             // separately from text style (GUI: Mtext Default Oblique Angle)
             data.m_ObliqueAngle = 0;
@@ -875,8 +869,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             data.m_EntityThickness = Convert2Meter(dxfLwPolyLine.Thickness);
             // layer
             data.m_Layer = GetLayer(entity.Layer, project).SerialNumber;
-            var lineStyle = GetLineStyle(project, entity.LineTypeName, entity.Layer);
-            data.m_LineStyle = lineStyle;
+            data.m_LineStyle = GetLineStyle(project, entity.LineTypeName, entity.Layer);
             // line type generation
             data.m_LineTypeGeneration = dxfLwPolyLine.IsPLineGen;
             // line type scale
