@@ -806,7 +806,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             var vceArc = (Brimeto.Vce.ForeignCad.Arc)worldView.Add(typeof(ForeignCad.Arc));
             vceArc.Visible = dxfArc.IsVisible;
             vceArc.Thickness = Convert2Meter(dxfArc.Thickness);
-            vceArc.Weight = (int)dxfArc.LineweightEnumValue;
+            vceArc.Weight = dxfArc.LineweightEnumValue;
             vceArc.LineTypeScale = dxfArc.LineTypeScale;
 
             // Dxf Arc Start Angle and End Angle have to be converted to radian i.e. multiplying by (Math.PI/180)
@@ -835,7 +835,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             var vceCircle = (Brimeto.Vce.ForeignCad.Circle)worldView.Add(typeof(ForeignCad.Circle));
             vceCircle.Visible = dxfCircle.IsVisible;
             vceCircle.Thickness = Convert2Meter(dxfCircle.Thickness);
-            vceCircle.Weight = (int)dxfCircle.LineweightEnumValue;
+            vceCircle.Weight = dxfCircle.LineweightEnumValue;
             vceCircle.LineTypeScale = dxfCircle.LineTypeScale;
             vceCircle.Radius = Convert2Meter(dxfCircle.Radius);
             var data0 = Convert2Meter(new double[] { dxfCircle.Center.X, dxfCircle.Center.Y, dxfCircle.Center.Z });
@@ -921,7 +921,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             vcePolyline2d.Closed = dxfPolyLine.IsClosed;
             vcePolyline2d.Thickness = Convert2Meter(dxfPolyLine.Thickness);
             vcePolyline2d.Normal = new Vector3D(dxfPolyLine.Normal.X, dxfPolyLine.Normal.Y, dxfPolyLine.Normal.Z);
-            vcePolyline2d.Weight = (int)dxfPolyLine.LineweightEnumValue;
+            vcePolyline2d.Weight = dxfPolyLine.LineweightEnumValue;
             vcePolyline2d.LineTypeScale = dxfPolyLine.LineTypeScale;
             vcePolyline2d.Visible = dxfPolyLine.IsVisible;
             vcePolyline2d.Elevation = Convert2Meter(dxfPolyLine.Elevation);
@@ -977,7 +977,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             var data2 = Convert2Meter(new double[] { dxfLine.P2.X, dxfLine.P2.Y, dxfLine.P2.Z });
             vceLine.V1 = new Point3D(data1[0], data1[1], data1[2]);
             vceLine.V2 = new Point3D(data2[0], data2[1], data2[2]);
-            vceLine.Weight = (int)dxfLine.LineweightEnumValue;
+            vceLine.Weight = dxfLine.LineweightEnumValue;
             vceLine.Visible = dxfLine.IsVisible;
             vceLine.LineTypeScale = dxfLine.LineTypeScale;
             vceLine.Thickness = Convert2Meter(dxfLine.Thickness);
