@@ -1063,7 +1063,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
 
                 layerVce.Name = Layer.GetValidAcadLayerName(layerName);
                 layerVce.DefaultColor = System.Drawing.Color.White;
-                layerVce.LineStyle = 7u;
+                layerVce.LineStyle = DefaultLineStyle;
                 layerVce.Locked = false;
                 layerVce.Frozen = false;
             }
