@@ -992,12 +992,12 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             return conversionUnit * value;
         }
 
-        private double[] Convert2Meter(double[] dbl)
+        private double[] Convert2Meter(double[] values)
         {
-            var result = new double[dbl.Length];
+            var result = new double[values.Length];
             for (int i = 0; i < result.Length; i++)
             {
-                result[i] = Convert2Meter(dbl[i]);
+                result[i] = Convert2Meter(values[i]);
             }
 
             return result;
