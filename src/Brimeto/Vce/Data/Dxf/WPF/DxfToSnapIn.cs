@@ -74,8 +74,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
                 Server.RegisterSnapInFromAssembly("Brimeto.Vce.FeatureDefinitions");
                 Server.RegisterSnapInFromAssembly("Brimeto.Vce.Data.SCS");
 
-                var projects = Server.TheProjects;
-                project = projects.Add();
+                project = Server.TheProjects.Add();
                 worldView = (WorldView)project.GetMemberContainer(MandatoryContainers.WorldView);
                 return true;
             }
@@ -199,7 +198,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
 
             // visible, layer
             data.m_Visible = entity.IsVisible;
-            data.m_Layer = GetLayerID(entity.Layer, project).SerialNumber;
+            data.m_Layer = GetLayer(entity.Layer, project).SerialNumber;
             data.m_Color = GetColor(project, entity, null);
         }
 
@@ -235,8 +234,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
                         foundEntities = true;
                         break;
                     case IxMilia.Dxf.Entities.DxfEntityType.Insert:
-                        bool block = AddInsert(project, wv, tran, ent);
-                        foundEntities |= block;
+                        foundEntities |= AddInsert(project, wv, tran, ent);
                         break;
                     case IxMilia.Dxf.Entities.DxfEntityType.Circle:
                         AddCircle(project, wv, tran, ent);
@@ -255,8 +253,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
                         foundEntities = true;
                         break;
                     case IxMilia.Dxf.Entities.DxfEntityType.Text:
-                        bool text = AddText(project, wv, tran, ent);
-                        foundEntities |= text;
+                        foundEntities |= AddText(project, wv, tran, ent);
                         break;
                     case IxMilia.Dxf.Entities.DxfEntityType.Solid:
                         AddSolid(project, wv, tran, ent);
@@ -279,8 +276,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
                         foundEntities = true;
                         break;
                     case IxMilia.Dxf.Entities.DxfEntityType.Leader:
-                        bool leader = AddLeader(project, wv, tran, ent);
-                        foundEntities |= leader;
+                        foundEntities |= AddLeader(project, wv, tran, ent);
                         break;
                     case IxMilia.Dxf.Entities.DxfEntityType.Ellipse:
                         AddEllipse(project, wv, tran, ent);
@@ -562,8 +558,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             data.m_Point0 = new Point3D(data0[0], data0[1], data0[2]);
 
             // text style
-            var textStyleName = dxfText.TextStyleName;
-            data.m_TextStyleSerial = GetTextStyleSerial(project, textStyleName);
+            data.m_TextStyleSerial = GetTextStyleSerial(project, dxfText.TextStyleName);
 
             // string
             data.m_TextString = dxfText.Value;
@@ -740,8 +735,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
                 data.m_AddWhiteOut = true;
             }
 
-            var textStyleName = dxfMText.TextStyleName;
-            data.m_TextStyleSerial = GetTextStyleSerial(project, textStyleName);
+            data.m_TextStyleSerial = GetTextStyleSerial(project, dxfMText.TextStyleName);
 
             // separately from text style (GUI: Mtext Default Oblique Angle)
             data.m_ObliqueAngle = 0;
@@ -799,7 +793,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
                 data.m_Visible = entity.IsVisible;
 
                 // entity layer
-                data.m_Layer = GetLayerID(entity.Layer, project).SerialNumber;
+                data.m_Layer = GetLayer(entity.Layer, project).SerialNumber;
             }
         }
 
@@ -812,7 +806,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             var vceArc = (Brimeto.Vce.ForeignCad.Arc)worldView.Add(typeof(ForeignCad.Arc));
             vceArc.Visible = dxfArc.IsVisible;
             vceArc.Thickness = Convert2Meter(dxfArc.Thickness);
-            vceArc.Weight = (int)dxfArc.LineweightEnumValue;
+            vceArc.Weight = dxfArc.LineweightEnumValue;
             vceArc.LineTypeScale = dxfArc.LineTypeScale;
 
             // Dxf Arc Start Angle and End Angle have to be converted to radian i.e. multiplying by (Math.PI/180)
@@ -841,7 +835,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             var vceCircle = (Brimeto.Vce.ForeignCad.Circle)worldView.Add(typeof(ForeignCad.Circle));
             vceCircle.Visible = dxfCircle.IsVisible;
             vceCircle.Thickness = Convert2Meter(dxfCircle.Thickness);
-            vceCircle.Weight = (int)dxfCircle.LineweightEnumValue;
+            vceCircle.Weight = dxfCircle.LineweightEnumValue;
             vceCircle.LineTypeScale = dxfCircle.LineTypeScale;
             vceCircle.Radius = Convert2Meter(dxfCircle.Radius);
             var data0 = Convert2Meter(new double[] { dxfCircle.Center.X, dxfCircle.Center.Y, dxfCircle.Center.Z });
@@ -874,9 +868,8 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             // thickness   ucs
             data.m_EntityThickness = Convert2Meter(dxfLwPolyLine.Thickness);
             // layer
-            data.m_Layer = GetLayerID(entity.Layer, project).SerialNumber;
-            var lineStyle = GetLineStyle(project, entity.LineTypeName, entity.Layer);
-            data.m_LineStyle = lineStyle;
+            data.m_Layer = GetLayer(entity.Layer, project).SerialNumber;
+            data.m_LineStyle = GetLineStyle(project, entity.LineTypeName, entity.Layer);
             // line type generation
             data.m_LineTypeGeneration = dxfLwPolyLine.IsPLineGen;
             // line type scale
@@ -928,7 +921,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             vcePolyline2d.Closed = dxfPolyLine.IsClosed;
             vcePolyline2d.Thickness = Convert2Meter(dxfPolyLine.Thickness);
             vcePolyline2d.Normal = new Vector3D(dxfPolyLine.Normal.X, dxfPolyLine.Normal.Y, dxfPolyLine.Normal.Z);
-            vcePolyline2d.Weight = (int)dxfPolyLine.LineweightEnumValue;
+            vcePolyline2d.Weight = dxfPolyLine.LineweightEnumValue;
             vcePolyline2d.LineTypeScale = dxfPolyLine.LineTypeScale;
             vcePolyline2d.Visible = dxfPolyLine.IsVisible;
             vcePolyline2d.Elevation = Convert2Meter(dxfPolyLine.Elevation);
@@ -984,7 +977,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             var data2 = Convert2Meter(new double[] { dxfLine.P2.X, dxfLine.P2.Y, dxfLine.P2.Z });
             vceLine.V1 = new Point3D(data1[0], data1[1], data1[2]);
             vceLine.V2 = new Point3D(data2[0], data2[1], data2[2]);
-            vceLine.Weight = (int)dxfLine.LineweightEnumValue;
+            vceLine.Weight = dxfLine.LineweightEnumValue;
             vceLine.Visible = dxfLine.IsVisible;
             vceLine.LineTypeScale = dxfLine.LineTypeScale;
             vceLine.Thickness = Convert2Meter(dxfLine.Thickness);
@@ -999,12 +992,12 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             return conversionUnit * value;
         }
 
-        private double[] Convert2Meter(double[] dbl)
+        private double[] Convert2Meter(double[] values)
         {
-            var result = new double[dbl.Length];
+            var result = new double[values.Length];
             for (int i = 0; i < result.Length; i++)
             {
-                result[i] = Convert2Meter(dbl[i]);
+                result[i] = Convert2Meter(values[i]);
             }
 
             return result;
@@ -1012,7 +1005,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
 
         private void SetLayerAndColor(Project project, ISnapIn snapIn, DxfEntity entity, DxfBlock block = null)
         {
-            ((ForeignCad.ViewableEntity)snapIn).Layer = GetLayerID(entity.Layer, project).SerialNumber;
+            ((ForeignCad.ViewableEntity)snapIn).Layer = GetLayer(entity.Layer, project).SerialNumber;
             ((IViewMember)snapIn).Color = GetColor(project, entity, block);
         }
 
@@ -1026,13 +1019,13 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             else if (entity.Color.IsByBlock)
             {
                 if (block != null)
-                    color = GetLayerID(block.Layer, project).DefaultColor;
+                    color = GetLayer(block.Layer, project).DefaultColor;
                 else
-                    color = GetLayerID(entity.Layer, project).DefaultColor;
+                    color = GetLayer(entity.Layer, project).DefaultColor;
             }
             else
             {
-                color = GetLayerID(entity.Layer, project).DefaultColor;
+                color = GetLayer(entity.Layer, project).DefaultColor;
             }
             return color;
         }
@@ -1060,7 +1053,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
             }
         }
 
-        private Layer GetLayerID(string layerName, Project project)
+        private Layer GetLayer(string layerName, Project project)
         {
             var layers = project.GetMemberContainer(MandatoryContainers.Layers) as LayerCollection;
             var layerVce = layers.GetLayer(Layer.GetValidAcadLayerName(layerName));
@@ -1070,7 +1063,7 @@ namespace Brimeto.Vce.Data.Dxf.WPF
 
                 layerVce.Name = Layer.GetValidAcadLayerName(layerName);
                 layerVce.DefaultColor = System.Drawing.Color.White;
-                layerVce.LineStyle = 7u;
+                layerVce.LineStyle = DefaultLineStyle;
                 layerVce.Locked = false;
                 layerVce.Frozen = false;
             }
