@@ -143,7 +143,7 @@ namespace Brimeto.Vce.Data.RXL
                     strName = (root.Elements().Where(t => t.Name.LocalName == "Name").First()).Value + i.ToString();
                 }
                 m_ProfileView.HorizontalAlignment.Name = strName;
-                this.TryAddRelatedObject(rawDataBlock, (uint)m_ProfileView.SerialNumber);
+                this.TryAddRelatedObject(rawDataBlock, m_ProfileView.SerialNumber);
             }
         }
 
@@ -168,7 +168,7 @@ namespace Brimeto.Vce.Data.RXL
                     strName = (root.Elements().Where(t => t.Name.LocalName == "Name").First()).Value + i.ToString();
                 }
                 m_Linestring.Name = strName;
-                this.TryAddRelatedObject(rawDataBlock, (uint)m_Linestring.SerialNumber);
+                this.TryAddRelatedObject(rawDataBlock, m_Linestring.SerialNumber);
             }
         }
 

@@ -113,8 +113,7 @@ namespace Brimeto.Vce.Data.RXL
                 }
 
                 double stationValue;
-                var stationDistance = Double.TryParse(template.Elements().Where(t => t.Name.LocalName == "Station").First().Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out stationValue);
-                if (stationDistance)
+                if (Double.TryParse(template.Elements().Where(t => t.Name.LocalName == "Station").First().Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out stationValue))
                 {
                     var specificTemplate = CreateTemplate(corridor, stationValue, importInformation);
                     if (specificTemplate == null)
@@ -504,8 +503,7 @@ namespace Brimeto.Vce.Data.RXL
 
                     if (!nonzeroHOffset || arecord.CreateGap)
                     {
-                        uint[] uints = new uint[0];
-                        inst.Levels = uints;
+                        inst.Levels = new uint[0];
                     }
 
                     reference = inst;
@@ -725,16 +723,14 @@ namespace Brimeto.Vce.Data.RXL
                 Code = element.Elements().Where(t => t.Name.LocalName == "Code").First().Value;
                 if (type != TemplateRecord.InstructionType.sideSlope)
                 {
-                    var horizontalDistance = Double.TryParse(element.Elements().Where(t => t.Name.LocalName == "HorizontalDistance").First().Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out number);
-                    if (horizontalDistance)
+                    if (Double.TryParse(element.Elements().Where(t => t.Name.LocalName == "HorizontalDistance").First().Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out number))
                     {
                         HorizontalDistance = number;
                     }
 
                     if (type == TemplateRecord.InstructionType.offsetElevation)
                     {
-                        var verticalDistance = Double.TryParse(element.Elements().Where(t => t.Name.LocalName == "VerticalDistance").First().Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out number);
-                        if (verticalDistance)
+                        if (Double.TryParse(element.Elements().Where(t => t.Name.LocalName == "VerticalDistance").First().Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out number))
                         {
                             VerticalDistance = number;
                         }
@@ -742,8 +738,7 @@ namespace Brimeto.Vce.Data.RXL
 
                     if (type == TemplateRecord.InstructionType.offsetSlope)
                     {
-                        var grade = Double.TryParse(element.Elements().Where(t => t.Name.LocalName == "Grade").First().Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out number);
-                        if (grade)
+                        if (Double.TryParse(element.Elements().Where(t => t.Name.LocalName == "Grade").First().Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out number))
                         {
                             Grade = number;
                         }
@@ -765,8 +760,7 @@ namespace Brimeto.Vce.Data.RXL
                 {
                     if (type == TemplateRecord.InstructionType.sideSlope)
                     {
-                        var cgrade = Double.TryParse(element.Elements().Where(t => t.Name.LocalName == "CutGrade").First().Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out number);
-                        if (cgrade)
+                        if (Double.TryParse(element.Elements().Where(t => t.Name.LocalName == "CutGrade").First().Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out number))
                         {
                             CutGrade = number;
                         }
@@ -775,8 +769,7 @@ namespace Brimeto.Vce.Data.RXL
                             CutGrade = 0;
                         }
 
-                        var fgrade = Double.TryParse(element.Elements().Where(t => t.Name.LocalName == "FillGrade").First().Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out number);
-                        if (fgrade)
+                        if (Double.TryParse(element.Elements().Where(t => t.Name.LocalName == "FillGrade").First().Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out number))
                         {
                             FillGrade = number;
                         }
@@ -785,8 +778,7 @@ namespace Brimeto.Vce.Data.RXL
                             FillGrade = 0;
                         }
 
-                        var width = Double.TryParse(element.Elements().Where(t => t.Name.LocalName == "CutDitchWidth").First().Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out number);
-                        if (width)
+                        if (Double.TryParse(element.Elements().Where(t => t.Name.LocalName == "CutDitchWidth").First().Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out number))
                         {
                             CutDitchWidth = number;
                         }
