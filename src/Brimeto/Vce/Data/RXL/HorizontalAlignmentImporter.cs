@@ -422,7 +422,7 @@ namespace Brimeto.Vce.Data.RXL
             double radius = double.NaN;
             Direction direction = Vce.Alignment.Parameters.Direction.Undefined;
             string endPointPointId = null;
-            double endLatitude = double.NaN, endLongitude = double.NaN;
+            double endNorthing = double.NaN, endEasting = double.NaN;
             ArcLargeSmall largeSmall = ArcLargeSmall.Small;
             IElement arcElement;         
             if (element.HasElements)
@@ -438,9 +438,9 @@ namespace Brimeto.Vce.Data.RXL
                             foreach (var t in subElement.Elements())
                             {
                                 if (t.Name.LocalName == "North")
-                                    endLatitude = ParseDouble(t.Value);
+                                    endNorthing = ParseDouble(t.Value);
                                 if (t.Name.LocalName == "East")
-                                    endLongitude = ParseDouble(t.Value);
+                                    endEasting = ParseDouble(t.Value);
                             }
                         }
                     }
@@ -477,7 +477,7 @@ namespace Brimeto.Vce.Data.RXL
             else
             {
                 arcElement = ElementFactory.Create(typeof(IArcSegment), typeof(IXYZLocation));
-                ((IXYZLocation)arcElement).Position = new Point3D(endLongitude, endLatitude, 0);
+                ((IXYZLocation)arcElement).Position = new Point3D(endEasting, endNorthing, 0);
                 ((IArcSegment)arcElement).Radius = radius;
                 ((IArcSegment)arcElement).LeftRight = direction;
                 ((IArcSegment)arcElement).LargeSmall = largeSmall;

@@ -159,8 +159,8 @@ namespace Brimeto.Vce.Data.RXL
             string type = string.Empty;
 
             double radius = double.NaN;
-            double spiralInLength1 = double.NaN;
-            double spiralOutLength1 = double.NaN;
+            double spiralInLength = double.NaN;
+            double spiralOutLength = double.NaN;
 
             if (element.HasElements)
             {
@@ -176,11 +176,11 @@ namespace Brimeto.Vce.Data.RXL
                     }
                     else if (child.Name.LocalName == "SpiralInLength")
                     {
-                        spiralInLength1 = this.ParseDouble(child.Value);
+                        spiralInLength = this.ParseDouble(child.Value);
                     }
                     else if (child.Name.LocalName == "SpiralOutLength")
                     {
-                        spiralOutLength1 = this.ParseDouble(child.Value);
+                        spiralOutLength = this.ParseDouble(child.Value);
                     }
                     else if (child.Name.LocalName == "PICoordinate")
                     {
@@ -212,7 +212,7 @@ namespace Brimeto.Vce.Data.RXL
             if (type == "SpiralArcSpiral" || type == "SpiralSpiral")
             {
                 // Add the spiral PI.
-                profileView.HorizontalAlignment.AppendPISpiral(coordinate, radius, spiralInLength1, spiralOutLength1);
+                profileView.HorizontalAlignment.AppendPISpiral(coordinate, radius, spiralInLength, spiralOutLength);
             }
             else if (type == "PI")
             {

@@ -143,16 +143,16 @@ namespace Brimeto.Vce.Data.RXL
                                 continue;
                             }
 
-                            string tempName = string.Empty;
+                            string templateName = string.Empty;
                             if (sideinstructions.Elements().Where(t => t.Name.LocalName == "Name").FirstOrDefault() != null)
                             {
-                                tempName = sideinstructions.Elements().Where(t => t.Name.LocalName == "Name").First().Value;
+                                templateName = sideinstructions.Elements().Where(t => t.Name.LocalName == "Name").First().Value;
                             }
 
-                            if (!templateRecords.ContainsKey(tempName))
+                            if (!templateRecords.ContainsKey(templateName))
                             {
                                 string message = StringTable.TemplateImporter_InvalidTemplateReference;
-                                message = string.Format(message, tempName, stationUnits.Format(stationValue));
+                                message = string.Format(message, templateName, stationUnits.Format(stationValue));
                                 if (importInformation != null)
                                 {
                                     importInformation.AddMessage(LogMessage.ReportMessageType.eWarning, message, 0u);
@@ -166,11 +166,11 @@ namespace Brimeto.Vce.Data.RXL
                         }
                     }
 
-                    foreach (TemplateBase temp in corridor)
+                    foreach (TemplateBase otherTemplate in corridor)
                     {
-                        if (temp.Name == specificTemplate.Name && temp != specificTemplate && temp.Count == specificTemplate.Count && leftside != "Interpolate" && rightside != "Interpolate" && specificTemplate.Name != string.Empty)
+                        if (otherTemplate.Name == specificTemplate.Name && otherTemplate != specificTemplate && otherTemplate.Count == specificTemplate.Count && leftside != "Interpolate" && rightside != "Interpolate" && specificTemplate.Name != string.Empty)
                         {
-                            removed.Add(new ReferenceStationData { originalStationSerial = temp.SerialNumber, removingStationSerial = specificTemplate.SerialNumber, removingStationDistance = specificTemplate.StationDistance });
+                            removed.Add(new ReferenceStationData { originalStationSerial = otherTemplate.SerialNumber, removingStationSerial = specificTemplate.SerialNumber, removingStationDistance = specificTemplate.StationDistance });
                             break;
                         }
                     }
