@@ -130,7 +130,6 @@ namespace Brimeto.Vce.Data.VCL
 
 			if (planSetContainer != null)
 			{
-				Int32 psCount = planSetContainer.Count;
 				foreach (ISnapIn ps in planSetContainer)
 				{
 					numberEntities += CopyEntity(ps, true);
@@ -142,7 +141,7 @@ namespace Brimeto.Vce.Data.VCL
         // Returns the number of entities copied.
         public uint CopyCollection(ICollectionOfEntities entities, bool includeContainerObjects)
         {
-            if ((object)entities is RawDataBlock)
+            if (entities is RawDataBlock)
             {
                 return 0;
             }

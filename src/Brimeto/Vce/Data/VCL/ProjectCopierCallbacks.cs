@@ -552,7 +552,6 @@ namespace Brimeto.Vce.Data.VCL
     {
        if(args.SourceEntity is Corridor.CorridorStrata)
       {
-        Project projOut = args.TargetConcordance[1] as Project;
         args.ScheduleDuplication();
         return true;
       }
