@@ -62,9 +62,9 @@ namespace Brimeto.Vce.Data.VCL
                         f.Read(ch, 0, ch.Length);
 
                         //Look for an identifying string at the start of the file.
-                        var s = new char[] { (char)12, 'T', 'r', 'i', 'm', 'b', 'l', 'e', ' ', 'V', 'C', 'L' };
-                        for (int i = 0; i < s.Length; i++)
-                            if (ch[i] != s[i]) return result;
+                        var identifier = new char[] { (char)12, 'T', 'r', 'i', 'm', 'b', 'l', 'e', ' ', 'V', 'C', 'L' };
+                        for (int i = 0; i < identifier.Length; i++)
+                            if (ch[i] != identifier[i]) return result;
                     }
                     finally
                     {

@@ -665,17 +665,17 @@ namespace Brimeto.Vce.Data.VCL
       if (pt == null)
         return false;
 
-      IProjectEntity site = args.SourceEntity as IProjectEntity;
-      if (site == null)
+      IProjectEntity projectEntity = args.SourceEntity as IProjectEntity;
+      if (projectEntity == null)
         return true;
 
       Project proj = args.TargetConcordance[1] as Project;
-      Piling.PileTypeCollection pile = Piling.PileType.ProvidePileTypeCollection(proj);
+      Piling.PileTypeCollection pileTypes = Piling.PileType.ProvidePileTypeCollection(proj);
 
-      if (!(site.GetSite() is Piling.PileTypeCollection) || pile == null)
+      if (!(projectEntity.GetSite() is Piling.PileTypeCollection) || pileTypes == null)
         return true;
 
-      foreach (ISnapIn mm in pile)
+      foreach (ISnapIn mm in pileTypes)
       {
         Piling.PileType pt2 = mm as Piling.PileType;
         if (pt2 != null && string.Compare(pt2.Name, pt.Name, StringComparison.InvariantCulture) == 0)
