@@ -528,14 +528,14 @@ namespace Brimeto.LANMEREX.FileFlipper.WPF
                 FileInfo savedSVD = new FileInfo(Path.Combine(tempFolderPath, designFile));
                 savedSVD.Create().Close();
 
-                string resultFileList = new MachineDesignExporter().ExportTTMSurface(designFilePath, tempFolderPath);
+                string resultFile = new MachineDesignExporter().ExportTTMSurface(designFilePath, tempFolderPath);
 
-                if (string.IsNullOrEmpty(resultFileList))
+                if (string.IsNullOrEmpty(resultFile))
                 {
                     tofuInfo.ConversionStatus = ConversionStatus.TtmFailed;
                     return;
                 }
-                convertedPath.Add(resultFileList);   // _SVL path
+                convertedPath.Add(resultFile);   // _SVL path
                 tofuInfo.ConversionStatus = ConversionStatus.Success;
             }
             catch (ExporterFailureException eef)
