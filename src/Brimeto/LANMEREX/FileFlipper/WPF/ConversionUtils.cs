@@ -224,7 +224,7 @@ namespace Brimeto.LANMEREX.FileFlipper.WPF
         internal static string GetTempSaveFolderPath()
         {
             string tempSavePath = Path.GetTempPath();
-            tempSavePath = Path.Combine(tempSavePath, "FileFlipper_Save");
+            tempSavePath = Path.Combine(tempSavePath, TEMP_FOLDER_NAME);
             if (!Directory.Exists(tempSavePath))
             {
                 Directory.CreateDirectory(tempSavePath);
