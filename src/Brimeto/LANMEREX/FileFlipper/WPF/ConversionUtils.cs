@@ -224,7 +224,7 @@ namespace Brimeto.LANMEREX.FileFlipper.WPF
         internal static string GetTempSaveFolderPath()
         {
             string tempSavePath = Path.GetTempPath();
-            tempSavePath = Path.Combine(tempSavePath, "FileFlipper_Save");
+            tempSavePath = Path.Combine(tempSavePath, TEMP_FOLDER_NAME);
             if (!Directory.Exists(tempSavePath))
             {
                 Directory.CreateDirectory(tempSavePath);
@@ -528,14 +528,14 @@ namespace Brimeto.LANMEREX.FileFlipper.WPF
                 FileInfo savedSVD = new FileInfo(Path.Combine(tempFolderPath, designFile));
                 savedSVD.Create().Close();
 
-                string resultFileList = new MachineDesignExporter().ExportTTMSurface(designFilePath, tempFolderPath);
+                string resultFile = new MachineDesignExporter().ExportTTMSurface(designFilePath, tempFolderPath);
 
-                if (string.IsNullOrEmpty(resultFileList))
+                if (string.IsNullOrEmpty(resultFile))
                 {
                     tofuInfo.ConversionStatus = ConversionStatus.TtmFailed;
                     return;
                 }
-                convertedPath.Add(resultFileList);   // _SVL path
+                convertedPath.Add(resultFile);   // _SVL path
                 tofuInfo.ConversionStatus = ConversionStatus.Success;
             }
             catch (ExporterFailureException eef)
