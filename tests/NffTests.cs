@@ -332,7 +332,7 @@ namespace FileFlipper.Tests
         }
 
         [Fact]
-        public void HInflatesAStoredAndAFixedHuffmanBlock()
+        public void InflaterInflatesAStoredAndAFixedHuffmanBlock()
         {
             List<bool> bits = new List<bool>();
             Put(bits, 0, 1);
@@ -359,10 +359,10 @@ namespace FileFlipper.Tests
             }
 
             MemoryStream output = new MemoryStream();
-            h.a(new MemoryStream(data), output);
+            Inflater.Inflate(new MemoryStream(data), output);
             Assert.Equal("Helloabcabcabc", System.Text.Encoding.ASCII.GetString(output.ToArray()));
             MemoryStream trickled = new MemoryStream();
-            h.a(new TrickleStream(data), trickled);
+            Inflater.Inflate(new TrickleStream(data), trickled);
             Assert.Equal(output.ToArray(), trickled.ToArray());
 
             MemoryStream header = new MemoryStream(), file = new MemoryStream();

@@ -1,6 +1,6 @@
-// A Huffman code of the inflater h.ui: code bits a, code length b
-internal struct e
+// A Huffman code of Inflater.Reader: its code bits and its length
+internal struct HuffmanCode
 {
-    internal int a;
-    internal int b;
+    internal int bits;
+    internal int length;
 }

@@ -1,18 +1,17 @@
 using System;
 using System.Linq;
 using System.IO;
-class d
+class IntList
 {
     private int[] items;
     private int count;
-    public int yw
+    public int Count
     {
         get
         {
             return count;
         }
     }
-    [System.Runtime.CompilerServices.IndexerName("yx")]
     public int this[int index]
     {
         get
@@ -20,52 +19,52 @@ class d
             return this.items[index];
         }
     }
-    public d()
+    public IntList()
     {
         items = new int[16];
     }
-    public int a(int value)
+    public int Add(int value)
     {
         if (count == items.Length)
         {
-            int[] a = new int[count * 2];
-            Array.Copy(items, 0, a, 0, count);
-            items = a;
+            int[] grown = new int[count * 2];
+            Array.Copy(items, 0, grown, 0, count);
+            items = grown;
         }
         items[count] = value;
         return count++;
     }
-    public int[] b()
+    public int[] ToArray()
     {
-        int[] a = new int[count];
-        Array.Copy(items, 0, a, 0, count);
-        return a;
+        int[] result = new int[count];
+        Array.Copy(items, 0, result, 0, count);
+        return result;
     }
 }
-internal sealed class f
+internal sealed class HuffmanNode
 {
-    internal bool a;
-    internal ushort b;
-    internal f c;
-    internal f d;
-    public f()
-    {
-    }
-}
-internal sealed class g
-{
-    internal f a;
-    internal f b;
-    public g()
+    internal bool isLeaf;
+    internal ushort symbol;
+    internal HuffmanNode zero;
+    internal HuffmanNode one;
+    public HuffmanNode()
     {
     }
 }
-internal sealed class h
+internal sealed class HuffmanTrees
 {
-    public sealed class ui
+    internal HuffmanNode literals;
+    internal HuffmanNode distances;
+    public HuffmanTrees()
     {
-        private h.BitReader input;
-        private g trees;
+    }
+}
+internal sealed class Inflater
+{
+    public sealed class Reader
+    {
+        private Inflater.BitReader input;
+        private HuffmanTrees trees;
         private HistoryWindow history = new HistoryWindow(32769);
         private bool lastBlock;
         private int blockType = -1, copyDistance = -1;
@@ -74,11 +73,11 @@ internal sealed class h
         private bool finished;
         private int copyLength;
         private bool endOfBlock;
-        public ui(Stream source)
+        public Reader(Stream source)
         {
             this.input = new BitReader(source);
         }
-        public int a(byte[] buffer, int offset, int count)
+        public int Read(byte[] buffer, int offset, int count)
         {
             if (count == 0 || finished)
             {
@@ -126,16 +125,16 @@ internal sealed class h
             else if (blockType == 1)
             {
                 storedLength = 0;
-                trees = c.xs;
+                trees = InflaterTables.fixedTrees;
                 endOfBlock = false;
             }
             else if (blockType == 6)
             {
-                e[] literalCodes;
-                e[] distanceCodes;
+                HuffmanCode[] literalCodes;
+                HuffmanCode[] distanceCodes;
                 ReadDynamicTables(input, out literalCodes, out distanceCodes);
                 storedLength = 0;
-                trees = c.m(literalCodes, distanceCodes);
+                trees = InflaterTables.BuildTrees(literalCodes, distanceCodes);
                 endOfBlock = false;
             }
             blockDataStart = input.position;
@@ -164,7 +163,7 @@ internal sealed class h
                 }
                 while (count > 0)
                 {
-                    int symbol = DecodeSymbol(input, trees.a);
+                    int symbol = DecodeSymbol(input, trees.literals);
                     endOfBlock = (symbol == 256);
                     if (endOfBlock)
                     {
@@ -179,7 +178,7 @@ internal sealed class h
                     else if (symbol <= 285)
                     {
                         int length = ReadLength(input, symbol);
-                        int distance = ReadDistance(input, trees.b);
+                        int distance = ReadDistance(input, trees.distances);
                         this.copyDistance = distance;
                         this.copyLength = length;
                         this.CopyMatch(buffer, ref offset, ref count);
@@ -206,84 +205,84 @@ internal sealed class h
             offset += length;
             this.history.Append(chunk, 0, length);
         }
-        public bool e(int count)
+        public bool Skip(int count)
         {
             byte[] array = new byte[1024];
             while (count > 0)
             {
-                int num;
-                if ((num = this.a(array, 0, System.Math.Min(1024, count))) <= 0)
+                int read;
+                if ((read = this.Read(array, 0, System.Math.Min(1024, count))) <= 0)
                 {
                     break;
                 }
-                count -= num;
+                count -= read;
             }
             return count <= 0;
         }
-        public void f()
+        public void SkipToEnd()
         {
             byte[] array = new byte[1024];
-            while (this.a(array, 0, 1024) > 0)
+            while (this.Read(array, 0, 1024) > 0)
             {
             }
         }
-        private static int DecodeSymbol(h.BitReader reader, f node)
+        private static int DecodeSymbol(Inflater.BitReader reader, HuffmanNode node)
         {
-            while (node != null && !node.a)
+            while (node != null && !node.isLeaf)
             {
-                node = reader.ReadBits(1) > 0 ? node.d : node.c;
+                node = reader.ReadBits(1) > 0 ? node.one : node.zero;
             }
-            return node.b;
+            return node.symbol;
         }
-        private static int ReadLength(h.BitReader reader, int symbol)
+        private static int ReadLength(Inflater.BitReader reader, int symbol)
         {
             int baseLength;
             int extraBits;
-            c.p(symbol, out baseLength, out extraBits);
+            InflaterTables.LookUpLength(symbol, out baseLength, out extraBits);
             if (extraBits > 0)
             {
                 return baseLength + reader.ReadBits(extraBits);
             }
             return baseLength;
         }
-        private static int ReadDistance(h.BitReader reader, f tree)
+        private static int ReadDistance(Inflater.BitReader reader, HuffmanNode tree)
         {
             int code = DecodeSymbol(reader, tree);
-            int distance = c.xv[code];
-            int extraBits = c.h[code];
+            int distance = InflaterTables.distanceBase[code];
+            int extraBits = InflaterTables.distanceExtra[code];
             if (extraBits > 0)
             {
                 return distance + reader.ReadBits(extraBits);
             }
             return distance;
         }
-        private void ReadDynamicTables(h.BitReader reader, out e[] literalCodes, out e[] distanceCodes)
+        private void ReadDynamicTables(Inflater.BitReader reader, out HuffmanCode[] literalCodes, out HuffmanCode[] distanceCodes)
         {
             int literalCount = reader.ReadBits(5) + 257;
             int distanceCount = reader.ReadBits(5) + 1;
             int codeLengthCount = reader.ReadBits(4) + 4;
-            int[] order = c.d;
+            int[] order = InflaterTables.codeLengthOrder;
             int[] codeLengths = new int[19];
             for (int i = 0; i < codeLengthCount; i++)
             {
                 codeLengths[order[i]] = reader.ReadBits(3);
             }
-            f codeLengthTree = c.n(c.k(codeLengths));
+            HuffmanNode codeLengthTree = InflaterTables.BuildTree(InflaterTables.CodesFromLengths(codeLengths));
             int[] lengths = ReadCodeLengths(reader, codeLengthTree, literalCount + distanceCount);
-            literalCodes = new e[literalCount];
+            literalCodes = new HuffmanCode[literalCount];
             for (int j = 0; j < literalCount; j++)
             {
-                literalCodes[j].b = lengths[j];
+                literalCodes[j].length = lengths[j];
             }
-            c.l(literalCodes);
-            distanceCodes = new e[distanceCount];
+            InflaterTables.AssignCanonicalCodes(literalCodes);
+            distanceCodes = new HuffmanCode[distanceCount];
             for (int k = 0; k < distanceCount; k++)
             {
-                distanceCodes[k].b = lengths[k + literalCount];
+                distanceCodes[k].length = lengths[k + literalCount];
             }
-            c.l(distanceCodes);
+            InflaterTables.AssignCanonicalCodes(distanceCodes);
         }
-        private static int[] ReadCodeLengths(h.BitReader reader, f tree, int total)
+        private static int[] ReadCodeLengths(Inflater.BitReader reader, HuffmanNode tree, int total)
         {
             int[] lengths = new int[total];
             int index = 0;
@@ -365,14 +364,14 @@ internal sealed class h
         }
         internal void ReadBytes(byte[] buffer, int offset, int count)
         {
-            int num = this.stream.Read(buffer, offset, count);
-            int read = num;
-            while (read > 0 && num < count)
+            int total = this.stream.Read(buffer, offset, count);
+            int read = total;
+            while (read > 0 && total < count)
             {
-                read = this.stream.Read(buffer, offset + num, count - num);
-                num += read;
+                read = this.stream.Read(buffer, offset + total, count - total);
+                total += read;
             }
-            this.position += (long)(num << 3);
+            this.position += (long)(total << 3);
         }
     }
     private sealed class HistoryWindow
@@ -402,11 +401,11 @@ internal sealed class h
             {
                 if (this.position + count > this.size)
                 {
-                    int num = this.size - this.position;
-                    Array.Copy(source, offset, this.buffer, this.position, num);
-                    int num2 = this.position + count - this.size;
-                    Array.Copy(source, offset + num, this.buffer, 0, num2);
-                    this.position = num2;
+                    int firstPart = this.size - this.position;
+                    Array.Copy(source, offset, this.buffer, this.position, firstPart);
+                    int secondPart = this.position + count - this.size;
+                    Array.Copy(source, offset + firstPart, this.buffer, 0, secondPart);
+                    this.position = secondPart;
                     return;
                 }
                 Array.Copy(source, offset, this.buffer, this.position, count);
@@ -431,28 +430,28 @@ internal sealed class h
             }
             else
             {
-                int num = distance - this.position;
-                if (num < count)
+                int wrapped = distance - this.position;
+                if (wrapped < count)
                 {
-                    Array.Copy(this.buffer, this.size - num, array, 0, num);
-                    Array.Copy(this.buffer, 0, array, num, count - num);
+                    Array.Copy(this.buffer, this.size - wrapped, array, 0, wrapped);
+                    Array.Copy(this.buffer, 0, array, wrapped, count - wrapped);
                 }
                 else
                 {
-                    Array.Copy(this.buffer, this.size - num, array, 0, count);
+                    Array.Copy(this.buffer, this.size - wrapped, array, 0, count);
                 }
             }
             return array;
         }
     }
-    public static void a(Stream input, Stream output)
+    public static void Inflate(Stream input, Stream output)
     {
         byte[] array = new byte[4096];
-        h.ui inflater = new h.ui(input);
-        int num;
-        while ((num = inflater.a(array, 0, array.Length)) > 0)
+        Inflater.Reader inflater = new Inflater.Reader(input);
+        int read;
+        while ((read = inflater.Read(array, 0, array.Length)) > 0)
         {
-            output.Write(array, 0, num);
+            output.Write(array, 0, read);
         }
     }
     internal static int b(int od)

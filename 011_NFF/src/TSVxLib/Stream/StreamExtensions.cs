@@ -40,7 +40,7 @@ namespace SVxConverter
             // Following data is the NFF file itself
             if (isCompressed)
             {
-                h.a(reader.BaseStream, resultStream);
+                Inflater.Inflate(reader.BaseStream, resultStream);
             }
             else
             {
