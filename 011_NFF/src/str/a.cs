@@ -1,7 +1,7 @@
 // Strings of the string table that TNFFGrid reads by number
-internal static class a
+internal static class NumberedStrings
 {
-    internal static string xp(int id)
+    internal static string Lookup(int id)
     {
         switch (id)
         {

@@ -350,7 +350,7 @@ namespace SVxConverter.NFF
           EMaxY = MaxY;
           break;
         default:
-          throw new ArgumentOutOfRangeException(global::a.xp(35718));
+          throw new ArgumentOutOfRangeException(NumberedStrings.Lookup(35718));
       }
     }
 
@@ -367,7 +367,7 @@ namespace SVxConverter.NFF
     {
       for (int i = 0; i < FSurfaceFiles.Count; i++)
       {
-        string path = string.Format(global::a.xp(35824),
+        string path = string.Format(NumberedStrings.Lookup(35824),
                                 Location,
                                 GridIndexX,
                                 GridIndexY,
@@ -401,7 +401,7 @@ namespace SVxConverter.NFF
     {
       UpdateExtents();
 
-      stream.WriteLine(global::a.xp(35809), GetType().Name);
+      stream.WriteLine(NumberedStrings.Lookup(35809), GetType().Name);
       stream.Indent();
       stream.WriteExtents(MinX, MinY,
                             MaxX, MaxY,
