@@ -27,8 +27,8 @@ namespace SVxConverter.NFF
 		}
 
 		public void LoadFromStream( Stream stream )
-		{ ushort v2 = stream.ReadWordFromStream();
-			for ( int ii = 0; ii < v2; ++ii )
+		{ ushort count = stream.ReadWordFromStream();
+			for ( int ii = 0; ii < count; ++ii )
 			{ var ev = TNFFNamedVerticalOffset.Create();
 				ev.ID     = stream.ReadWordFromStream();
 				ev.Offset = stream.ReadDoubleFromStream().Value;

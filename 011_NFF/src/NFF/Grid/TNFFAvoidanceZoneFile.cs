@@ -5,14 +5,14 @@ namespace SVxConverter.NFF
 {
     public class TNFFAvoidanceZoneFile : TNFFSiteBackgroundFile
     {
-        internal override bool IsValidFileExtension(string pq)
+        internal override bool IsValidFileExtension(string AFileName)
         {
-            if (base.IsValidFileExtension(pq))
+            if (base.IsValidFileExtension(AFileName))
             {
-                pq = Path.ChangeExtension(pq, null);
-                pq = Path.GetExtension(pq);
+                AFileName = Path.ChangeExtension(AFileName, null);
+                AFileName = Path.GetExtension(AFileName);
 
-                return String.Compare(pq, ".AvZ", StringComparison.OrdinalIgnoreCase) == 0;
+                return String.Compare(AFileName, ".AvZ", StringComparison.OrdinalIgnoreCase) == 0;
             }
             else
                 return false;

@@ -275,31 +275,31 @@ namespace SVxConverter.NFF.Types
   // -------------------------------------------------------------------------------
   public class TNFFMagicNumberType
   {
-    private byte[] wv = new byte[NFFConstants.kTNFFMagicNumberArraySize];
+    private byte[] FBytes = new byte[NFFConstants.kTNFFMagicNumberArraySize];
 
     internal void SaveToStream(Stream stream)
     {
-      TTMLib.StreamHelper.WriteBytesToStream(stream, wv, 0, wv.Length);
+      TTMLib.StreamHelper.WriteBytesToStream(stream, FBytes, 0, FBytes.Length);
     }
 
     internal void LoadFromStream(Stream stream)
     {
-      TTMLib.StreamHelper.ReadBytesFromStream(stream, wv, 0, wv.Length);
+      TTMLib.StreamHelper.ReadBytesFromStream(stream, FBytes, 0, FBytes.Length);
     }
 
     public void InitFromMagicNumber(string magicNumber)
     {
-      if (magicNumber.Length > wv.Length)
+      if (magicNumber.Length > FBytes.Length)
       {
         throw new ArgumentOutOfRangeException("MagicNumber", "magicNumber param must contain at most 8 characters");
       }
 
-      wv = new byte[wv.Length]; System.Text.Encoding.UTF8.GetBytes(magicNumber).CopyTo(wv, 0);
+      FBytes = new byte[FBytes.Length]; System.Text.Encoding.UTF8.GetBytes(magicNumber).CopyTo(FBytes, 0);
     }
 
     public override string ToString()
     {
-      return System.Text.Encoding.UTF8.GetString(wv, 0, wv.Length).TrimEnd('\0');
+      return System.Text.Encoding.UTF8.GetString(FBytes, 0, FBytes.Length).TrimEnd('\0');
     }
   }
 

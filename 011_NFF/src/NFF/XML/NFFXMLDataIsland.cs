@@ -12,7 +12,7 @@ namespace SVxConverter.NFF.XML
 	{
 		public abstract string Name { get; }
 
-		internal string planetModelGet()
+		internal string GetXML()
 		{
 			XElement r = new XElement( TNFFXmlGlobals.kNFFXMLElementPlNFF );
 			XDocument d = new XDocument( );
@@ -30,7 +30,7 @@ namespace SVxConverter.NFF.XML
 		}
 
 
-		internal void planetModelSet( string AXML )
+		internal void SetXML( string AXML )
 		{
 			XDocument d = XDocument.Parse( AXML );
 
@@ -47,8 +47,8 @@ namespace SVxConverter.NFF.XML
 
 		public string XML
 		{
-			get { return planetModelGet(); }
-			set { planetModelSet( value ); }
+			get { return GetXML(); }
+			set { SetXML( value ); }
 		}
 
 		protected TNFFXMLDataIsland(): base()

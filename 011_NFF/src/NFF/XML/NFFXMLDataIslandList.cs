@@ -17,10 +17,10 @@ namespace SVxConverter.NFF.XML
 		}
 
 		public void AddDataIsland( string XML )
-		{ TNFFXMLDataIsland ii = NFFXMLDataIslandManager.Instance.ReadDataIsland( XML );
+		{ TNFFXMLDataIsland island = NFFXMLDataIslandManager.Instance.ReadDataIsland( XML );
 			
-			if ( ii != null )
-				base.Add( ii );
+			if ( island != null )
+				base.Add( island );
 		}
 
 		public TNFFXMLDataIsland Locate( string Name )

@@ -54,11 +54,11 @@ namespace SVxConverter.NFF.XML
 
 		public TNFFXMLDataIsland ReadDataIsland( string XML )
 		{
-			foreach ( var ff in FFactories )
-			{ TNFFXMLDataIsland ii = ff();
-				if ( ii.Matches( XML ) )
-				{ ii.XML = XML;
-					return ii;
+			foreach ( var factory in FFactories )
+			{ TNFFXMLDataIsland island = factory();
+				if ( island.Matches( XML ) )
+				{ island.XML = XML;
+					return island;
 				}
 			}
 			return null;

@@ -702,10 +702,10 @@ namespace SVxConverter.NFF
       return Result;
     }
 
-    private void addToLinework(TNFFLineWorkEntity ay)
+    private void addToLinework(TNFFLineWorkEntity entity)
     // Just add the given entity to this grids linework file
     {
-      LineWorkGridFile.Entities.Add(ay);
+      LineWorkGridFile.Entities.Add(entity);
     }
 
     private bool ComputeLineClip(double x1, double y1, double x2, double y2, double? z1, double? z2,
@@ -744,13 +744,13 @@ namespace SVxConverter.NFF
       return Result;
     }
 
-    private bool ComputeXClip(out double RX, out double RY, double X, double X1, double Y1, double X2, double Y2, bool FlipXY)
+    private bool ComputeXClip(out double RX, out double RY, double X, double X1, double Y1, double X2, double Y2, bool OtherEndInside)
     {
       bool Result;
       RX = 0.0;
       RY = 0.0;
 
-      if (!FlipXY)
+      if (!OtherEndInside)
         Result = false;
       else
       {

@@ -74,11 +74,11 @@ namespace SVxConverter.NFF
       Lst = HashTable[Index(X, Y)];
       if (Lst != null)
       {
-        foreach (TNFFGrid KTIN in Lst)
+        foreach (TNFFGrid LGrid in Lst)
         {
-          if ((KTIN.GridIndexX == X) && (KTIN.GridIndexY == Y))
+          if ((LGrid.GridIndexX == X) && (LGrid.GridIndexY == Y))
           {
-            return KTIN;
+            return LGrid;
           }
         }
       }
@@ -88,10 +88,10 @@ namespace SVxConverter.NFF
         Lst = new List<TNFFGrid>();
         HashTable[Index(X, Y)] = Lst;
       }
-      TNFFGrid TIN = TNFFGrid.Create(Owner, X, Y);
-      Lst.Add(TIN);
-      Add(TIN);
-      return TIN;
+      TNFFGrid NewGrid = TNFFGrid.Create(Owner, X, Y);
+      Lst.Add(NewGrid);
+      Add(NewGrid);
+      return NewGrid;
     }
 
     public void SaveSurfacesAsTTMFiles(string Location, TNFFFile.CreateFileStreamFunc createFileFunc)
@@ -113,17 +113,17 @@ namespace SVxConverter.NFF
       }
     }
 
-    internal void DumpToText(TTextDumpStream cf)
+    internal void DumpToText(TTextDumpStream stream)
     {
-       cf.WriteLine("{0}.Count = {1}", this.GetType().Name, this.Count);
-       cf.Indent();
+       stream.WriteLine("{0}.Count = {1}", this.GetType().Name, this.Count);
+       stream.Indent();
 
        foreach (TNFFGrid LGrid in this)
        {
-         LGrid.DumpToText(cf);
+         LGrid.DumpToText(stream);
        }
 
-       cf.Unindent();
+       stream.Unindent();
     }
 
     internal void SaveToNFFFile(string AFileName, TNFFFileVersions AFileVersion)
@@ -160,12 +160,12 @@ namespace SVxConverter.NFF
         return;
       }
 
-      int X; int Y; int Ss; bool IsSurface;
+      int X; int Y; int SurfaceIndex; bool IsSurface;
 
-      if (this.ParseStreamName(AStreamName, out X, out Y, out Ss, out IsSurface))
+      if (this.ParseStreamName(AStreamName, out X, out Y, out SurfaceIndex, out IsSurface))
       {
         if (IsSurface)
-          GridCells(X, Y).GetSurfaceFile(Ss).LoadDataFromNFFStreamEx(AStreamName);
+          GridCells(X, Y).GetSurfaceFile(SurfaceIndex).LoadDataFromNFFStreamEx(AStreamName);
         else
           GridCells(X, Y).LineWorkGridFile.LoadDataFromNFFStreamEx(AStreamName);
       }

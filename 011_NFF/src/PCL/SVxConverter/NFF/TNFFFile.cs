@@ -558,9 +558,9 @@ namespace SVxConverter.NFF
       if (Header.MajicNumber.ToString() != TNFFGlobalConstants.TNFF_MAGIC_NUM)
 	      return false;
 	    
-      bool FileVersion = NFFUtils.SetFileVersionFromMinorMajorVersionNumbers(Header.MajorVer, Header.MinorVer, out FFileVersion);
+      bool ValidVersion = NFFUtils.SetFileVersionFromMinorMajorVersionNumbers(Header.MajorVer, Header.MinorVer, out FFileVersion);
 	    
-      if (!FileVersion)
+      if (!ValidVersion)
 	    {
 	      this.FUnsupportedFileVersion = true;
 	      return false;
@@ -1326,7 +1326,7 @@ namespace SVxConverter.NFF
     ///////////////////////////////////////////////////////////////////////////////////
     public void DumpToText(Stream fileStream, ref SVxConverter.NFF.Types.TNFFErrorStatus ErrorStatus, bool dataOnly)
     {
-      TNFFLineWorkEntityList Lgce = null;
+      TNFFLineWorkEntityList LPolyLines = null;
       TNFFLineWorkEntityList LOriginalEntities;
       TNFFSurface LSurface = null;
       TTextDumpStream LStream = null;
@@ -1374,18 +1374,18 @@ namespace SVxConverter.NFF
 
       for (int i = 0; i < FSurfaceList.Count; i = i + 1)
       {
-        Lgce = Utils.NFFUtils.NFFConvertLinesToPolyLines(FSurfaceList[i].Boundary.Entities);
+        LPolyLines = Utils.NFFUtils.NFFConvertLinesToPolyLines(FSurfaceList[i].Boundary.Entities);
         LSurface = FSurfaceList[i];
 
-        if (Lgce != null)
+        if (LPolyLines != null)
         {
           LOriginalEntities = LSurface.Boundary.Entities;
 
-          LSurface.Boundary.Entities = Lgce;
+          LSurface.Boundary.Entities = LPolyLines;
           LSurface.Boundary.DumpToText(LStream, FGridOriginX, FGridOriginY);
 
           LSurface.Boundary.Entities = LOriginalEntities;
-          Lgce = null;
+          LPolyLines = null;
         }
         else
         {
@@ -1421,7 +1421,7 @@ namespace SVxConverter.NFF
     ///////////////////////////////////////////////////////////////////////////////////
     public virtual void SaveToFile(string Filename, SaveInfo saveInfo, ref SVxConverter.NFF.Types.TNFFErrorStatus ErrorStatus)
     {
-      TNFFLineWorkEntityList Lgce = null;
+      TNFFLineWorkEntityList LPolyLines = null;
       TNFFLineWorkEntityList LOriginalEntities;
       TNFFSurface LSurface = null;
       string LGridName;
@@ -1497,25 +1497,25 @@ namespace SVxConverter.NFF
 
         for (int i = 0; i < FSurfaceList.Count; i = i + 1)
         {
-          string Filename2 = String.Format(Properties.Resources.LogFileSurfaceIdGridFileFormatString, FSurfaceList[i].ID, FSurfaceList[i].ID);
+          string BoundaryStreamName = String.Format(Properties.Resources.LogFileSurfaceIdGridFileFormatString, FSurfaceList[i].ID, FSurfaceList[i].ID);
 
-          Lgce = Utils.NFFUtils.NFFConvertLinesToPolyLines(FSurfaceList[i].Boundary.Entities);
+          LPolyLines = Utils.NFFUtils.NFFConvertLinesToPolyLines(FSurfaceList[i].Boundary.Entities);
           LSurface = FSurfaceList[i];
 
           // Create a file for storing the surface boundary linework entities
-          if (Lgce != null)
+          if (LPolyLines != null)
           {
             LOriginalEntities = LSurface.Boundary.Entities;
 
-            LSurface.Boundary.Entities = Lgce;
-            LSurface.Boundary.SaveDataToNFFStreamEx(Filename2, FGridOriginX, FGridOriginY);
+            LSurface.Boundary.Entities = LPolyLines;
+            LSurface.Boundary.SaveDataToNFFStreamEx(BoundaryStreamName, FGridOriginX, FGridOriginY);
 
             LSurface.Boundary.Entities = LOriginalEntities;
-            Lgce = null;
+            LPolyLines = null;
           }
           else
           {
-            LSurface.Boundary.SaveDataToNFFStreamEx(Filename2, this.FGridOriginX, this.FGridOriginY);
+            LSurface.Boundary.SaveDataToNFFStreamEx(BoundaryStreamName, this.FGridOriginX, this.FGridOriginY);
           }
         }
 

@@ -65,7 +65,7 @@ public class TNFFSVDRoadingFile : TNFFFile
 			}
 		}
 	}
-	internal override void AlignGuidance(TNFFGuidableAlignmentEntity pt)
+	internal override void AlignGuidance(TNFFGuidableAlignmentEntity GuidanceAlignment)
 	{
 		// Intenmtionally EMPTY
 	}

@@ -31,9 +31,9 @@ public class TNFFSVLPavingFile : TNFFFile
 		};
 		return result;
 	}
-	internal override void AlignGuidance(TNFFGuidableAlignmentEntity pu)
+	internal override void AlignGuidance(TNFFGuidableAlignmentEntity GuidanceAlignment)
 	{
-		base.AlignGuidance(pu);
+		base.AlignGuidance(GuidanceAlignment);
 	}
 }
 }

@@ -106,7 +106,7 @@ public class TNFFSurface : IDisposable
 			Boundary = null;
 		}
 	}
-	internal void a(TTextDumpStream dumpStream)
+	internal void DumpToText(TTextDumpStream dumpStream)
 	{
 		string text = $"{GetType().Name}: SurfaceID = {ID}; ReferenceSurfaceID = {ReferenceSurfaceID}; Name = {Name}";
 		if (FOwner.FileVersion >= TNFFFileVersions.Drop53169)

@@ -84,7 +84,7 @@ public class TNFFSurfaceList : List<TNFFSurface>
 		dumpStream.Indent();
 		for (int i = 0; i < Count; i++)
 		{
-			this[i].a(dumpStream);
+			this[i].DumpToText(dumpStream);
 		}
 		dumpStream.Unindent();
 	}

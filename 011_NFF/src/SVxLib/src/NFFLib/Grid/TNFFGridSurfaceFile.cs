@@ -4,8 +4,6 @@ using System.IO;
 using System.Linq;
 using SVxConverter.NFF.Types;
 using TTMLib;
-using Tr = SVxConverter.NFF.TNFFGridSurfaceFile.TTriangleEdgeList;
-using TQuantum = SVxConverter.NFF.TNFFGridSurfaceFile.TEdgeVertexPair;
 using SVxConverter.NFF.Utils;
 
 namespace SVxConverter.NFF
@@ -56,7 +54,7 @@ namespace SVxConverter.NFF
 
     // Selects the order of the centroid coordinates used when sorting edge lists:
     // X then Y when set, Y then X otherwise.
-    private bool slope_triangles;
+    private bool compareXFirst;
 
     private TNFFGridSurfaceFile(TNFFGrid AOwner) : base(AOwner)
     {
@@ -77,7 +75,7 @@ namespace SVxConverter.NFF
       public TNFFSurfaceTriangle tri = new TNFFSurfaceTriangle();
 
       // The vertex indices of the end points of each edge.
-      public TQuantum[] Edges = new TQuantum[3];
+      public TEdgeVertexPair[] Edges = new TEdgeVertexPair[3];
 
       // This is the number of edges we have associated with this triangle
       public byte Count;
@@ -85,13 +83,13 @@ namespace SVxConverter.NFF
 
     // Appends the edge between the two given vertices to the edge list of the
     // given triangle, recording the header's edge count against it.
-    private void SortTrianglePointLookupArray(SVxConverter.NFF.Types.TNFFSurfaceGridFileHeader fh, int cur_tri, int first_index, int second_index,
-        Tr[] TriangleList)
+    private void AddEdgeToTriangle(SVxConverter.NFF.Types.TNFFSurfaceGridFileHeader fh, int cur_tri, int first_index, int second_index,
+        TTriangleEdgeList[] TriangleList)
     {
       if (cur_tri == SVxNFFConstants.kInvalidNFF)
         return;
 
-      Tr ct = TriangleList[cur_tri];
+      TTriangleEdgeList ct = TriangleList[cur_tri];
 
       ct.tri.Edge[ct.Count] = fh.NEdges;
       ct.Edges[ct.Count].StartVertex = first_index;
@@ -144,7 +142,7 @@ namespace SVxConverter.NFF
       if (LoserCount > 0)
       {
         // Edges 0 and 2 sort by X first, the others by Y first...
-        slope_triangles = (array_index == 0 || array_index == 2);
+        compareXFirst = (array_index == 0 || array_index == 2);
 
         Array.Sort(DeletableEdges, 0, (int)LoserCount, new CompareEdgeList(this));
       }
@@ -155,7 +153,7 @@ namespace SVxConverter.NFF
     }
 
     // Swap two entries of the basis vectors and of the triangle's edge list
-    private void Swap(Tr tr, double[] XBasis, double[] YBasis, int first, int second)
+    private void Swap(TTriangleEdgeList tr, double[] XBasis, double[] YBasis, int first, int second)
     {
       double t = XBasis[first];
       XBasis[first] = XBasis[second];
@@ -170,7 +168,7 @@ namespace SVxConverter.NFF
 
     // Sorts the triangle's edges by the sums of the X coordinates of their end points,
     // and by the sums of the Y coordinates where those are equal
-    private void sort_boundry_vertex_order(Tr tri)
+    private void sort_boundry_vertex_order(TTriangleEdgeList tri)
     {
       double[] XBasis = new double[3], YBasis = new double[3];
       int index;
@@ -314,7 +312,7 @@ namespace SVxConverter.NFF
       for (int i = 0; i < Mesh.Vertices.Count; i += 1)
         VertexIndex[Mesh.Vertices[i]] = i;
 
-      var TriEdges = Triangles.Select(t => new Tr()).ToArray();
+      var TriEdges = Triangles.Select(t => new TTriangleEdgeList()).ToArray();
       var Edges = new List<TNFFSurfaceEdge>();
       for (int i = 0; i < Triangles.Count; i += 1)
       {
@@ -328,8 +326,8 @@ namespace SVxConverter.NFF
           int first = VertexIndex[Triangles[i].GetVertex(j)], second = VertexIndex[Triangles[i].GetVertex((j + 1) % 3)];
           Edges.Add(new TNFFSurfaceEdge { StartVertex = (ushort)first, EndVertex = (ushort)second, LeftFace = (ushort)i,
             RightFace = (ushort)(n == SVxNFFConstants.kInvalidNFF ? NFFConstants.kNFFNullEdgeIndex : n) });
-          SortTrianglePointLookupArray(fh, i, first, second, TriEdges);
-          SortTrianglePointLookupArray(fh, n, first, second, TriEdges);
+          AddEdgeToTriangle(fh, i, first, second, TriEdges);
+          AddEdgeToTriangle(fh, n, first, second, TriEdges);
           fh.NEdges += 1;
         }
       }
@@ -418,7 +416,7 @@ namespace SVxConverter.NFF
 
         int res;
 
-        if (this.Owner.slope_triangles)
+        if (this.Owner.compareXFirst)
         {
           res = ind1.X.Value.CompareTo(ind2.X.Value);
         }
@@ -431,7 +429,7 @@ namespace SVxConverter.NFF
         {
           return res;
         }
-        else if (this.Owner.slope_triangles == false)
+        else if (this.Owner.compareXFirst == false)
         {
           res = ind1.X.Value.CompareTo(ind2.X.Value);
         }
