@@ -11,11 +11,11 @@ namespace SVxConverter.NFF
 	// "GridCellFile<ID>". Header flag 2 marks the main alignment.
 	public class TNFFGuidableAlignmentEntity: TNFFGridLineworkFile
 	{
-		private int planetModelGuidanceID = -1;
-		private byte planetModelHeaderFlags;
+		private int guidanceID = -1;
+		private byte headerFlags;
 
-		public int GuidanceID { get { return planetModelGuidanceID; } set { planetModelGuidanceID = value; } }
-		public byte HeaderFlags { get { return planetModelHeaderFlags; } set { planetModelHeaderFlags = value; } }
+		public int GuidanceID { get { return guidanceID; } set { guidanceID = value; } }
+		public byte HeaderFlags { get { return headerFlags; } set { headerFlags = value; } }
 
 		protected TNFFGuidableAlignmentEntity( object AOwner ): base( AOwner )
 		{}
@@ -45,7 +45,7 @@ namespace SVxConverter.NFF
 
 	public class TNFFGuidableAlignmentEntityList: List<TNFFGuidableAlignmentEntity>
 	{
-		private TNFFFile planetModelOwner;
+		private TNFFFile owner;
 
 		// Called for each alignment added
 		public Action<TNFFGuidableAlignmentEntity> OnItemAdded;
@@ -55,7 +55,7 @@ namespace SVxConverter.NFF
 
 		public static TNFFGuidableAlignmentEntityList Create( TNFFFile AOwner )
 		{
-			return new TNFFGuidableAlignmentEntityList { planetModelOwner = AOwner };
+			return new TNFFGuidableAlignmentEntityList { owner = AOwner };
 		}
 
 		public new void Add( TNFFGuidableAlignmentEntity ee )

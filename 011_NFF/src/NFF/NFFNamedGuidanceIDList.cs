@@ -11,31 +11,31 @@ namespace SVxConverter.NFF
 	// GuidanceID follows the ID.
 	public class TNFFNamedGuidanceID
 	{
-		private int planetModelID;
-		private string planetModelName = string.Empty;
-		private TTMGuidanceAlignmentType planetModelGuidanceAlignmentType;
-		private TNFFGuidableAlignmentEntity planetModelGuidanceAlignment;
+		private int id;
+		private string name = string.Empty;
+		private TTMGuidanceAlignmentType guidanceAlignmentType;
+		private TNFFGuidableAlignmentEntity guidanceAlignment;
 
 		public int ID
 		{
-			get { return planetModelID; }
+			get { return id; }
 			set
-			{ planetModelID = value;
-				if ( planetModelGuidanceAlignment != null )
-					planetModelGuidanceAlignment.GuidanceID = value;
+			{ id = value;
+				if ( guidanceAlignment != null )
+					guidanceAlignment.GuidanceID = value;
 			}
 		}
 
-		public string Name { get { return planetModelName; } set { planetModelName = value; } }
-		public TTMGuidanceAlignmentType GuidanceAlignmentType { get { return planetModelGuidanceAlignmentType; } set { planetModelGuidanceAlignmentType = value; } }
+		public string Name { get { return name; } set { name = value; } }
+		public TTMGuidanceAlignmentType GuidanceAlignmentType { get { return guidanceAlignmentType; } set { guidanceAlignmentType = value; } }
 
 		public TNFFGuidableAlignmentEntity GuidanceAlignment
 		{
-			get { return planetModelGuidanceAlignment; }
+			get { return guidanceAlignment; }
 			set
-			{ planetModelGuidanceAlignment = value;
+			{ guidanceAlignment = value;
 				if ( value != null )
-					value.GuidanceID = planetModelID;
+					value.GuidanceID = id;
 			}
 		}
 

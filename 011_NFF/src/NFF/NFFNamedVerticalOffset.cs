@@ -6,13 +6,13 @@ namespace SVxConverter.NFF
 	// A reference surface: a named vertical offset
 	public class TNFFNamedVerticalOffset
 	{
-		private int planetModelID;
-		private double planetModelOffset;
-		private string planetModelName = string.Empty;
+		private int id;
+		private double offset;
+		private string name = string.Empty;
 
-		public int ID { get { return planetModelID; } set { planetModelID = value; } }
-		public double Offset { get { return planetModelOffset; } set { planetModelOffset = value; } }
-		public string Name { get { return planetModelName; } set { planetModelName = value; } }
+		public int ID { get { return id; } set { id = value; } }
+		public double Offset { get { return offset; } set { offset = value; } }
+		public string Name { get { return name; } set { name = value; } }
 
 		protected TNFFNamedVerticalOffset()
 		{}

@@ -4,13 +4,13 @@ using System.Xml.Linq;
 namespace SVxConverter.NFF.XML
 {
 	public class TNFFGestaltDataIsland: TNFFXMLDataIsland
-	{ private string planetModelProgramIdentity;
-		private string planetModelUserIdentity;
-		private string planetModelMachineIdentity;
-		private string planetModelRegisteredOrganization;
-		private string planetModelRegisteredOwner;
+	{ private string programIdentity;
+		private string userIdentity;
+		private string machineIdentity;
+		private string registeredOrganization;
+		private string registeredOwner;
 
-		private TNFFGestaltDataTypeSource planetModelDataTypeSource;
+		private TNFFGestaltDataTypeSource dataTypeSource;
 
 		private bool memCheckPerformed;
 		private bool memCheckFTPServerActive;
@@ -20,13 +20,13 @@ namespace SVxConverter.NFF.XML
 		private string memCheckMCSystem;
 		private string memCheckMCVersion;
 
-		public string ProgramIdentity { get { return planetModelProgramIdentity; } set { planetModelProgramIdentity = value; } }
-		public string UserIdentity { get { return planetModelUserIdentity; } set { planetModelUserIdentity = value; } }
-		public string MachineIdentity { get { return planetModelMachineIdentity; } set { planetModelMachineIdentity = value; } }
-		public string RegisteredOrganization { get { return planetModelRegisteredOrganization; } set { planetModelRegisteredOrganization = value; } }
-		public string RegisteredOwner { get { return planetModelRegisteredOwner; } set { planetModelRegisteredOwner = value; } }
+		public string ProgramIdentity { get { return programIdentity; } set { programIdentity = value; } }
+		public string UserIdentity { get { return userIdentity; } set { userIdentity = value; } }
+		public string MachineIdentity { get { return machineIdentity; } set { machineIdentity = value; } }
+		public string RegisteredOrganization { get { return registeredOrganization; } set { registeredOrganization = value; } }
+		public string RegisteredOwner { get { return registeredOwner; } set { registeredOwner = value; } }
 
-		public TNFFGestaltDataTypeSource DataTypeSource { get { return planetModelDataTypeSource; } set { planetModelDataTypeSource = value; } }
+		public TNFFGestaltDataTypeSource DataTypeSource { get { return dataTypeSource; } set { dataTypeSource = value; } }
 
 		public bool MemCheckPerformed { get { return memCheckPerformed; } set { memCheckPerformed = value; } }
 		public bool MemCheckFTPServerActive { get { return memCheckFTPServerActive; } set { memCheckFTPServerActive = value; } }

@@ -5,7 +5,7 @@ namespace SVxConverter.NFF.XML
 {
 	public class TNFFInstructionsDataIsland: TNFFXMLDataIsland
 	{
-		private List<string> planetModelOldLines = new List<string>();
+		private List<string> oldLines = new List<string>();
 
 		protected TNFFInstructionsDataIsland(): base()
 		{}
