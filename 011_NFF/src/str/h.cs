@@ -330,7 +330,7 @@ internal sealed class Inflater
         }
         internal int ReadBits(int count)
         {
-            this.position += (long)count;
+            this.position += count;
             int needed = count - (this.bitCount - this.bitIndex);
             while (needed > 0)
             {
@@ -357,7 +357,7 @@ internal sealed class Inflater
         {
             if (this.bitCount != this.bitIndex)
             {
-                this.position += (long)(this.bitCount - this.bitIndex);
+                this.position += this.bitCount - this.bitIndex;
             }
             this.bitCount = (this.bitIndex = 0);
             this.bits = 0u;
@@ -371,7 +371,7 @@ internal sealed class Inflater
                 read = this.stream.Read(buffer, offset + total, count - total);
                 total += read;
             }
-            this.position += (long)(total << 3);
+            this.position += total << 3;
         }
     }
     private sealed class HistoryWindow
@@ -396,7 +396,7 @@ internal sealed class Inflater
         }
         internal void Append(byte[] source, int offset, int count)
         {
-            this.total += (long)count;
+            this.total += count;
             if (count < this.size)
             {
                 if (this.position + count > this.size)

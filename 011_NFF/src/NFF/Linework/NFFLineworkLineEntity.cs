@@ -81,7 +81,7 @@ namespace SVxConverter.NFF.Linework
 			{
 				StreamHelper.WriteWordToStream(stream, (ushort) GuidanceID);
 			}
-			StreamHelper.WriteByteToStream(stream, (byte)1);
+			StreamHelper.WriteByteToStream(stream, 1);
 			NFFUtils.WriteColourToStream(stream, (byte)Colour);
 			StreamHelper.WriteByteToStream(stream, EntityFlags);
 			NFFUtils.WriteCoordToStream(stream, X1, Y1, OriginX, OriginY);

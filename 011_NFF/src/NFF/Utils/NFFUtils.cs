@@ -26,15 +26,11 @@ namespace SVxConverter.NFF.Utils
     private double? GetExtentSize()
     {
       double? Result;
-      double? X;
-      double? Z;
 
       if (IsValidExtent())
       {
-        Z = MinZ;
-        X = MaxZ;
-        if (X == null || Z == null) return null;
-        return (X.GetValueOrDefault() - Z.GetValueOrDefault());
+        if (MaxZ == null || MinZ == null) return null;
+        return (MaxZ.GetValueOrDefault() - MinZ.GetValueOrDefault());
       }
       else
       {
@@ -51,15 +47,11 @@ namespace SVxConverter.NFF.Utils
     private double? GetMidExtentValue()
     {
       double? Result;
-      double? X;
-      double? Z;
 
       if (IsValidExtent())
       {
-        Z = MinZ;
-        X = MaxZ;
-        if (X == null || Z == null) return null;
-        Result = Z.GetValueOrDefault() + (((X.GetValueOrDefault() - Z.GetValueOrDefault()) / 2.0));
+        if (MaxZ == null || MinZ == null) return null;
+        Result = MinZ.GetValueOrDefault() + (((MaxZ.GetValueOrDefault() - MinZ.GetValueOrDefault()) / 2.0));
       }
       else
       {
@@ -71,12 +63,9 @@ namespace SVxConverter.NFF.Utils
     public bool IsValidExtent()
     {
       bool Result = MinZ.HasValue && MaxZ.HasValue;
-      double? B, A;
       if (Result)
       {
-        B = MinZ;
-        A = MaxZ;
-        return A.Value >= B.Value;
+        return MaxZ.Value >= MinZ.Value;
       }
       Result = false;
       return Result;

@@ -242,21 +242,21 @@ namespace SVxConverter.NFF
 
     public bool IncludesTriangle(TTMLib.TTTMTriangle tri)
     {
-      double P1X = ((TTriangle)tri).GetVertex(0).X;
-      double P1Y = ((TTriangle)tri).GetVertex(0).Y;
+      double P1X = tri.GetVertex(0).X;
+      double P1Y = tri.GetVertex(0).Y;
 
-      double P2X = ((TTriangle)tri).GetVertex(1).X;
-      double P2Y = ((TTriangle)tri).GetVertex(1).Y;
+      double P2X = tri.GetVertex(1).X;
+      double P2Y = tri.GetVertex(1).Y;
 
-      double P3X = ((TTriangle)tri).GetVertex(2).X;
-      double P3Y = ((TTriangle)tri).GetVertex(2).Y;
+      double P3X = tri.GetVertex(2).X;
+      double P3Y = tri.GetVertex(2).Y;
 
       // First, is any corner point of the triangle inside the geographic extent of the grid?
       if (IncludesPoint(P1X, P1Y) || IncludesPoint(P2X, P2Y) || IncludesPoint(P3X, P3Y))
         return true;
 
       // Or does one or more corner points of the grid fall within the triangle?
-      if (((TTriangle)tri).PointInTriangle(MinX, MinY) || ((TTriangle)tri).PointInTriangle(MinX, MaxY) || ((TTriangle)tri).PointInTriangle(MaxX, MinY) || ((TTriangle)tri).PointInTriangle(MaxX, MaxY))
+      if (tri.PointInTriangle(MinX, MinY) || tri.PointInTriangle(MinX, MaxY) || tri.PointInTriangle(MaxX, MinY) || tri.PointInTriangle(MaxX, MaxY))
         return true;
 
       // Now check the edges against each other
@@ -389,7 +389,7 @@ namespace SVxConverter.NFF
 
         foreach (var EachSurface in FSurfaceFiles)
         {
-          if (((TTriangleMesh)EachSurface.TTM).Triangles.Any())
+          if (EachSurface.TTM.Triangles.Any())
             return true;
         }
 

@@ -24,13 +24,9 @@ namespace SVxConverter.NFF.Types
 
     public void LoadFromStream(Stream stream)
     {
-      double DoubleValue;
+      X = StreamHelper.ReadDoubleFromStream(stream).Value;
 
-      DoubleValue = StreamHelper.ReadDoubleFromStream(stream).Value;
-      X = DoubleValue;
-
-      DoubleValue = StreamHelper.ReadDoubleFromStream(stream).Value;
-      Y = DoubleValue;
+      Y = StreamHelper.ReadDoubleFromStream(stream).Value;
 
       Z = StreamHelper.ReadIntegerFromStream(stream);
     }
@@ -127,10 +123,7 @@ namespace SVxConverter.NFF.Types
 
     public void WriteElevation(double? Value)
     {
-      int IntegerValue = 0;
-
-      IntegerValue = NFFGlobals.ToMicrometers(Value);
-      WriteLine(String.Format("Elevation = {0}", IntegerValue));
+      WriteLine(String.Format("Elevation = {0}", NFFGlobals.ToMicrometers(Value)));
     }
 
     public void WriteCrossSlopeInformation(double? LeftSlope, double? RightSlope)
@@ -148,7 +141,7 @@ namespace SVxConverter.NFF.Types
         throw new ArgumentException("T must be an enumerated type");
       }
 
-      WriteLine(FormattedDumpText, ((IFormattable)Value).ToString("g", CultureInfo.InvariantCulture));
+      WriteLine(FormattedDumpText, Value.ToString("g", CultureInfo.InvariantCulture));
     }
   }
 } 

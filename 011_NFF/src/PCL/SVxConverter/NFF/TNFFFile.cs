@@ -986,8 +986,7 @@ namespace SVxConverter.NFF
         if (!NamedGuidanceIDs[i].GuidanceAlignment.Entities.Any())
         {
           var index = GuidanceAlignments.IndexOf(NamedGuidanceIDs[i].GuidanceAlignment);
-          TNFFGuidableAlignmentEntity ga = null;
-          GuidanceAlignments[index] = ga;
+          GuidanceAlignments[index] = null;
           NamedGuidanceIDs[i] = null;
         }
       }
@@ -1603,9 +1602,7 @@ namespace SVxConverter.NFF
     {
       get
       {
-        int FCountFile = F3DLineworkGridFile.Entities.Count;
-
-        if (FCountFile > 0)
+        if (F3DLineworkGridFile.Entities.Count > 0)
         {
           return true;
         }
@@ -2102,8 +2099,6 @@ namespace SVxConverter.NFF
     /// </returns>
     public static TNFFFile CreateFromFile(string AFileName, TNFFFileType fileType, OpenFileStreamFunc openFileFunc)
     {
-      string FFileExtension = Path.GetExtension(AFileName);
-
       TNFFFile createdFile = Create(fileType);
       if (false == createdFile.LoadFromFile(AFileName, openFileFunc))
         throw ENFFFileException.Create(Properties.Resources.ErrorFailedToLoadFile);

@@ -72,7 +72,7 @@ namespace SVxConverter.NFF.Linework
                 {
                     stream.WriteCrossSlopeInformation(this.LeftCrossSlope, this.RightCrossSlope);
                 }
-                stream.WriteLine(string.Format("CIRCLE_LW_CIRCLE RADIUS={0}", new object[] { this.Radius }));
+                stream.WriteLine(string.Format("CIRCLE_LW_CIRCLE RADIUS={0}", this.Radius));
             }
             finally
             {
@@ -95,7 +95,7 @@ namespace SVxConverter.NFF.Linework
             {
                 StreamHelper.WriteWordToStream(stream, (ushort) this.GuidanceID);
             }
-            StreamHelper.WriteByteToStream(stream, (byte) 1);
+            StreamHelper.WriteByteToStream(stream, 1);
             NFFUtils.WriteColourToStream(stream, (byte) this.Colour);
             StreamHelper.WriteByteToStream(stream, this.EntityFlags);
             NFFUtils.WriteCoordToStream(stream, this.X, this.Y, OriginX, OriginY);
@@ -107,7 +107,7 @@ namespace SVxConverter.NFF.Linework
             {
                 NFFUtils.WriteCrossSlopeInformationToStream(stream, this.LeftCrossSlope, this.RightCrossSlope);
             }
-            StreamHelper.WriteSingleToStream(stream, new float?((float) this.Radius));
+            StreamHelper.WriteSingleToStream(stream, (float) this.Radius);
         }
 
         public override void LoadFromNFFStream(Stream stream, double? OriginX, double? OriginY, bool HasGuidanceID, TNFFFileVersions FileVersion)
@@ -119,7 +119,7 @@ namespace SVxConverter.NFF.Linework
             StreamHelper.ReadByteFromStream(stream);
             this.Colour = NFFUtils.ReadColourFromStream(stream);
             this.EntityFlags = StreamHelper.ReadByteFromStream(stream);
-            NFFUtils.ReadCoordFromStream(stream, out this.X, out this.Y, new double?(OriginX.Value), new double?(OriginY.Value));
+            NFFUtils.ReadCoordFromStream(stream, out this.X, out this.Y, OriginX.Value, OriginY.Value);
             if ((this.HeaderFlags & 0x20) != 0)
             {
                 this.Z = NFFUtils.ReadFixedPoint32FromStream(stream);
@@ -143,8 +143,8 @@ namespace SVxConverter.NFF.Linework
         public override void SaveToStream(Stream stream)
         {
             base.SaveToStream(stream);
-            NFFUtils.WriteXYZToStream(stream, new double?(this.X), new double?(this.Y), this.Z);
-            StreamHelper.WriteDoubleToStream(stream, new double?(this.Radius));
+            NFFUtils.WriteXYZToStream(stream, this.X, this.Y, this.Z);
+            StreamHelper.WriteDoubleToStream(stream, this.Radius);
         }
 
         public override void LoadFromStream(Stream stream)
@@ -156,7 +156,7 @@ namespace SVxConverter.NFF.Linework
 
         public override TNFFBoundingBox BoundingBox()
         {
-            return new TNFFBoundingBox(new double?(this.X - this.Radius), new double?(this.Y - this.Radius), new double?(this.X + this.Radius), new double?(this.Y + this.Radius));
+            return new TNFFBoundingBox(this.X - this.Radius, this.Y - this.Radius, this.X + this.Radius, this.Y + this.Radius);
         }
 
         public override bool HasValidHeight()
@@ -180,8 +180,8 @@ namespace SVxConverter.NFF.Linework
 
         public override void SetStartCrossSlope(double Value)
         {
-            this.LeftCrossSlope = new double?(Value);
-            this.RightCrossSlope = new double?(-Value);
+            this.LeftCrossSlope = Value;
+            this.RightCrossSlope = -Value;
         }
 
         public override void SetEndCrossSlope(double Value)

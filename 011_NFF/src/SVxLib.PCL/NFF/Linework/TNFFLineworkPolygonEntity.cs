@@ -143,7 +143,6 @@ namespace SVxConverter.NFF.Linework
         
         public override void LoadFromNFFStream(Stream stream, double? OriginX, double? OriginY, bool HasGuidanceID, TNFFFileVersions FileVersion)
         {
-            UInt16 _GuidanceID = default(UInt16);
             int NumberOfVertices = default(int);
             double X;
             double Y;
@@ -154,8 +153,7 @@ namespace SVxConverter.NFF.Linework
             
             if (HasGuidanceID)
             {
-                _GuidanceID = StreamHelper.ReadWordFromStream(stream);
-                GuidanceID = _GuidanceID;
+                GuidanceID = StreamHelper.ReadWordFromStream(stream);
             }
             StreamHelper.ReadByteFromStream(stream);
 

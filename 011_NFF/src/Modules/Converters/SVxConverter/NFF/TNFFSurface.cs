@@ -99,8 +99,7 @@ public class TNFFSurface : IDisposable
 	}
 	public void Dispose()
 	{
-		var LB = Boundary;
-		if (LB != null)
+		if (Boundary != null)
 		{
 			Boundary.Dispose();
 			Boundary = null;

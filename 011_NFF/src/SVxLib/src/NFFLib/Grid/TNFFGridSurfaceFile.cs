@@ -144,7 +144,7 @@ namespace SVxConverter.NFF
         // Edges 0 and 2 sort by X first, the others by Y first...
         compareXFirst = (array_index == 0 || array_index == 2);
 
-        Array.Sort(DeletableEdges, 0, (int)LoserCount, new CompareEdgeList(this));
+        Array.Sort(DeletableEdges, 0, LoserCount, new CompareEdgeList(this));
       }
 
       // Copy the safe and sorted edge indices into the edge list...
@@ -176,8 +176,8 @@ namespace SVxConverter.NFF
       // Set up the basis vectors...
       for (index = 0; index < 3; index +=1)
       {
-        XBasis[index] = ((List<TTMLib.TriStore.TTriVertex>)((TTMLib.TriStore.TTriangleMesh)TTM).Vertices)[tri.Edges[index].StartVertex].X + ((List<TTMLib.TriStore.TTriVertex>)((TTMLib.TriStore.TTriangleMesh)TTM).Vertices)[tri.Edges[index].EndVertex].X;
-        YBasis[index] = ((List<TTMLib.TriStore.TTriVertex>)((TTMLib.TriStore.TTriangleMesh)TTM).Vertices)[tri.Edges[index].StartVertex].Y + ((List<TTMLib.TriStore.TTriVertex>)((TTMLib.TriStore.TTriangleMesh)TTM).Vertices)[tri.Edges[index].EndVertex].Y;
+        XBasis[index] = TTM.Vertices[tri.Edges[index].StartVertex].X + TTM.Vertices[tri.Edges[index].EndVertex].X;
+        YBasis[index] = TTM.Vertices[tri.Edges[index].StartVertex].Y + TTM.Vertices[tri.Edges[index].EndVertex].Y;
       }
 
       for (index = 0; index < 3; index +=1)
@@ -208,8 +208,8 @@ namespace SVxConverter.NFF
       stream.WriteLine("startpoints:\t{0}\tedges:\t{1}\ttriangles:\t{2}\tvertices:\t{3}",
         ((List<TTMLib.TTTMStartPoint>)TTM.StartPoints).Count,
         ((List<TTMLib.TTTMTriangle>)TTM.Edges).Count,
-        ((List<TTMLib.TriStore.TTriangle>)((TTMLib.TriStore.TTriangleMesh)TTM).Triangles).Count,
-        ((List<TTMLib.TriStore.TTriVertex>)((TTMLib.TriStore.TTriangleMesh)TTM).Vertices).Count);
+        TTM.Triangles.Count,
+        TTM.Vertices.Count);
 
       stream.Unindent();
     }
@@ -230,7 +230,7 @@ namespace SVxConverter.NFF
 
     public override bool DataToSave
     {
-      get { return ((List<TTMLib.TriStore.TTriangle>)((TTMLib.TriStore.TTriangleMesh)TTM).Triangles).Any(); }
+      get { return TTM.Triangles.Any(); }
     }
 
     // The overidden version of GridCellFileName for a surface file returns
@@ -260,18 +260,18 @@ namespace SVxConverter.NFF
         out minx, out miny, out maxx, out maxy);
 
       // Add the points to the TTM model...
-      ((TTMLib.TriStore.TTriangleMesh)TTM).Vertices.InitPointSearch(minx, miny, maxx, maxy, 3 * TriangleList.Count);
+      TTM.Vertices.InitPointSearch(minx, miny, maxx, maxy, 3 * TriangleList.Count);
 
       for (int i = 0; i < TriangleList.Count; i += 1)
       {
         var ctri = TriangleList[i] as TTTMTriangle;
-        ((TTMLib.TriStore.TTriangleMesh)TTM).Triangles.AddTriangle(
-          ((TTMLib.TriStore.TTriangleMesh)TTM).Vertices.AddPoint(ctri.GetVertex(0).X, ctri.GetVertex(0).Y, ctri.GetVertex(0).Z),
-          ((TTMLib.TriStore.TTriangleMesh)TTM).Vertices.AddPoint(ctri.GetVertex(1).X, ctri.GetVertex(1).Y, ctri.GetVertex(1).Z),
-          ((TTMLib.TriStore.TTriangleMesh)TTM).Vertices.AddPoint(ctri.GetVertex(2).X, ctri.GetVertex(2).Y, ctri.GetVertex(2).Z));
+        TTM.Triangles.AddTriangle(
+          TTM.Vertices.AddPoint(ctri.GetVertex(0).X, ctri.GetVertex(0).Y, ctri.GetVertex(0).Z),
+          TTM.Vertices.AddPoint(ctri.GetVertex(1).X, ctri.GetVertex(1).Y, ctri.GetVertex(1).Z),
+          TTM.Vertices.AddPoint(ctri.GetVertex(2).X, ctri.GetVertex(2).Y, ctri.GetVertex(2).Z));
       }
 
-      ((TTMLib.TriStore.TTriangleMesh)TTM).BuildTriangleLinks();
+      TTM.BuildTriangleLinks();
 
       TriangleList.Clear();
     }
@@ -297,7 +297,7 @@ namespace SVxConverter.NFF
     internal override void SaveDataToNFFStream(Stream stream, int originX, int originY)
     {
       var fh = new TNFFSurfaceGridFileHeader();
-      var Mesh = (TTMLib.TriStore.TTriangleMesh)TTM;
+      var Mesh = TTM;
 
       fh.MajicNumber.InitFromMagicNumber(NFFConstants.kNFFSurfaceFileMajicNumber);
       NFFUtils.AssignMajorMinorVersionNumbersFromFileVersion(OwnerNFFFile.FileVersion, out fh.MajorVer, out fh.MinorVer);
@@ -381,7 +381,7 @@ namespace SVxConverter.NFF
           StreamHelper.ReadWordFromStream(stream);
 
       TTM = TBrimetoTINModel.Create();
-      var Mesh = (TTMLib.TriStore.TTriangleMesh)TTM;
+      var Mesh = TTM;
       var Points = Vertices.Select(v => Mesh.Vertices.AddPoint(v.X / 1000.0 + fh.Origin.X, v.Y / 1000.0 + fh.Origin.Y, v.Z / 1000.0)).ToArray();
       for (int i = 0; i < Tris.Length; i += 1)
       {
