@@ -104,11 +104,11 @@ namespace SVxConverter.NFF.Linework
 			Colour = NFFUtils.ReadColourFromStream(stream);
 			EntityFlags = StreamHelper.ReadByteFromStream(stream);
 			NFFUtils.ReadCoordFromStream(stream, out X1, out Y1, OriginX.Value, OriginY.Value);
-			if ((HeaderFlags & (1 << 5)) == (1 << 5))
+			if ((HeaderFlags & NFFConstants.kNFFHasHeight) == NFFConstants.kNFFHasHeight)
 				Z1 = NFFUtils.ReadFixedPoint32FromStream(stream);
 			else
 				Z1 = null;
-			if ((HeaderFlags & (1 << 4)) == (1 << 4))
+			if ((HeaderFlags & NFFConstants.kNFFHasCrossSlope) == NFFConstants.kNFFHasCrossSlope)
 				NFFUtils.ReadCrossSlopeInformationFromStream(stream, out StartLeftCrossSlope, out StartRightCrossSlope);
 			else
 			{
@@ -116,11 +116,11 @@ namespace SVxConverter.NFF.Linework
 				StartRightCrossSlope = null;
 			}
 			NFFUtils.ReadCoordFromStream(stream, out X2, out Y2, OriginX.Value, OriginY.Value);
-			if ((HeaderFlags & (1 << 5)) == (1 << 5))
+			if ((HeaderFlags & NFFConstants.kNFFHasHeight) == NFFConstants.kNFFHasHeight)
 				Z2 = NFFUtils.ReadFixedPoint32FromStream(stream);
 			else
 				Z2 = null;
-			if ((HeaderFlags & (1 << 4)) == (1 << 4))
+			if ((HeaderFlags & NFFConstants.kNFFHasCrossSlope) == NFFConstants.kNFFHasCrossSlope)
 				NFFUtils.ReadCrossSlopeInformationFromStream(stream, out EndLeftCrossSlope, out EndRightCrossSlope);
 			else
 			{

@@ -325,25 +325,25 @@ namespace SVxConverter.NFF
       // 0 = top, 1 = right, 2 = bottom, 3 = left
       switch (EdgeIndex)
       {
-        case 0:
+        case NFFConstants.kNFFGridTopEdge:
           EMinX = MinX;
           EMaxY = MaxY;
           EMaxX = MaxX;
           EMinY = MaxY;
           break;
-        case 1:
+        case NFFConstants.kNFFGridRightEdge:
           EMinX = MaxX;
           EMaxX = MaxX;
           EMinY = MinY;
           EMaxY = MaxY;
           break;
-        case 2:
+        case NFFConstants.kNFFGridBottomEdge:
           EMinX = MinX;
           EMaxX = MaxX;
           EMinY = MinY;
           EMaxY = MinY;
           break;
-        case 3:
+        case NFFConstants.kNFFGridLeftEdge:
           EMinX = MinX;
           EMaxX = MinX;
           EMinY = MinY;

@@ -57,7 +57,7 @@ namespace SVxConverter.NFF.Linework {
             Colour = NFFUtils.ReadColourFromStream(stream);
             EntityFlags = StreamHelper.ReadByteFromStream(stream);
             NFFUtils.ReadCoordFromStream(stream, out X, out Y, OriginX.Value, OriginY.Value);
-            if((HeaderFlags & (int) 0x20) == (int) 0x20) {
+            if((HeaderFlags & NFFConstants.kNFFHasHeight) == NFFConstants.kNFFHasHeight) {
                 Z = NFFUtils.ReadFixedPoint32FromStream(stream);
             } else {
                 Z = null;

@@ -507,13 +507,13 @@ namespace SVxConverter.NFF
         {
           if (F3DLineworkGridFile.Entities != null && F3DLineworkGridFile.Entities.Count > 0)
           {
-            FFlags = (byte)(FFlags | 1);
+            FFlags = (byte)(FFlags | NFFConstants.kNFFLineworkHasElevations);
           }
           if (FFileVersion > TNFFFileVersions.nffVer2_000)
           {
             if (this is TNFFAvoidanceZoneFile)
             {
-              FFlags = (byte)(FFlags | 2);
+              FFlags = (byte)(FFlags | NFFConstants.kNFFLineworkRepresentsAvoidanceZones);
             }
           }
           TTMLib.StreamHelper.WriteByteToStream(AStream, this.FFlags);

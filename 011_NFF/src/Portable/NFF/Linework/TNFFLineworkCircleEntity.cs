@@ -120,7 +120,7 @@ namespace SVxConverter.NFF.Linework
             this.Colour = NFFUtils.ReadColourFromStream(stream);
             this.EntityFlags = StreamHelper.ReadByteFromStream(stream);
             NFFUtils.ReadCoordFromStream(stream, out this.X, out this.Y, OriginX.Value, OriginY.Value);
-            if ((this.HeaderFlags & 0x20) != 0)
+            if ((this.HeaderFlags & NFFConstants.kNFFHasHeight) != 0)
             {
                 this.Z = NFFUtils.ReadFixedPoint32FromStream(stream);
             }
@@ -128,7 +128,7 @@ namespace SVxConverter.NFF.Linework
             {
                 this.Z = null;
             }
-            if ((this.HeaderFlags & 0x10) != 0)
+            if ((this.HeaderFlags & NFFConstants.kNFFHasCrossSlope) != 0)
             {
                 NFFUtils.ReadCrossSlopeInformationFromStream(stream, out this.LeftCrossSlope, out this.RightCrossSlope);
             }
@@ -191,7 +191,7 @@ namespace SVxConverter.NFF.Linework
 
         public override double ElementLength()
         {
-            return ((2.0 * 3.1415926535897931) * this.Radius);
+            return ((2.0 * System.Math.PI) * this.Radius);
         }
     }
 }

@@ -177,12 +177,12 @@ namespace SVxConverter.NFF.Linework
             {
                 NFFUtils.ReadCoordFromStream(stream, out X, out Y, OriginX, OriginY);
                 
-                if ((HeaderFlags & 0x20) != 0)
+                if ((HeaderFlags & NFFConstants.kNFFHasHeight) != 0)
                     Z = NFFUtils.ReadFixedPoint32FromStream(stream);
                 else
                     Z = null;
                 
-                if ((HeaderFlags & 0x10) != 0)
+                if ((HeaderFlags & NFFConstants.kNFFHasCrossSlope) != 0)
                     NFFUtils.ReadCrossSlopeInformationFromStream(stream, out LeftSlope, out RightSlope);
                 else
                 {

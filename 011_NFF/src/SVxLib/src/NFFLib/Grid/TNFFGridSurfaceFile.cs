@@ -142,7 +142,7 @@ namespace SVxConverter.NFF
       if (LoserCount > 0)
       {
         // Edges 0 and 2 sort by X first, the others by Y first...
-        compareXFirst = (array_index == 0 || array_index == 2);
+        compareXFirst = (array_index == NFFConstants.kNFFGridTopEdge || array_index == NFFConstants.kNFFGridBottomEdge);
 
         Array.Sort(DeletableEdges, 0, LoserCount, new CompareEdgeList(this));
       }
