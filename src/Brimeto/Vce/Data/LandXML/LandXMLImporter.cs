@@ -382,14 +382,14 @@ namespace Brimeto.Vce.Data.LandXML
             }
 
             // Import the cad entities
-            LandXmlProcessedInfo preProcessedInfo = new LandXmlProcessedInfo((LandXmlPreProcessedImport)preProcImport);
+            LandXmlProcessedInfo processedInfo = new LandXmlProcessedInfo((LandXmlPreProcessedImport)preProcImport);
             foreach (ILandXmlEntityImporter importer in entityImporterList)
             {
                 if (!importer.ProcessAfterRawData)
                 {
                     LandXmlProcessedInfo procInf = importer.Process(fileInfo);
                     if (procInf != null)
-                        preProcessedInfo.Add(procInf);
+                        processedInfo.Add(procInf);
                 }
             }
 
@@ -403,14 +403,14 @@ namespace Brimeto.Vce.Data.LandXML
                 {
                     LandXmlProcessedInfo procInf = importer.Process(fileInfo);
                     if (procInf != null)
-                        preProcessedInfo.Add(procInf);
+                        processedInfo.Add(procInf);
                 }
             }
-            PostProcess(preProcessedInfo);
+            PostProcess(processedInfo);
 
-            miscObject = preProcessedInfo.StoredObjects;
+            miscObject = processedInfo.StoredObjects;
 
-            if (preProcessedInfo.Messages.Count == 0)
+            if (processedInfo.Messages.Count == 0)
                 return null;
             else
                 return fileInfo.AssociatedRawDataBlock;
@@ -421,25 +421,25 @@ namespace Brimeto.Vce.Data.LandXML
             // Read the Land xml
             XElement xeLandXML = fileInfo.LandXmlNode;
             //Get or Create the Raw Data Container in the project and add a LandXML data block
-            Vce.Data.Construction.LandXMLDataBlock md = (Vce.Data.Construction.LandXMLDataBlock)Vce.Data.RawData.RawDataContainer.ProvideRawDataContainer(fileInfo.Project).Add(typeof(Vce.Data.Construction.LandXMLDataBlock));
-            md.FileProperties.FullName = fileInfo.FileName;
+            Vce.Data.Construction.LandXMLDataBlock dataBlock = (Vce.Data.Construction.LandXMLDataBlock)Vce.Data.RawData.RawDataContainer.ProvideRawDataContainer(fileInfo.Project).Add(typeof(Vce.Data.Construction.LandXMLDataBlock));
+            dataBlock.FileProperties.FullName = fileInfo.FileName;
 
 
             try
             {
-                md.FileProperties.CreationTimeString = LandXmlEntityImporter.ReadTextAttribute(xeLandXML, "date", true) + " " + LandXmlEntityImporter.ReadTextAttribute(xeLandXML, "time", true);
+                dataBlock.FileProperties.CreationTimeString = LandXmlEntityImporter.ReadTextAttribute(xeLandXML, "date", true) + " " + LandXmlEntityImporter.ReadTextAttribute(xeLandXML, "time", true);
             }
             catch (LandXmlEntityImporter.LandXmlReadingException)
             {
-                md.FileProperties.CreationTimeString = File.GetCreationTime(fileInfo.FileName).ToString();
+                dataBlock.FileProperties.CreationTimeString = File.GetCreationTime(fileInfo.FileName).ToString();
             }
-            md.FileVersion = LandXmlEntityImporter.ReadTextAttribute(xeLandXML, "version", false);
-            if (md.FileVersion == null)
-                md.FileVersion = AssemblyContext.GetResourceString("LandXml.Import.FileVersionUnknown");
+            dataBlock.FileVersion = LandXmlEntityImporter.ReadTextAttribute(xeLandXML, "version", false);
+            if (dataBlock.FileVersion == null)
+                dataBlock.FileVersion = AssemblyContext.GetResourceString("LandXml.Import.FileVersionUnknown");
 
             XElement xeProject = LandXmlEntityImporter.SelectSingleNode(xeLandXML, "Project");
             if (xeProject != null)
-                md.ProjectName = LandXmlEntityImporter.ReadTextAttribute(xeProject, "name", false);
+                dataBlock.ProjectName = LandXmlEntityImporter.ReadTextAttribute(xeProject, "name", false);
 
             List<XElement> xFeatures = LandXmlEntityImporter.SelectNodes(xeProject, "Feature");
             if (null != xFeatures)
@@ -492,18 +492,18 @@ namespace Brimeto.Vce.Data.LandXML
                                     layer.Frozen = false;
                                     layer.Name = Layer.GetValidAcadLayerName(name);
                                     string[] rgb = color.Split(",".ToCharArray());
-                                    int c;
-                                    int m;
-                                    int y;
+                                    int r;
+                                    int g;
+                                    int b;
                                     int lw;
                                     if ((rgb.Length == 3) &&
-                                        int.TryParse(rgb[0], out c) &&
-                                        int.TryParse(rgb[1], out m) &&
-                                        int.TryParse(rgb[2], out y) &&
-                                        c < 256 && m < 256 && y < 256 &&
-                                        c > -1 && m > -1 && y > -1)
+                                        int.TryParse(rgb[0], out r) &&
+                                        int.TryParse(rgb[1], out g) &&
+                                        int.TryParse(rgb[2], out b) &&
+                                        r < 256 && g < 256 && b < 256 &&
+                                        r > -1 && g > -1 && b > -1)
                                     {
-                                        layer.DefaultColor = System.Drawing.Color.FromArgb(c, m, y);
+                                        layer.DefaultColor = System.Drawing.Color.FromArgb(r, g, b);
                                     }
                                     if (int.TryParse(lineWeight, out lw) && lw >= 0)
                                     {
@@ -527,52 +527,52 @@ namespace Brimeto.Vce.Data.LandXML
                     switch (LandXmlEntityImporter.ReadTextAttribute(xeUnitTypes, "linearUnit", true))
                     {
                         case "millimeter":
-                            md.Units = Vce.Interfaces.Units.LinearType.Millimeter;
+                            dataBlock.Units = Vce.Interfaces.Units.LinearType.Millimeter;
                             break;
                         case "centimeter":
-                            md.Units = Vce.Interfaces.Units.LinearType.Centimeter;
+                            dataBlock.Units = Vce.Interfaces.Units.LinearType.Centimeter;
                             break;
                         case "meter":
-                            md.Units = Vce.Interfaces.Units.LinearType.Meter;
+                            dataBlock.Units = Vce.Interfaces.Units.LinearType.Meter;
                             break;
                         case "kilometer":
-                            md.Units = Vce.Interfaces.Units.LinearType.Kilometer;
+                            dataBlock.Units = Vce.Interfaces.Units.LinearType.Kilometer;
                             break;
                         case "foot":
-                            md.Units = Vce.Interfaces.Units.LinearType.Foot;
+                            dataBlock.Units = Vce.Interfaces.Units.LinearType.Foot;
                             break;
                         case "USSurveyFoot":
-                            md.Units = Vce.Interfaces.Units.LinearType.USSurveyFoot;
+                            dataBlock.Units = Vce.Interfaces.Units.LinearType.USSurveyFoot;
                             break;
                         case "inch":
-                            md.Units = Vce.Interfaces.Units.LinearType.Inch;
+                            dataBlock.Units = Vce.Interfaces.Units.LinearType.Inch;
                             break;
                         case "mile":
-                            md.Units = Vce.Interfaces.Units.LinearType.Mile;
+                            dataBlock.Units = Vce.Interfaces.Units.LinearType.Mile;
                             break;
                     }
                 }
             }
             else
             {
-                md.Units = Vce.Interfaces.Units.LinearType.Default;
+                dataBlock.Units = Vce.Interfaces.Units.LinearType.Default;
             }
 
-            md.AlignmentCount = 0;
+            dataBlock.AlignmentCount = 0;
             foreach (var alignmentsNode in LandXmlEntityImporter.SelectNodes(fileInfo.LandXmlNode, "Alignments"))
-                md.AlignmentCount += LandXmlEntityImporter.SelectNodes(alignmentsNode, "Alignment").Count;
+                dataBlock.AlignmentCount += LandXmlEntityImporter.SelectNodes(alignmentsNode, "Alignment").Count;
 
-            md.SurfaceCount = 0;
+            dataBlock.SurfaceCount = 0;
             foreach (var surfacesNode in LandXmlEntityImporter.SelectNodes(fileInfo.LandXmlNode, "Surfaces"))
-                md.SurfaceCount += LandXmlEntityImporter.SelectNodes(surfacesNode, "Surface").Count;
+                dataBlock.SurfaceCount += LandXmlEntityImporter.SelectNodes(surfacesNode, "Surface").Count;
 
-            md.COGOPointCount = GetCogoCount(fileInfo.LandXmlNode);
+            dataBlock.COGOPointCount = GetCogoCount(fileInfo.LandXmlNode);
 
-            md.PipeNetworkCount = 0;
+            dataBlock.PipeNetworkCount = 0;
             foreach (var pipeNetworksNode in LandXmlEntityImporter.SelectNodes(fileInfo.LandXmlNode, "PipeNetworks"))
-                md.PipeNetworkCount += LandXmlEntityImporter.SelectNodes(pipeNetworksNode, "PipeNetwork").Count;
+                dataBlock.PipeNetworkCount += LandXmlEntityImporter.SelectNodes(pipeNetworksNode, "PipeNetwork").Count;
 
-            fileInfo.AssociatedRawDataBlock = md;
+            fileInfo.AssociatedRawDataBlock = dataBlock;
         } 
         #endregion Interface IImporter Methods
 
