@@ -392,8 +392,8 @@ namespace Brimeto.Vce.Data.LandXML
             if (e is LandXmlAttributeReadingException)
             {
                 // add invalid XML information
-                LandXmlAttributeReadingException a = (LandXmlAttributeReadingException)e;
-                s += " " + string.Format(AssemblyContext.GetResourceString("LandXml.Import.InvalidAttribute"), a.AttributeName, a.AttributeValue);
+                LandXmlAttributeReadingException attributeException = (LandXmlAttributeReadingException)e;
+                s += " " + string.Format(AssemblyContext.GetResourceString("LandXml.Import.InvalidAttribute"), attributeException.AttributeName, attributeException.AttributeValue);
             }
 
             return s;
@@ -610,8 +610,8 @@ namespace Brimeto.Vce.Data.LandXML
             try
             {
                 // read text in node
-                string[] tabtemp = node.Value.Trim().Split(kSpaceDelimiter, StringSplitOptions.RemoveEmptyEntries);
-                int npts = tabtemp.Length / 3;
+                string[] coordArray = node.Value.Trim().Split(kSpaceDelimiter, StringSplitOptions.RemoveEmptyEntries);
+                int npts = coordArray.Length / 3;
 
                 // parse text
                 Point3D[] points = new Point3D[npts];
@@ -619,9 +619,9 @@ namespace Brimeto.Vce.Data.LandXML
                 // NOTE: point ID ignored
                 for (int i = 0; i < npts; i++)
                 {
-                    double y = DoubleParse(tabtemp[3 * i]);
-                    double x = DoubleParse(tabtemp[(3 * i) + 1]);
-                    double z = DoubleParse(tabtemp[(3 * i) + 2]);
+                    double y = DoubleParse(coordArray[3 * i]);
+                    double x = DoubleParse(coordArray[(3 * i) + 1]);
+                    double z = DoubleParse(coordArray[(3 * i) + 2]);
 
                     this.TransformCoordinates(landXmlCS, landXmlUnit, projectCS, projectUnits, ref x, ref y, ref z);
 
@@ -763,12 +763,12 @@ namespace Brimeto.Vce.Data.LandXML
             try
             {
                 // split text in array of string
-                string[] tabtemp = node.Value.Trim().Split(LandXmlEntityImporter.kSpaceDelimiter, System.StringSplitOptions.RemoveEmptyEntries);
+                string[] indexStrings = node.Value.Trim().Split(LandXmlEntityImporter.kSpaceDelimiter, System.StringSplitOptions.RemoveEmptyEntries);
 
                 // match with history pattern
-                for (int i = 0; i < tabtemp.Length; i++)
+                for (int i = 0; i < indexStrings.Length; i++)
                 {
-                    indexArray[i] = int.Parse(tabtemp[i]);
+                    indexArray[i] = int.Parse(indexStrings[i]);
                 }
             }
             catch
@@ -1124,20 +1124,20 @@ namespace Brimeto.Vce.Data.LandXML
             else
             {
                 // split node coordinates in array of double coordinates
-                string[] tabtemp = node.Value.Trim().Split(kSpaceDelimiter, StringSplitOptions.RemoveEmptyEntries);
+                string[] coordArray = node.Value.Trim().Split(kSpaceDelimiter, StringSplitOptions.RemoveEmptyEntries);
 
                 // 2D point is a valid case
-                switch (tabtemp.Length)
+                switch (coordArray.Length)
                 {
                     case 2:
-                        coord1 = DoubleParse(tabtemp[0]);
-                        coord2 = DoubleParse(tabtemp[1]);
+                        coord1 = DoubleParse(coordArray[0]);
+                        coord2 = DoubleParse(coordArray[1]);
                         coord3 = double.NaN;
                         return 2;
                     case 3:
-                        coord1 = DoubleParse(tabtemp[0]);
-                        coord2 = DoubleParse(tabtemp[1]);
-                        coord3 = DoubleParse(tabtemp[2]);
+                        coord1 = DoubleParse(coordArray[0]);
+                        coord2 = DoubleParse(coordArray[1]);
+                        coord3 = DoubleParse(coordArray[2]);
                         return 3;
                 }
 

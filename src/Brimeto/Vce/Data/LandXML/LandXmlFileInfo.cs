@@ -163,12 +163,12 @@ namespace Brimeto.Vce.Data.LandXML
 
         LinearType ReadLinearUnit(string linearUnitName = "linearUnit")
         {
-            var selectSingleNode = LandXmlEntityImporter.SelectSingleNode(LandXmlNode, "Units");
-            if (selectSingleNode == null)
+            var unitsNode = LandXmlEntityImporter.SelectSingleNode(LandXmlNode, "Units");
+            if (unitsNode == null)
                 return LinearType.LTUnknown;
 
-            var unitElement = LandXmlEntityImporter.SelectSingleNode(selectSingleNode, "Metric") ??
-                              LandXmlEntityImporter.SelectSingleNode(selectSingleNode, "Imperial");
+            var unitElement = LandXmlEntityImporter.SelectSingleNode(unitsNode, "Metric") ??
+                              LandXmlEntityImporter.SelectSingleNode(unitsNode, "Imperial");
 
             if (unitElement == null)
                 return LinearType.LTUnknown;
@@ -203,12 +203,12 @@ namespace Brimeto.Vce.Data.LandXML
 
         AngularType ReadAngularUnit()
         {
-            var selectSingleNode = LandXmlEntityImporter.SelectSingleNode(LandXmlNode, "Units");
-            if (selectSingleNode == null)
+            var unitsNode = LandXmlEntityImporter.SelectSingleNode(LandXmlNode, "Units");
+            if (unitsNode == null)
                 return AngularType.ATUnknown;
 
-            var unitElement = LandXmlEntityImporter.SelectSingleNode(selectSingleNode, "Metric") ??
-                              LandXmlEntityImporter.SelectSingleNode(selectSingleNode, "Imperial");
+            var unitElement = LandXmlEntityImporter.SelectSingleNode(unitsNode, "Metric") ??
+                              LandXmlEntityImporter.SelectSingleNode(unitsNode, "Imperial");
 
             if (unitElement == null)
                 return AngularType.ATUnknown;
@@ -238,11 +238,11 @@ namespace Brimeto.Vce.Data.LandXML
             if (!IsLinzLandonline)
                 return null;
 
-            var selectSingleNode = LandXmlEntityImporter.SelectSingleNode(LandXmlNode, "CoordinateSystem");
-            if (selectSingleNode == null)
+            var coordinateSystemNode = LandXmlEntityImporter.SelectSingleNode(LandXmlNode, "CoordinateSystem");
+            if (coordinateSystemNode == null)
                 return null;
 
-            var nameAttribute = selectSingleNode.Attribute("name");
+            var nameAttribute = coordinateSystemNode.Attribute("name");
             if (nameAttribute == null)
                 return null;
 
