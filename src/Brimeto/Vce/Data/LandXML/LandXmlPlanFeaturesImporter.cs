@@ -92,12 +92,12 @@ namespace Brimeto.Vce.Data.LandXML
                         {
                             //Create Linestring
                             ISnapIn container = project.GetMemberContainer(MandatoryContainers.Alignments);
-                            ISnapIn sin = container.Add(typeof(Linestring));
-                            Linestring lnstr = (Linestring)sin;
+                            ISnapIn snapIn = container.Add(typeof(Linestring));
+                            Linestring lnstr = (Linestring)snapIn;
 
-                            if (!fileInfo.AssociatedRawDataBlock.RelatedObjects.Contains(sin.SerialNumber))
+                            if (!fileInfo.AssociatedRawDataBlock.RelatedObjects.Contains(snapIn.SerialNumber))
                             {
-                                fileInfo.AssociatedRawDataBlock.RelatedObjects.Add(sin.SerialNumber);
+                                fileInfo.AssociatedRawDataBlock.RelatedObjects.Add(snapIn.SerialNumber);
                             }
                             string resourceMessage = null;
                             try
@@ -117,8 +117,8 @@ namespace Brimeto.Vce.Data.LandXML
                             {
                                 notImportedPlanFeatures++;
                                 string lineName = lnstr.Name;
-                                container.Remove(sin.SerialNumber);
-                                sin = null;
+                                container.Remove(snapIn.SerialNumber);
+                                snapIn = null;
 
                                 if(e is LandXmlReadingException)
                                 {
@@ -160,31 +160,31 @@ namespace Brimeto.Vce.Data.LandXML
 
            foreach(XElement currentCoordGeom in coordGeom)
            {
-                XElement pseudoNode = currentCoordGeom.Elements().FirstOrDefault();
-                pseudoNode = currentCoordGeom.Elements().FirstOrDefault();
+                XElement element = currentCoordGeom.Elements().FirstOrDefault();
+                element = currentCoordGeom.Elements().FirstOrDefault();
 
-                while (pseudoNode != null)
+                while (element != null)
                 {
-                    switch (pseudoNode.Name.LocalName)
+                    switch (element.Name.LocalName)
                     {
                         case "Feature": // Description of an abstract grouping of points, lines or curves.           										
                             break;
                         case "#comment":
                             break;
                         case "Line":
-                            ReadLine(line, pseudoNode, fileInfo, landXmlLinearUnit, project, projectUnits, pointNames, ref resourceMessage);
+                            ReadLine(line, element, fileInfo, landXmlLinearUnit, project, projectUnits, pointNames, ref resourceMessage);
                             break;
                         case "Curve":
-                            ReadCurve(line, pseudoNode, fileInfo, landXmlLinearUnit, project, projectUnits, pointNames, ref resourceMessage);
+                            ReadCurve(line, element, fileInfo, landXmlLinearUnit, project, projectUnits, pointNames, ref resourceMessage);
                             break;
                         case "IrregularLine":
-                            ReadIrregularLine(line, pseudoNode, fileInfo, landXmlLinearUnit, project, projectUnits, pointNames, ref resourceMessage);
+                            ReadIrregularLine(line, element, fileInfo, landXmlLinearUnit, project, projectUnits, pointNames, ref resourceMessage);
                             break;
                         default:
                             resourceMessage = AssemblyContext.GetResourceString("LandXml.Import.Parcel.UnsupportedCOGO");
                             throw new LandXmlReadingException();
                     }
-                    pseudoNode = pseudoNode.ElementsAfterSelf().FirstOrDefault();
+                    element = element.ElementsAfterSelf().FirstOrDefault();
                 }
 
                 // if no elements were created, throw an exception  
@@ -204,14 +204,14 @@ namespace Brimeto.Vce.Data.LandXML
             DeflectionDir rot = ReadDirectionAttribute(curveNode, "rot");
             string PointId = string.Empty;
             IElement element;
-            Point3D start = new Point3D();
             Point3D end = new Point3D();
+            Point3D start = new Point3D();
             Point3D center = new Point3D();
 
             // Start
             if (line.GetElements().Count == 0)
             {
-                if(ReadCoordinates(curveNode, "Start", fileInfo, project, landXmlLinearUnit, projectUnits, ref end, ref PointId, true) == 0)
+                if(ReadCoordinates(curveNode, "Start", fileInfo, project, landXmlLinearUnit, projectUnits, ref start, ref PointId, true) == 0)
                 {
                     element = ElementFactory.Create(typeof(IStraightSegment), typeof(IPointIdLocation));
                     if (pointNames.ContainsKey(PointId))
@@ -228,7 +228,7 @@ namespace Brimeto.Vce.Data.LandXML
                 else // XY available
                 {
                     element = ElementFactory.Create(typeof(IStraightSegment), typeof(IXYZLocation));
-                    ((IXYZLocation)element).Position = end;
+                    ((IXYZLocation)element).Position = start;
                 }
                 line.AppendElement(element);
             }
@@ -251,14 +251,14 @@ namespace Brimeto.Vce.Data.LandXML
 
             // End
             PointId = string.Empty;
-            if(ReadCoordinates(curveNode, "End", fileInfo, project, landXmlLinearUnit, projectUnits, ref start, ref PointId, true) == 0)
+            if(ReadCoordinates(curveNode, "End", fileInfo, project, landXmlLinearUnit, projectUnits, ref end, ref PointId, true) == 0)
             {
                 element = ElementFactory.Create(typeof(IArcSegment), typeof(IPointIdLocation));
                 if(pointNames.ContainsKey(PointId))
                 {
                     uint rc = pointNames[PointId].Serial;
                     ((IPointIdLocation)element).LocationSerialNumber = rc;
-                    start = pointNames[PointId].PLoc;
+                    end = pointNames[PointId].PLoc;
                 }
                 else
                 {
@@ -269,11 +269,11 @@ namespace Brimeto.Vce.Data.LandXML
             else // XY available
             {
                 element = ElementFactory.Create(typeof(IArcSegment), typeof(IXYZLocation));
-                ((IXYZLocation)element).Position = start;
+                ((IXYZLocation)element).Position = end;
             }
 
             // calculate radius and set direction
-            double radius = Line2D.Length(ref center, ref start);
+            double radius = Line2D.Length(ref center, ref end);
             ((IArcSegment)element).Radius = radius;
             if (rot == DeflectionDir.Left)
             {
@@ -418,10 +418,10 @@ namespace Brimeto.Vce.Data.LandXML
 
         private struct PointData
         {
-            public PointData(Point3D p3d, uint s) : this()
+            public PointData(Point3D p3d, uint serial) : this()
             {
                 PLoc = p3d;
-                Serial = s;
+                Serial = serial;
             }
 
             public Point3D PLoc
@@ -438,12 +438,12 @@ namespace Brimeto.Vce.Data.LandXML
         }
         private int ReadCoordinates(XElement node, string pointCode, LandXmlFileInfo<ILandXmlBlock> fileInfo, Project project, LinearType landXmlUnit, IUnits projectUnits, ref Point3D point, ref string cogoRef, bool isRequired)
         {
-            double east;
             double north;
+            double east;
             double elevation;
-            var returnVal = ReadCoordinates(node, pointCode, fileInfo, landXmlUnit, project, projectUnits, out east, out north, out elevation, ref cogoRef, isRequired);
-            point.Y = east;
-            point.X = north;
+            var returnVal = ReadCoordinates(node, pointCode, fileInfo, landXmlUnit, project, projectUnits, out north, out east, out elevation, ref cogoRef, isRequired);
+            point.Y = north;
+            point.X = east;
             point.Z = elevation;
             return returnVal;
         }
