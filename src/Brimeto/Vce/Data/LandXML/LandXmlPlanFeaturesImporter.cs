@@ -216,8 +216,7 @@ namespace Brimeto.Vce.Data.LandXML
                     element = ElementFactory.Create(typeof(IStraightSegment), typeof(IPointIdLocation));
                     if (pointNames.ContainsKey(PointId))
                     {
-                        uint rc = pointNames[PointId].Serial;
-                        ((IPointIdLocation)element).LocationSerialNumber = rc;
+                        ((IPointIdLocation)element).LocationSerialNumber = pointNames[PointId].Serial;
                     }
                     else
                     {
@@ -239,8 +238,7 @@ namespace Brimeto.Vce.Data.LandXML
             {
                 if(pointNames.ContainsKey(PointId))
                 {
-                    Point3D p3d = pointNames[PointId].PLoc;
-                    center = p3d;
+                    center = pointNames[PointId].PLoc;
                 }
                 else
                 {
@@ -256,8 +254,7 @@ namespace Brimeto.Vce.Data.LandXML
                 element = ElementFactory.Create(typeof(IArcSegment), typeof(IPointIdLocation));
                 if(pointNames.ContainsKey(PointId))
                 {
-                    uint rc = pointNames[PointId].Serial;
-                    ((IPointIdLocation)element).LocationSerialNumber = rc;
+                    ((IPointIdLocation)element).LocationSerialNumber = pointNames[PointId].Serial;
                     end = pointNames[PointId].PLoc;
                 }
                 else
@@ -304,8 +301,7 @@ namespace Brimeto.Vce.Data.LandXML
                     element = ElementFactory.Create(typeof(IStraightSegment), typeof(IPointIdLocation));
                     if (pointNames.ContainsKey(PointId)) // Existing Point
                     {
-                        uint rc = pointNames[PointId].Serial;
-                        ((IPointIdLocation)element).LocationSerialNumber = rc;
+                        ((IPointIdLocation)element).LocationSerialNumber = pointNames[PointId].Serial;
                     }
                     else
                     {
@@ -327,8 +323,7 @@ namespace Brimeto.Vce.Data.LandXML
                 element = ElementFactory.Create(typeof(IStraightSegment), typeof(IPointIdLocation));
                 if (pointNames.ContainsKey(PointId)) // Existing Point
                 {
-                    uint rc = pointNames[PointId].Serial;
-                    ((IPointIdLocation)element).LocationSerialNumber = rc;
+                    ((IPointIdLocation)element).LocationSerialNumber = pointNames[PointId].Serial;
                 }
                 else
                 {
@@ -358,8 +353,7 @@ namespace Brimeto.Vce.Data.LandXML
                     element = ElementFactory.Create(typeof(IStraightSegment), typeof(IPointIdLocation));
                     if (pointNames.ContainsKey(PointId))
                     {
-                        uint rc = pointNames[PointId].Serial;
-                        ((IPointIdLocation)element).LocationSerialNumber = rc;
+                        ((IPointIdLocation)element).LocationSerialNumber = pointNames[PointId].Serial;
                     }
                     else
                     {
@@ -399,8 +393,7 @@ namespace Brimeto.Vce.Data.LandXML
                 element = ElementFactory.Create(typeof(IStraightSegment), typeof(IPointIdLocation));
                 if (pointNames.ContainsKey(PointId))
                 {
-                    uint rc = pointNames[PointId].Serial;
-                    ((IPointIdLocation)element).LocationSerialNumber = rc;
+                    ((IPointIdLocation)element).LocationSerialNumber = pointNames[PointId].Serial;
                 }
                 else
                 {
