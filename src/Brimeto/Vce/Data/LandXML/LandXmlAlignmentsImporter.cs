@@ -102,13 +102,13 @@ namespace Brimeto.Vce.Data.LandXML
 
             LinearType landXmlLinearUnit = fileInfo.LinearUnit;
             AngularType landXmlAngularUnit = fileInfo.AngularUnit;
-            IUnits projectUnitsystem = (fileInfo.Project as Project).Units;
+            IUnits projectUnitsystem = fileInfo.Project.Units;
 
             foreach (ILandXmlBlock landXmlBlock in fileInfo)
             {
                 if (landXmlBlock is LandXmlAlignmentBlock)
                 {
-                    ProfileView alignment = (fileInfo.Project as Project).GetMemberContainer(MandatoryContainers.WorldView).Add(typeof(ProfileView)) as ProfileView;
+                    ProfileView alignment = fileInfo.Project.GetMemberContainer(MandatoryContainers.WorldView).Add(typeof(ProfileView)) as ProfileView;
 
                     if (!fileInfo.AssociatedRawDataBlock.RelatedObjects.Contains(alignment.SerialNumber))
                     {
@@ -124,7 +124,7 @@ namespace Brimeto.Vce.Data.LandXML
                         if (!ReadCoordGeom(alignment, landXmlBlock.Node, landXmlLinearUnit, landXmlAngularUnit, 
                             projectUnitsystem, fileInfo.AssociatedRawDataBlock, processedInfo.Messages))
                         {
-                            (fileInfo.Project as Project).GetMemberContainer(MandatoryContainers.WorldView).Remove(alignment.SerialNumber);
+                            fileInfo.Project.GetMemberContainer(MandatoryContainers.WorldView).Remove(alignment.SerialNumber);
                             alignment = null;
                             continue;
                         }
@@ -142,13 +142,13 @@ namespace Brimeto.Vce.Data.LandXML
                         processedInfo.Messages.Add(new LogMessage(
                             LogMessage.ReportMessageType.Error, warning, 0));
 
-                        (fileInfo.Project as Project).GetMemberContainer(MandatoryContainers.WorldView).Remove(alignment.SerialNumber);
+                        fileInfo.Project.GetMemberContainer(MandatoryContainers.WorldView).Remove(alignment.SerialNumber);
                         alignment = null;
                         continue;
                     }
                     catch (Exception)
                     {
-                        (fileInfo.Project as Project).GetMemberContainer(MandatoryContainers.WorldView).Remove(alignment.SerialNumber);
+                        fileInfo.Project.GetMemberContainer(MandatoryContainers.WorldView).Remove(alignment.SerialNumber);
                         alignment = null;
                         throw;
                     }
@@ -242,7 +242,7 @@ namespace Brimeto.Vce.Data.LandXML
 
                                 if (stringlines != null && stringlines.Count > 1)
                                 {
-                                    WorldView worldView = (fileInfo.Project as Project).GetMemberContainer(MandatoryContainers.WorldView) as WorldView;
+                                    WorldView worldView = fileInfo.Project.GetMemberContainer(MandatoryContainers.WorldView) as WorldView;
                                     List<ISnapIn> influences = new List<ISnapIn>();
 
                                     foreach (ISnapIn vceObject in fileInfo.AssociatedRawDataBlock.RelatedObjects)

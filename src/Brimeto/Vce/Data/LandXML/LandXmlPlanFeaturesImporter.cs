@@ -74,7 +74,7 @@ namespace Brimeto.Vce.Data.LandXML
             }
 
             LinearType landXmlLinearUnit = fileInfo.LinearUnit;
-            IUnits projectUnits = ((Project)fileInfo.Project).Units;
+            IUnits projectUnits = fileInfo.Project.Units;
 
             bool readSomePlanFeatures = false;
             int importedPlanFeatures = 0;

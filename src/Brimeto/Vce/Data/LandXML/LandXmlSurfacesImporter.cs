@@ -253,7 +253,7 @@ namespace Brimeto.Vce.Data.LandXML
                 return null;
             }
 
-            VCEInterfacesUnits.IUnits projectUnits = ((VCECore.Components.Project)project).Units;
+            VCEInterfacesUnits.IUnits projectUnits = project.Units;
 
             // Read CadFileName from 1st layer of xml node.
             string cadName = null;
@@ -407,7 +407,7 @@ namespace Brimeto.Vce.Data.LandXML
 
                 try
                 {
-                    VCEInterfacesUnits.IUnits projectUnits = ((VCECore.Components.Project)project).Units;
+                    VCEInterfacesUnits.IUnits projectUnits = project.Units;
 
                     // vertices
                     Dictionary<int, int> pointIds = ReadDefinitionSurfaceVertices(definitionNode, builder, landXmlUnit, projectUnits);
@@ -1419,7 +1419,7 @@ namespace Brimeto.Vce.Data.LandXML
         {
             VCEGem.Model3D surface = null;
             message = string.Empty;
-            VCECore.Components.WorldView worldView = (VCECore.Components.WorldView)((VCECore.Components.Project)project).GetMemberContainer(VCEInterfacesClient.MandatoryContainers.WorldView);
+            VCECore.Components.WorldView worldView = (VCECore.Components.WorldView)project.GetMemberContainer(VCEInterfacesClient.MandatoryContainers.WorldView);
 
             if (replaceExistingSurface)
             {
