@@ -119,9 +119,9 @@ namespace Brimeto.Vce.Data.LandXML
                         // Read CadFileName from 1st layer of xml node.
                         string cadName = null;
                         Color? color = null;
-                        string CadAttributeName = null;
-                        int? CadOrder = null;
-                        LandXmlHelpers.ParseCadProperties(descriptionBlock.Node, ref cadName, ref color, ref CadAttributeName, ref CadOrder);
+                        string lineStyleName = null;
+                        int? lineWeight = null;
+                        LandXmlHelpers.ParseCadProperties(descriptionBlock.Node, ref cadName, ref color, ref lineStyleName, ref lineWeight);
 
                         VCEGem.Model3D surface = null;
                         switch (descriptionBlock.Description)
@@ -257,9 +257,9 @@ namespace Brimeto.Vce.Data.LandXML
 
             // Read CadFileName from 1st layer of xml node.
             string cadName = null;
-            string CadAttributeName = null;
-            int? CadOrder = null;
-            LandXmlHelpers.ParseCadProperties(sourceDataNode, ref cadName, ref defaultColor, ref CadAttributeName, ref CadOrder);
+            string lineStyleName = null;
+            int? lineWeight = null;
+            LandXmlHelpers.ParseCadProperties(sourceDataNode, ref cadName, ref defaultColor, ref lineStyleName, ref lineWeight);
 
             using (VCECore.TransactMethodCall transact = new VCECore.TransactMethodCall(((VCECore.Components.Project)project).
                                                          TransactionCollector))
@@ -377,9 +377,9 @@ namespace Brimeto.Vce.Data.LandXML
 
             // Read CadFileName from 1st layer of xml node.
             string cadName = null;
-            string CadAttributeName = null;
-            int? CadOrder = null;
-            LandXmlHelpers.ParseCadProperties(definitionNode, ref cadName, ref defaultColor, ref CadAttributeName, ref CadOrder);
+            string lineStyleName = null;
+            int? lineWeight = null;
+            LandXmlHelpers.ParseCadProperties(definitionNode, ref cadName, ref defaultColor, ref lineStyleName, ref lineWeight);
 
             using (VCECore.TransactMethodCall transact = new VCECore.TransactMethodCall(((VCECore.Components.Project)project).TransactionCollector))
             {
@@ -723,9 +723,9 @@ namespace Brimeto.Vce.Data.LandXML
 
                             string cadName = model.Name;
                             Color? color = defaultColor;
-                            string CadAttributeName = null;
-                            int? CadOrder = null;
-                            LandXmlHelpers.ParseCadProperties(pointsNode, ref cadName, ref color, ref CadAttributeName, ref CadOrder);
+                            string lineStyleName = null;
+                            int? lineWeight = null;
+                            LandXmlHelpers.ParseCadProperties(pointsNode, ref cadName, ref color, ref lineStyleName, ref lineWeight);
 
                             if (points3D != null)
                             {
@@ -920,17 +920,17 @@ namespace Brimeto.Vce.Data.LandXML
                 // Read CadFileName from 1st layer of xml node.
                 string cadName = model.Name;
                 Color? color = defaultColor;
-                string CadAttributeName = null;
-                int? CadOrder = null;
-                LandXmlHelpers.ParseCadProperties(sourceDataNode, ref cadName, ref color, ref CadAttributeName, ref CadOrder);
+                string lineStyleName = null;
+                int? lineWeight = null;
+                LandXmlHelpers.ParseCadProperties(sourceDataNode, ref cadName, ref color, ref lineStyleName, ref lineWeight);
 
                 foreach (XElement breaklinesNode in breaklineNodes)
                 {
                     string cadName2 = cadName;
                     Color? color2 = color;
-                    string CadAttributeName2 = CadAttributeName;
-                    int? CadOrder2 = CadOrder;
-                    LandXmlHelpers.ParseCadProperties(breaklinesNode, ref cadName2, ref color2, ref CadAttributeName2, ref CadOrder2);
+                    string lineStyleName2 = lineStyleName;
+                    int? lineWeight2 = lineWeight;
+                    LandXmlHelpers.ParseCadProperties(breaklinesNode, ref cadName2, ref color2, ref lineStyleName2, ref lineWeight2);
 
                     // can throw
                     List<XElement> breaklineNodes2 = LandXmlEntityImporter.SelectNodes(breaklinesNode, "Breakline");
