@@ -59,16 +59,16 @@ namespace Brimeto.Vce.Data.LandXML
 
                 LandXmlHelpers.ParseCadProperties(element, ref layerName, ref defaultColor, ref defaultLineStyle, ref defaultLineWeight);
 
-                foreach (XElement element1 in alignmentsList)
+                foreach (XElement alignmentNode in alignmentsList)
                 {
                     string tmpLayer = layerName;
                     Color? tmpColor = defaultColor;
                     string tmpLineStyle = defaultLineStyle;
                     int? tmpLinWeight = defaultLineWeight;
 
-                    LandXmlHelpers.ParseCadProperties(element1, ref tmpLayer, ref tmpColor, ref tmpLineStyle, ref tmpLinWeight);
+                    LandXmlHelpers.ParseCadProperties(alignmentNode, ref tmpLayer, ref tmpColor, ref tmpLineStyle, ref tmpLinWeight);
 
-                    fileInfo.Add(new LandXmlAlignmentBlock(element1, tmpLayer, tmpColor, tmpLineStyle, tmpLinWeight));
+                    fileInfo.Add(new LandXmlAlignmentBlock(alignmentNode, tmpLayer, tmpColor, tmpLineStyle, tmpLinWeight));
                 }
 
                 foreach( XElement featureNode in SelectNodes(element, "Feature"))  
@@ -989,7 +989,7 @@ namespace Brimeto.Vce.Data.LandXML
             {
                 foreach (XElement profAlign in LandXmlEntityImporter.SelectNodes(profile, "ProfAlign"))
                 {
-                    XElement pview = profAlign.Elements().FirstOrDefault();
+                    XElement firstNode = profAlign.Elements().FirstOrDefault();
                     try
                     {
                         double x = double.NaN;
@@ -997,13 +997,13 @@ namespace Brimeto.Vce.Data.LandXML
                         double z = double.NaN;
                         string cogoRef = null;
 
-                        if (pview != null && pview.Name.LocalName == "PVI")
+                        if (firstNode != null && firstNode.Name.LocalName == "PVI")
                         {
-                            ReadCoordinates(pview, landXmlUnit, projectUnits, out x, out y, out z, ref cogoRef);
+                            ReadCoordinates(firstNode, landXmlUnit, projectUnits, out x, out y, out z, ref cogoRef);
 
                             if ((x <= staStart + 0.001) && x > firstStation)
                             {
-                                profileNode = pview;
+                                profileNode = firstNode;
                                 firstStation = x;
                             }
                         }
@@ -1484,8 +1484,8 @@ namespace Brimeto.Vce.Data.LandXML
             // ************************************************************************************
             // ADD SURFACES TO WORLDVIEW
             // ************************************************************************************
-            var anzFlaechen = savedData.Values.Count;
-            for (int i = 0; i < anzFlaechen; i++)
+            var surfaceCount = savedData.Values.Count;
+            for (int i = 0; i < surfaceCount; i++)
             {
                 // unpack saved data
                 LayersUsed cs = savedData.Values.ToList()[i];
@@ -1636,14 +1636,14 @@ namespace Brimeto.Vce.Data.LandXML
             }
             else
             {
-                int tempCounter = savedData.Keys.ToList().IndexOf(layerID);
-                LayersUsed temp = savedData.Values.ToList()[tempCounter];
+                int layerIndex = savedData.Keys.ToList().IndexOf(layerID);
+                LayersUsed parentData = savedData.Values.ToList()[layerIndex];
                 // find last node and check if its station is the same?
-                int csCounter = temp.CrossSectionsSerialNos.Count;
+                int csCounter = parentData.CrossSectionsSerialNos.Count;
                 if (csCounter > 0 && 
-                    Math.Abs(((StoredCrossSection)temp.CrossSectionsSerialNos[csCounter - 1]).Station - station) < 0.0002)
+                    Math.Abs(((StoredCrossSection)parentData.CrossSectionsSerialNos[csCounter - 1]).Station - station) < 0.0002)
                 {
-                    csParent = (StoredCrossSection)temp.CrossSectionsSerialNos[csCounter - 1];
+                    csParent = (StoredCrossSection)parentData.CrossSectionsSerialNos[csCounter - 1];
                 }
                 else
                 {
@@ -1659,7 +1659,7 @@ namespace Brimeto.Vce.Data.LandXML
                     }
 
                     csParent.ElevationType = StoredCrossSection.TypeOfElevation.Native;
-                    temp.CrossSectionsSerialNos.Add(csParent);
+                    parentData.CrossSectionsSerialNos.Add(csParent);
                 }
             }
 
@@ -1727,8 +1727,8 @@ namespace Brimeto.Vce.Data.LandXML
                                         // combine every value of the NODE together to Names
                                         string[] allNames = element.Value.Trim().Split(",".ToCharArray(),
                                             StringSplitOptions.RemoveEmptyEntries);
-                                        int anz = Math.Min(csParent.Count, allNames.Length);
-                                        for (int j = 0; j < anz; j++)
+                                        int nameCount = Math.Min(csParent.Count, allNames.Length);
+                                        for (int j = 0; j < nameCount; j++)
                                         {
                                             var pnt = csParent[j];
                                             pnt.Name = allNames[j];
@@ -1755,10 +1755,10 @@ namespace Brimeto.Vce.Data.LandXML
                                                     String.Compare(pntAtt0.Value, "feature", StringComparison.OrdinalIgnoreCase) == 0
                                                     && pntAtt1.Name == "value")
                                                 {
-                                                    int akt = Math.Min(csCounter, csParent.Count - 1);
-                                                    var pnt = csParent[akt];
+                                                    int nodeIndex = Math.Min(csCounter, csParent.Count - 1);
+                                                    var pnt = csParent[nodeIndex];
                                                     pnt.Name = pntAtt1.Value;
-                                                    csParent[akt] = pnt;
+                                                    csParent[nodeIndex] = pnt;
                                                     csCounter++;
                                                 }
                                                 pntFeature = pntFeature.ElementsAfterSelf().FirstOrDefault();
@@ -1776,10 +1776,10 @@ namespace Brimeto.Vce.Data.LandXML
                                 {
                                     string[] words = val.Trim().Split(",".ToCharArray(), 
                                         StringSplitOptions.RemoveEmptyEntries);
-                                    int anz = csParent.Count;
-                                    if (anz == words.Length)
+                                    int nodeCount = csParent.Count;
+                                    if (nodeCount == words.Length)
                                     {
-                                        for (int k = 0; k < anz; k++)
+                                        for (int k = 0; k < nodeCount; k++)
                                         {
                                             var pnt = csParent[k];
                                             pnt.Name = words[k];
@@ -1862,13 +1862,13 @@ namespace Brimeto.Vce.Data.LandXML
                 return;
             }
 
-            Brimeto.Vce.Geometry.PolySeg.PolySeg p = alignment.HorizontalAlignment.ComputePolySeg();
-            if (p == null || p.LastNode == null)
+            Brimeto.Vce.Geometry.PolySeg.PolySeg polySeg = alignment.HorizontalAlignment.ComputePolySeg();
+            if (polySeg == null || polySeg.LastNode == null)
             {
                 return;
             }
 
-            double stationLimit = p.LastNode.Station;
+            double stationLimit = polySeg.LastNode.Station;
 
             if (Math.Abs(stationLimit - station) < 0.001)
             {
@@ -1972,8 +1972,8 @@ namespace Brimeto.Vce.Data.LandXML
                 }
                 else
                 {
-                    int tempCounter = savedData.Keys.ToList().IndexOf(csParent.Layer);
-                    parentData = savedData.Values.ToList()[tempCounter];
+                    int layerIndex = savedData.Keys.ToList().IndexOf(csParent.Layer);
+                    parentData = savedData.Values.ToList()[layerIndex];
                 }
 
                 parentData.CrossSectionsSerialNos.Add(csParent);
