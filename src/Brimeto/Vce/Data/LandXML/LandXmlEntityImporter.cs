@@ -380,8 +380,8 @@ namespace Brimeto.Vce.Data.LandXML
         /// Make a message by formatting a resource string
         /// </summary>
         /// <param name="e">An exception</param>
-        /// <param name="defaultResourceMessage">Resource id if no message specified</param>
-        /// <param name="resourceMessage">Resource id to use</param>
+        /// <param name="defaultResourceMessage">Resource text if no message specified</param>
+        /// <param name="resourceMessage">Resource text to use</param>
         /// <param name="values">Values to use in formatting</param>
         /// <returns>A formatted string</returns>
         public static string FormatExceptionMessage(LandXmlReadingException e, string defaultResourceMessage, string resourceMessage, params object[] values)

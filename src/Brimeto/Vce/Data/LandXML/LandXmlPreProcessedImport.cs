@@ -26,7 +26,7 @@ namespace Brimeto.Vce.Data.LandXML
 
         #endregion Constructor
 
-        #region IPreProcessedFileInformation Members
+        #region IPreProcessedImport Members
 
         public string FileName
         {
