@@ -579,9 +579,7 @@ namespace Brimeto.Vce.Data.LandXML
         #region Private Methods
         private static ImportInfo CreateImportInfo(string filePath, Project proj)
         {
-            string description = string.Empty;
-
-            return new ImportInfo(filePath, null, proj) { TypeDescription = description };
+            return new ImportInfo(filePath, null, proj) { TypeDescription = string.Empty };
         }
 
         private bool DoImport(Project project)

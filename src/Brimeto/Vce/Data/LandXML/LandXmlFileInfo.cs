@@ -53,7 +53,7 @@ namespace Brimeto.Vce.Data.LandXML
 
         public string FileName
         {
-            get { var uriFileName = new Uri(landXmlNode.BaseUri); return uriFileName.LocalPath; }
+            get { return new Uri(landXmlNode.BaseUri).LocalPath; }
         }
 
         public IProject Project { get { return project; } }
