@@ -1440,7 +1440,7 @@ namespace Brimeto.Vce.Data.LandXML
             }
             else
             {
-                if (!VCEInterfacesSnapIn.ICollectionHelpers.IsUniqueNameInImitationCategory(name, VCEInterfacesSnapIn.ImitationTypeCategories.Model3D, null, (VCEInterfacesSnapIn.IMemberManagement)worldView))
+                if (!VCEInterfacesSnapIn.ICollectionHelpers.IsUniqueNameInImitationCategory(name, VCEInterfacesSnapIn.ImitationTypeCategories.Model3D, null, worldView))
                 {
                     message = AssemblyContext.GetResourceString("LandXml.Import.Surface.NameIsDuplicate");
                     message = string.Format(message, name);
