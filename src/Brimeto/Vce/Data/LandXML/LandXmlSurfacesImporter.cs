@@ -119,9 +119,9 @@ namespace Brimeto.Vce.Data.LandXML
                         // Read CadFileName from 1st layer of xml node.
                         string cadName = null;
                         Color? color = null;
-                        string CadAttributeName = null;
-                        int? CadOrder = null;
-                        LandXmlHelpers.ParseCadProperties(descriptionBlock.Node, ref cadName, ref color, ref CadAttributeName, ref CadOrder);
+                        string lineStyleName = null;
+                        int? lineWeight = null;
+                        LandXmlHelpers.ParseCadProperties(descriptionBlock.Node, ref cadName, ref color, ref lineStyleName, ref lineWeight);
 
                         VCEGem.Model3D surface = null;
                         switch (descriptionBlock.Description)
@@ -253,13 +253,13 @@ namespace Brimeto.Vce.Data.LandXML
                 return null;
             }
 
-            VCEInterfacesUnits.IUnits projectUnits = ((VCECore.Components.Project)project).Units;
+            VCEInterfacesUnits.IUnits projectUnits = project.Units;
 
             // Read CadFileName from 1st layer of xml node.
             string cadName = null;
-            string CadAttributeName = null;
-            int? CadOrder = null;
-            LandXmlHelpers.ParseCadProperties(sourceDataNode, ref cadName, ref defaultColor, ref CadAttributeName, ref CadOrder);
+            string lineStyleName = null;
+            int? lineWeight = null;
+            LandXmlHelpers.ParseCadProperties(sourceDataNode, ref cadName, ref defaultColor, ref lineStyleName, ref lineWeight);
 
             using (VCECore.TransactMethodCall transact = new VCECore.TransactMethodCall(((VCECore.Components.Project)project).
                                                          TransactionCollector))
@@ -377,9 +377,9 @@ namespace Brimeto.Vce.Data.LandXML
 
             // Read CadFileName from 1st layer of xml node.
             string cadName = null;
-            string CadAttributeName = null;
-            int? CadOrder = null;
-            LandXmlHelpers.ParseCadProperties(definitionNode, ref cadName, ref defaultColor, ref CadAttributeName, ref CadOrder);
+            string lineStyleName = null;
+            int? lineWeight = null;
+            LandXmlHelpers.ParseCadProperties(definitionNode, ref cadName, ref defaultColor, ref lineStyleName, ref lineWeight);
 
             using (VCECore.TransactMethodCall transact = new VCECore.TransactMethodCall(((VCECore.Components.Project)project).TransactionCollector))
             {
@@ -407,7 +407,7 @@ namespace Brimeto.Vce.Data.LandXML
 
                 try
                 {
-                    VCEInterfacesUnits.IUnits projectUnits = ((VCECore.Components.Project)project).Units;
+                    VCEInterfacesUnits.IUnits projectUnits = project.Units;
 
                     // vertices
                     Dictionary<int, int> pointIds = ReadDefinitionSurfaceVertices(definitionNode, builder, landXmlUnit, projectUnits);
@@ -723,9 +723,9 @@ namespace Brimeto.Vce.Data.LandXML
 
                             string cadName = model.Name;
                             Color? color = defaultColor;
-                            string CadAttributeName = null;
-                            int? CadOrder = null;
-                            LandXmlHelpers.ParseCadProperties(pointsNode, ref cadName, ref color, ref CadAttributeName, ref CadOrder);
+                            string lineStyleName = null;
+                            int? lineWeight = null;
+                            LandXmlHelpers.ParseCadProperties(pointsNode, ref cadName, ref color, ref lineStyleName, ref lineWeight);
 
                             if (points3D != null)
                             {
@@ -920,17 +920,17 @@ namespace Brimeto.Vce.Data.LandXML
                 // Read CadFileName from 1st layer of xml node.
                 string cadName = model.Name;
                 Color? color = defaultColor;
-                string CadAttributeName = null;
-                int? CadOrder = null;
-                LandXmlHelpers.ParseCadProperties(sourceDataNode, ref cadName, ref color, ref CadAttributeName, ref CadOrder);
+                string lineStyleName = null;
+                int? lineWeight = null;
+                LandXmlHelpers.ParseCadProperties(sourceDataNode, ref cadName, ref color, ref lineStyleName, ref lineWeight);
 
                 foreach (XElement breaklinesNode in breaklineNodes)
                 {
                     string cadName2 = cadName;
                     Color? color2 = color;
-                    string CadAttributeName2 = CadAttributeName;
-                    int? CadOrder2 = CadOrder;
-                    LandXmlHelpers.ParseCadProperties(breaklinesNode, ref cadName2, ref color2, ref CadAttributeName2, ref CadOrder2);
+                    string lineStyleName2 = lineStyleName;
+                    int? lineWeight2 = lineWeight;
+                    LandXmlHelpers.ParseCadProperties(breaklinesNode, ref cadName2, ref color2, ref lineStyleName2, ref lineWeight2);
 
                     // can throw
                     List<XElement> breaklineNodes2 = LandXmlEntityImporter.SelectNodes(breaklinesNode, "Breakline");
@@ -1419,7 +1419,7 @@ namespace Brimeto.Vce.Data.LandXML
         {
             VCEGem.Model3D surface = null;
             message = string.Empty;
-            VCECore.Components.WorldView worldView = (VCECore.Components.WorldView)((VCECore.Components.Project)project).GetMemberContainer(VCEInterfacesClient.MandatoryContainers.WorldView);
+            VCECore.Components.WorldView worldView = (VCECore.Components.WorldView)project.GetMemberContainer(VCEInterfacesClient.MandatoryContainers.WorldView);
 
             if (replaceExistingSurface)
             {
@@ -1440,7 +1440,7 @@ namespace Brimeto.Vce.Data.LandXML
             }
             else
             {
-                if (!VCEInterfacesSnapIn.ICollectionHelpers.IsUniqueNameInImitationCategory(name, VCEInterfacesSnapIn.ImitationTypeCategories.Model3D, null, (VCEInterfacesSnapIn.IMemberManagement)worldView))
+                if (!VCEInterfacesSnapIn.ICollectionHelpers.IsUniqueNameInImitationCategory(name, VCEInterfacesSnapIn.ImitationTypeCategories.Model3D, null, worldView))
                 {
                     message = AssemblyContext.GetResourceString("LandXml.Import.Surface.NameIsDuplicate");
                     message = string.Format(message, name);
