@@ -16,7 +16,7 @@ using Xunit;
 
 namespace FileFlipper.Tests
 {
-    // The jobs of ConversionUtils (003) as the start joins them: validate each file, then convert
+    // The jobs of ConversionUtils as the start joins them: validate each file, then convert
     public class FileFlipperTests : IDisposable
     {
         const string LandXml = ExporterTests.Head + ExporterTests.Surface + ExporterTests.Alignment + ExporterTests.PlanFeature + ExporterTests.Tail;

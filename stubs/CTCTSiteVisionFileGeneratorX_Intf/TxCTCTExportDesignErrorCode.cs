@@ -1,5 +1,5 @@
 // Stand-in for CTCTSiteVisionFileGeneratorX_Intf (COM interop library of the site-vision file generator):
-// only the export error codes the machine-design exporter (008) maps and reports.
+// only the export error codes the machine-design exporter maps and reports.
 namespace CTCTSiteVisionFileGeneratorX_Intf
 {
     /// <summary>
