@@ -35,7 +35,7 @@ namespace Brimeto.LANMEREX.FileFlipper.WPF
 
 
         /// <summary>
-        /// Called after validation and then convert the design to SNOH
+        /// Called after validation and then convert the design to SVD/SVL
         /// </summary>
         /// <param name="tofuInfo"></param>
         public static void ConvertDesign(TofuInfo tofuInfo)
@@ -62,7 +62,7 @@ namespace Brimeto.LANMEREX.FileFlipper.WPF
         }
 
         /// <summary>
-        /// Called after validation and then convert the design to SNOH
+        /// Called after validation and then convert the design to SVD/SVL
         /// </summary>
         /// <param name="tofuInfo"></param>
         /// <param name="info"></param>
@@ -92,7 +92,7 @@ namespace Brimeto.LANMEREX.FileFlipper.WPF
 
             if (tofuInfo.ConversionStatus == ConversionStatus.Success)
             {
-                // the first is the SNOH
+                // the first is the SVD/SVL
                 if (convertedList.Count > 0)
                 {
                     tofuInfo.CachedDesignFileInfo1 = convertedList[0];
